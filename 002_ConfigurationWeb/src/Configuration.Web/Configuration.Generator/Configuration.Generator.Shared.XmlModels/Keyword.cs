@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+using Configuration.Generator.Conventions;
+
+namespace Configuration.Generator.Shared.XmlModels
+{
+    [XmlRoot]
+    public sealed class Keyword : ViewConfigurationBase
+    {
+        [XmlAttribute]
+        public int ParameterId { get; set; }
+    }
+}

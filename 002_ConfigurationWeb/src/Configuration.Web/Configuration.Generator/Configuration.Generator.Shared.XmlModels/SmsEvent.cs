@@ -1,0 +1,12 @@
+namespace Configuration.Generator.Shared.XmlModels
+{
+    public sealed class SmsEvent
+    {
+        private int SmsEventId { get; set; }
+
+        public SmsEvent(int smsEventId)
+        {
+            SmsEventId = smsEventId;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+using System.Xml.Serialization;
+
+namespace Configuration.Generator.Shared.XmlModels
+{
+    [Serializable]
+    public enum ActionType
+    {
+        [XmlEnum(Name = "None")]
+        None,
+        [XmlEnum(Name = "Reset")]
+        ResetToDefault,
+        [XmlEnum(Name = "SetValue")]
+        SetValue
+    }
+}

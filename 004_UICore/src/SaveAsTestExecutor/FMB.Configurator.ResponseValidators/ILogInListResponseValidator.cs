@@ -1,0 +1,9 @@
+using UI.Core.Communication.Responses.AdvancedResponses;
+
+namespace FMB.Configurator.ResponseValidators
+{
+    public interface ILogInListResponseValidator
+    {
+        bool IsValid(IAdvancedResponse response);
+    }
+}

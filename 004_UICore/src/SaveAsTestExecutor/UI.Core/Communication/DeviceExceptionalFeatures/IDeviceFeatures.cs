@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using SerialPortWrapper;
+
+namespace UI.Core.Communication.DeviceExceptionalFeatures
+{
+    public interface IDeviceFeatures
+    {
+        bool Statuses();
+
+        bool UartBootModeSupported();
+
+        Dictionary<LinkType, int> StoreConfigurationTimeouts();
+    }
+}

@@ -1,0 +1,10 @@
+namespace UI.Core.Communication.Events
+{
+    public enum DeviceRebootState
+    {
+        Starting = 0,
+        KeywordRequired,
+        Completed,
+        Failed
+    }
+}

@@ -1,0 +1,30 @@
+using System.Threading.Tasks;
+using UI.Core.EventMessenger;
+using UI.Core.Helpers.Enums;
+using Jalterex.Functional;
+
+namespace UI.Core.Communication.Events.Notification
+{
+	public class AwaitableCallBackNotification : IAwaitableCallBackNotification
+	{
+		public async Task<Result> Start(NotificationType notificationType, string message, string header)
+		{
+			var taskCompletionSource = new TaskCompletionSource<Result>();
+			
+			if (notificationType == NotificationType.YesNo)
+			{
+				Messenger.Instance.Send(CallbackNotificationEventArgs.YesNo(message, header,
+					s =>
+					{
+						taskCompletionSource.SetResult(Result.Ok());
+					},
+					() =>
+					{
+						taskCompletionSource.SetResult(Result.Fail("Request was cancelled"));
+					}));
+			}
+
+			return await taskCompletionSource.Task;
+		}
+	}
+}

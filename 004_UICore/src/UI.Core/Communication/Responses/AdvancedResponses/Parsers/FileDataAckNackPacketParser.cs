@@ -1,0 +1,44 @@
+using System;
+using Jalterex.Functional;
+using UI.Core.Communication.Models.FileManagement;
+using Result = Jalterex.Functional.Result;
+
+namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
+{
+	public sealed class FileDataAckNackPacketParser
+	{
+		private readonly AdvancedResponse _advancedResponse;
+
+		public FileDataAckNackPacketParser(AdvancedResponse advancedResponse)
+		{
+			_advancedResponse = advancedResponse;
+		}
+		
+		public Result<FileDataAckNackInfo> GetValue()
+		{
+			if (_advancedResponse == null)
+			{
+				return Result.Fail<FileDataAckNackInfo>("File data ACK/NACK packet response is null");
+			}
+
+			if (!_advancedResponse.IsValid)
+			{
+				return Result.Fail<FileDataAckNackInfo>("File data ACK/NACK packet response is not valid");
+			}
+
+			int offset = 0;
+			ByteToValueConverterFactory.Converter converter = ByteToValueConverterFactory.Default.Get<int>();
+
+			var ack = _advancedResponse.Payload[offset];
+			offset += 1;
+
+			byte[] id = new byte[4];
+			Buffer.BlockCopy(_advancedResponse.Payload, offset, id, 0, 4);
+
+			int intId = (int) converter.Convert(id);
+
+			return Result.Ok<FileDataAckNackInfo>(
+				new FileDataAckNackInfo(ack, intId));
+		}
+	}
+}

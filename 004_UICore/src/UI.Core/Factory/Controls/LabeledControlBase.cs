@@ -1,0 +1,13 @@
+namespace UI.Core.Factory.Controls
+{
+    public abstract class LabeledControlBase : ControlBase
+    {
+        private LabelControl _labelControl;
+
+        public LabelControl LabelControl
+        {
+            get => this._labelControl;
+            set => this.SetProperty(ref this._labelControl, value);
+        }
+    }
+}

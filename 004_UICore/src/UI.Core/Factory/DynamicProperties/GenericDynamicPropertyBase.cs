@@ -1,0 +1,4 @@
+namespace UI.Core.Factory.DynamicProperties
+{
+    public abstract class GenericDynamicPropertyBase<T> : DynamicPropertyBase<T> { }
+}

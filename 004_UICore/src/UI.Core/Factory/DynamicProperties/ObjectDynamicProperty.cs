@@ -1,0 +1,6 @@
+namespace UI.Core.Factory.DynamicProperties
+{
+    public class ObjectDynamicProperty : DynamicPropertyBase<object>
+    {
+    }
+}

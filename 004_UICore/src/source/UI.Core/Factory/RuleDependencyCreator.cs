@@ -1,0 +1,55 @@
+using System;
+using UI.Core.Factory.DynamicProperties;
+using Configuration.Generator.Shared.XmlModels;
+using UI.Core.Communication.Events.Notification;
+using UI.Core.EventMessenger;
+
+namespace UI.Core.Factory
+{
+    public class RuleDependencyCreator : IRuleDependencyCreator
+    {
+        private readonly RuleMessageCreator _ruleMessageCreator;
+
+        public RuleDependencyCreator(RuleMessageCreator ruleMessageCreator)
+        {
+            _ruleMessageCreator = ruleMessageCreator;
+        }
+
+        public Action<object> Create(string ruleValue, RuleDependence dependence, DynamicPropertyBase ruleProperty)
+        {
+            return (newPropertyValue) =>
+            {
+                if (ruleProperty.GetValue().ToString() != ruleValue) return;
+                if (newPropertyValue.ToString() != dependence.Value) return;
+
+
+                var message = _ruleMessageCreator.Create(dependence.Message, ruleProperty.Id.ToString());
+                var header = message.Item1;
+                var body = message.Item2;
+
+                if (dependence.Action == null)
+                {
+                    Messenger.Instance.Send(MessageNotificationEventArgs.Info(header + "\n" + body));
+                    return;
+                }
+
+                Messenger.Instance.Send(CallbackNotificationEventArgs.YesNo(body, header,
+                    s =>
+                    {
+                        switch (dependence.Action.Type)
+                        {
+                            case ActionType.Reset:
+                                ruleProperty.ResetToDefault();
+                                break;
+                            case ActionType.Set:
+                                ruleProperty.UpdateValue(dependence.Action.Value);
+                                break;
+                        }
+                    }
+                    , () =>
+                    {
+                    }));
+            };
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Jalterex.MapControl.Shapes
+{
+    public enum ShapeType : byte
+    {
+        Circle,
+        Rectangle,
+        Polygon
+    }
+}
