@@ -1,0 +1,7 @@
+namespace SerialPortWrapper
+{
+    public interface ICommand
+    {
+        byte[] Bytes { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace SerialPortWrapper
+{
+    public enum LinkType
+    {
+        Serial,
+        Bluetooth,
+        Gprs,
+        UartBootMode
+    }
+}
