@@ -5,7 +5,6 @@ using System.Xml;
 using System.Xml.Linq;
 using Configuration.Generator.Exceptions;
 using Configuration.Generator.Models;
-using FMB.Portation.Tools;
 using Jalterex.Functional;
 
 namespace Configuration.Generator

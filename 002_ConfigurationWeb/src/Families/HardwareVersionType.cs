@@ -1,0 +1,6 @@
+namespace Configuration.Generator.Families
+{
+    public class HardwareVersionType
+    {
+    }
+}

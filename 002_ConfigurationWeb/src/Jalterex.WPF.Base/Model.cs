@@ -1,0 +1,6 @@
+namespace Jalterex.WPF.Base
+{
+    public abstract class Model : BindableBase
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Configuration.Generator.Models
+{
+    public class BaseExtension
+    {
+    }
+}
