@@ -37,7 +37,7 @@ namespace FMB.Portation.Serialization
                 result.SpecId = specId;
             }
 
-            for (int i = 5; i < lines.Length - 1; i++)
+            for (int i = lines[5].StartsWith("specid", StringComparison.OrdinalIgnoreCase) ? 6 : 5; i < lines.Length - 1; i++)
             {
                 var line = lines[i];                
                 var keyValue = line.Split(Separator);
@@ -53,7 +53,7 @@ namespace FMB.Portation.Serialization
                 }
                 else
                 {
-                    Result.Fail("Failed to deserialize");
+                    return Result.Fail<ConfigurationPortation>("Failed to deserialize");
                 }
 
                 var pair = new ConfigurationPortationItem()
