@@ -270,6 +270,8 @@ namespace Jalterex.MapControl.MapControlWpf
         {
             //reset cursor
             Cursor = Cursors.Arrow;
+            TransformButton.Visibility = Visibility.Visible;
+            EditButton.Visibility = Visibility.Visible;
 
             _drawingMode = false;
             MapControl.EnableScrolling = true;
