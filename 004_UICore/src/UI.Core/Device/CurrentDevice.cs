@@ -2,6 +2,7 @@ using System;
 using Configuration.Generator;
 using UI.Core.Communication.DeviceExceptionalFeatures;
 using UI.Core.Conventions;
+using UI.Core.Helpers;
 
 namespace UI.Core.Device
 {
@@ -112,8 +113,8 @@ namespace UI.Core.Device
             Imei = string.Empty;
             ConfigurationVersion = new Version(configuration.SoftwareVersion);
             ActiveSim = 1;
-            Sim1Status = null;
-            Sim2Status = null;
+            Sim1Status = SimStatus.Unknown;
+            Sim2Status = SimStatus.Unknown;
             ActiveSimRetryLeft = 0;
             Supported = true;
             InfoAvailable = true;

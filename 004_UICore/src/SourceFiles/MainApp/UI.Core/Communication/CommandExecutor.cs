@@ -20,19 +20,14 @@ using UI.Core.Communication.ConnectionManagers;
 using UI.Core.Communication.Events;
 using UI.Core.Communication.Events.CertificateUpload;
 using UI.Core.Communication.Events.FileDownload;
-using UI.Core.Communication.Events.FileUpload;
-using UI.Core.Communication.Events.FirmwareUpdate;
-using UI.Core.Communication.Events.Sms;
 using UI.Core.Communication.Interfaces;
 using UI.Core.Communication.Models.FileManagement;
 using UI.Core.Conventions;
 using UI.Core.Device;
 using UI.Core.EventMessenger;
 using UI.Core.Factory;
-using UI.Core.Helpers.Encoders;
 using UI.Core.Helpers.Types;
 using UI.Core.Helpers.Writers;
-using UI.Core.Simulator;
 using Jalterex.Firmware;
 
 namespace UI.Core
@@ -82,7 +77,7 @@ namespace UI.Core
                         _serialPortManager.UpdateProtocolVersion(_currentDevice.ProtocolVersion);
                         _serialPortManager.UpdateStatusProtocolFeatures(_currentDevice.StatusProtocolFeatures);
                         return _serialPortManager;
-                    case ConnectionType.BlueTooth:
+                    case ConnectionType.Bluetooth:
                         _blueToothManager.UpdateProtocolVersion(_currentDevice.ProtocolVersion);
                         _blueToothManager.UpdateStatusProtocolFeatures(_currentDevice.StatusProtocolFeatures);
                         return _blueToothManager;
@@ -152,7 +147,7 @@ namespace UI.Core
 
             if (!_currentDevice.Initialized && !ignoreInitialization) return Result.Fail<DeviceInfo>("Device not connected");
 
-            if (_currentDevice.Connected) await OnDisconnectInternal(LinkCancellationToken(cancellationToken).Token).ConfigureAwait(false);
+            if (_currentDevice.Connected) await OnDisconnectInternal(cancellationToken).ConfigureAwait(false);
 
             return await ConnectionManager(false, _currentDevice.ConnectionType)
                     .OnSuccess(connectionManager => connectionManager.Connect(_currentDevice.Port, LinkCancellationToken(cancellationToken).Token))
@@ -445,19 +440,19 @@ namespace UI.Core
         {
             switch (args.State)
             {
-                case TransmissionState.Start:
+                case TransmissionState.Initializing:
                     ReadRecords?.Invoke(this, new ReadRecordsEventArgs(ReadRecordsState.Initializing));
                     break;
-                case TransmissionState.TotalRecordsCount:
+                case TransmissionState.TransmissionTotalDataCount:
                     ReadRecords?.Invoke(this, new ReadRecordsEventArgs(ReadRecordsState.TotalRecordsCount, args.Progress));
                     break;
-                case TransmissionState.CorruptedRecordsCount:
+                case TransmissionState.TransmissionCorruptedDataCount:
                     ReadRecords?.Invoke(this, new ReadRecordsEventArgs(ReadRecordsState.CorruptedRecordsCount, args.Progress));
                     break;
-                case TransmissionState.ValidRecordsCount:
+                case TransmissionState.TransmissionValidDataCount:
                     ReadRecords?.Invoke(this, new ReadRecordsEventArgs(ReadRecordsState.ValidRecordsCount, args.Progress));
                     break;
-                case TransmissionState.End:
+                case TransmissionState.TransmissionEnded:
                     ReadRecords?.Invoke(this, new ReadRecordsEventArgs(ReadRecordsState.TransmittionEnd));
                     break;
             }

@@ -1,0 +1,15 @@
+namespace UI.Core.Helpers
+{
+    /// <summary>
+    /// Firmware and hardware features of a device; all of them are on while no device limits them.
+    /// </summary>
+    public sealed class FwHwFeatures
+    {
+        public bool AllEnabled { get; private set; }
+
+        public void EnableAll()
+        {
+            AllEnabled = true;
+        }
+    }
+}
