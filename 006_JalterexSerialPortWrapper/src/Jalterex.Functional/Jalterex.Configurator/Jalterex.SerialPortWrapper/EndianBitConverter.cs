@@ -94,6 +94,7 @@ namespace SerialPortWrapper
         {
             if (IsLittleEndian)
             {
+                bytes = (byte[])bytes.Clone();
                 Array.Reverse(bytes);
             }
             return BitConverter.ToSingle(bytes, 0);
