@@ -56,19 +56,17 @@ namespace DevExpress.Xpf.Map
             foreach (var shape in Shapes)
             {
                 var points = shape.GetOutline().Select(Map.GeoToScreen).ToList();
-                if (points.Count == 0)
+                if (points.Count > 1)
                 {
-                    continue;
-                }
+                    var geometry = new StreamGeometry();
+                    using (var context = geometry.Open())
+                    {
+                        context.BeginFigure(points[0], true, true);
+                        context.PolyLineTo(points.Skip(1).ToList(), true, false);
+                    }
 
-                var geometry = new StreamGeometry();
-                using (var context = geometry.Open())
-                {
-                    context.BeginFigure(points[0], true, true);
-                    context.PolyLineTo(points.Skip(1).ToList(), true, false);
+                    drawingContext.DrawGeometry(ShapeFill, Equals(shape, SelectedItem) ? SelectedShapePen : ShapePen, geometry);
                 }
-
-                drawingContext.DrawGeometry(ShapeFill, Equals(shape, SelectedItem) ? SelectedShapePen : ShapePen, geometry);
 
                 if (shape is MapPolygon && editor?.Mode == MapEditorMode.Edit && editor.ActiveItems.Contains(shape))
                 {
