@@ -87,7 +87,7 @@ namespace UI.Core.Factory.Controls
                 case ControlType.Lls:
                     generatedControl = LlsControl.Create(uiControl);
                     break;
-                case ControlType.ComboBox:
+                case ControlType.DropDownList:
                     generatedControl = ComboBoxControl.Create(uiControl);
                     break;
                 case ControlType.BitMask:
@@ -102,7 +102,7 @@ namespace UI.Core.Factory.Controls
                 case ControlType.TableLabel:
                     generatedControl = new TableLabelControl(uiControl.Label);
                     break;
-                case ControlType.GroupControl:
+                case ControlType.Group:
                     generatedControl = new GroupControl(uiControl.Orientation)
                     {
                         Controls = GenerateNestedControls(uiControl.NestedControls)
@@ -126,7 +126,7 @@ namespace UI.Core.Factory.Controls
                 return ControlType.DynamicTable;
             }
 
-            if (uiControl.ControlType != ControlType.Unknown)
+            if (uiControl.ControlType != ControlType.Automatic)
             {
                 return uiControl.ControlType;
             }

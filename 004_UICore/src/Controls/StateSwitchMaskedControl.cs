@@ -38,7 +38,7 @@ namespace UI.Core.Factory.Controls
                 var mask = _mask;
                 if (mask.Length % 2 > 0)
                 {
-                    mask = mask.Insert(mask.Length - 1, "0");
+                    mask = mask.Insert(0, "0");
                 }
 
                 if (string.Equals(mask, "00", StringComparison.Ordinal))
@@ -46,7 +46,7 @@ namespace UI.Core.Factory.Controls
                     return;
                 }
 
-                var byteArray = Converters.StringToByteArray(mask);
+                var byteArray = Helpers.Converters.StringToByteArray(mask);
 
                 if (BitConverter.IsLittleEndian)
                 {

@@ -15,7 +15,7 @@ namespace UI.Core.Factory.Controls
             this.Collection.CollectionChanged += this.Collection_CollectionChanged;
         }
 
-        public override Configuration.Generator.Conventions.ControlType ControlType => Configuration.Generator.Conventions.ControlType.ComboBox;
+        public override Configuration.Generator.Conventions.ControlType ControlType => Configuration.Generator.Conventions.ControlType.DropDownList;
 
         private void Collection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {

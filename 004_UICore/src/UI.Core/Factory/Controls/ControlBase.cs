@@ -5,8 +5,6 @@ namespace UI.Core.Factory.Controls
 {
     using System.Windows;
     using global::UI.Core.EventMessenger;
-    using global::UI.Core.EventMessenger.Decorators;
-    using global::UI.Core.EventMessenger.DependencyObjects;
 
     public abstract class ControlBase : Jalterex.WPF.Base.ViewModel
     {

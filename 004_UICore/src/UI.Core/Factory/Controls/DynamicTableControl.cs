@@ -13,7 +13,7 @@ namespace UI.Core.Factory.Controls
 {
     public class DynamicTableControl : ControlBase
     {
-        public override ControlType ControlType => ControlType.Table;
+        public override ControlType ControlType => ControlType.DynamicTable;
 
         private DataTable _dataTable;
         public DataTable DataTable { get => _dataTable; set => SetProperty(ref _dataTable, value); }

@@ -17,7 +17,7 @@ namespace UI.Core.Factory.Controls
 {
     public class FileTransferControl : ControlBase, ILocalizable
     {
-        private readonly ICommunication _commandExecutor;
+        private readonly CommandExecutor _commandExecutor;
         private readonly string _extension;
         private readonly CurrentDevice _currentDevice = Jalterex.WPF.Base.ResourceLocator.Find<CurrentDevice>("CurrentDevice");
         private readonly string _fileInDevicePath;

@@ -157,6 +157,6 @@ namespace UI.Core.Factory.Controls
         /// <summary>
         /// Gets the type of the control.
         /// </summary>
-        public override ControlType ControlType => ControlType.ListControl;
+        public override ControlType ControlType => ControlType.List;
     }
 }

@@ -24,8 +24,8 @@ namespace UI.Core.Factory
 
 
                 var message = _ruleMessageCreator.Create(dependence.Message, ruleProperty.Id.ToString());
-                var header = message.Item1;
-                var body = message.Item2;
+                var header = message.Header;
+                var body = message.Body;
 
                 if (dependence.Action == null)
                 {
@@ -38,10 +38,10 @@ namespace UI.Core.Factory
                     {
                         switch (dependence.Action.Type)
                         {
-                            case ActionType.Reset:
+                            case ActionType.ResetToDefault:
                                 ruleProperty.ResetToDefault();
                                 break;
-                            case ActionType.Set:
+                            case ActionType.SetValue:
                                 ruleProperty.UpdateValue(dependence.Action.Value);
                                 break;
                         }
