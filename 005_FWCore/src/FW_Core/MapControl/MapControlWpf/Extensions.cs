@@ -14,7 +14,7 @@ namespace Jalterex.MapControl.MapControlWpf
             double difLat = center.Latitude - location.Latitude;
             double difLon = center.Longitude - location.Longitude;
 
-            Size size = new Size(Math.Abs(difLat), Math.Abs(difLon));
+            Size size = new Size(Math.Abs(difLon), Math.Abs(difLat));
             
             Size kilometersSize = layer.GeoToKilometersSize(center, size);
             double radius = Math.Sqrt(kilometersSize.Height * kilometersSize.Height + kilometersSize.Width * kilometersSize.Width);
