@@ -251,7 +251,7 @@ namespace UI.Core.Communication.ConnectionManagers
                     await TaskEx.Delay(TimeSpan.FromSeconds(1), cancellationToken).ConfigureAwait(false);
                 }
 
-                return default;
+                return Result.Fail<List<ResponseValue>>("Failed to read configuration");
             }
             finally
             {
@@ -532,7 +532,7 @@ namespace UI.Core.Communication.ConnectionManagers
                     return Result.Fail<string>("Invalid response");
                 }
 
-                var code = resultAsText.Replace("<UNLCKCODE>:", string.Empty);
+                var code = resultAsText.Replace("<UNLCKCODE>:", string.Empty).TrimEnd('\r');
 
                 return Result.Ok(code);
             }
@@ -613,7 +613,7 @@ namespace UI.Core.Communication.ConnectionManagers
             await _semaphore.WaitAsync().ConfigureAwait(false);
             try
             {
-                Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.Started));
+                Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.Initializing));
                 var totalRecordCount = 0L;
 
                 var result = await _commandFactory.CreateCommand(AdvancedCommand.CommandId.RequestAvlDataRecordsCount, timeoutOverride)
@@ -638,7 +638,7 @@ namespace UI.Core.Communication.ConnectionManagers
                 if (totalRecordCount == 0)
                     return Result.Fail("There are no records");
 
-                Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.Transferring, (int) totalRecordCount));
+                Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.TransmissionTotalDataCount, (int) totalRecordCount));
 
                 var imeiBytes = Encoding.ASCII.GetBytes(imei);
                 var doubleImeiBytes = new byte[imeiBytes.Length + 2];
@@ -669,7 +669,7 @@ namespace UI.Core.Communication.ConnectionManagers
                             break;
                         }
 
-                        Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.Reading, curr));
+                        Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.TransmissionCorruptedDataCount, curr));
                         recordsResult = await AdvancedReadInternal(getRecordsCommand.Value, new[] {getRecordsCommand.Value.ExpectedResponseId, AdvancedCommand.ResponseId.RecordsCount}, cancellationToken).ConfigureAwait(false);
                     }
 
@@ -689,7 +689,7 @@ namespace UI.Core.Communication.ConnectionManagers
                         return Result.Ok();
 
                     var writeCount = writer.Write(recordResult.Value.Payload);
-                    Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.Transferred, writeCount));
+                    Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.TransmissionValidDataCount, writeCount));
 
                     if (canDeleteRecords)
                     {
@@ -711,7 +711,7 @@ namespace UI.Core.Communication.ConnectionManagers
             }
             finally
             {
-                Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.Finished));
+                Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.TransmissionEnded));
                 _semaphore.Release();
                 writer?.Save();
                 Log.Debug("[Reading records] End");
@@ -768,7 +768,7 @@ namespace UI.Core.Communication.ConnectionManagers
                 {
                     await AdvancedReadInternal(command.Value, cancellationToken)
                         .OnFailure(() => responseFailed = true)
-                        .OnSuccess(response => Result.Ok(StatusDataResponse.GetValues(response)))
+                        .OnSuccess(response => Result.Ok(StatusDataResponse.GetValues(response, false)))
                         .OnSuccess(values => responseValues.AddRange(values))
                         .ConfigureAwait(false);
                     if(responseFailed)
@@ -1588,7 +1588,7 @@ namespace UI.Core.Communication.ConnectionManagers
         public async Task<Result> HandleFileDataSending(byte[] fileBytes, FileUploadInfo uploadInfo, CancellationToken cancellationToken)
         {
             var offset = 0;
-            var packetsBeforeAck = uploadInfo.NumberOfPacketsBeforeAck;
+            int packetsBeforeAck = uploadInfo.NumberOfPacketsBeforeAck;
             var packetNumber = 1;
             while (packetNumber <= uploadInfo.ExpectedDataPackets)
             {
@@ -1618,7 +1618,7 @@ namespace UI.Core.Communication.ConnectionManagers
                     }
                 }
 
-                if (packetNumber == uploadInfo.NumberOfPacketsBeforeAck)
+                if (packetNumber == packetsBeforeAck)
                     packetsBeforeAck += uploadInfo.NumberOfPacketsBeforeAck;
 
                 offset += uploadInfo.PayloadChunkSize;
@@ -1699,7 +1699,7 @@ namespace UI.Core.Communication.ConnectionManagers
             var bytes = new byte[count];
             Array.Copy(fileBytes, offset, bytes, 0, count);
 
-            return SendPacketToDevice(packetId, bytes, cancellationToken);
+            return SendPacketToDevice(System.Net.IPAddress.HostToNetworkOrder(packetId), bytes, cancellationToken);
         }
 
         public async Task<Result<DownloadItem>> DownloadFileFromPath(string filePath, CancellationToken cancellationToken, bool shouldReceiveAdditionalResponses = false)

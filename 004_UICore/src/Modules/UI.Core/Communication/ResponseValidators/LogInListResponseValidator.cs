@@ -1,7 +1,7 @@
 using System.Reflection;
 using FMB.Configurator.ResponseValidators;
 using log4net;
-using UI.Core.Helpers.Enums.AdvancedCommand;
+using static UI.Core.Helpers.Enums.AdvancedCommand;
 
 namespace UI.Core.Communication.ResponseValidators
 {

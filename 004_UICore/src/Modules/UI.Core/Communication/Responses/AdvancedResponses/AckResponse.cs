@@ -1,5 +1,5 @@
 using SerialPortWrapper;
-using UI.Core.Helpers.Enums.AdvancedCommand;
+using static UI.Core.Helpers.Enums.AdvancedCommand;
 
 namespace UI.Core.Communication.Responses.AdvancedResponses
 {

@@ -9,7 +9,7 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
     {
         #region Private Fields
 
-        private readonly Dictionary<AdvancedCommand.CommandId, Command> _commands;
+        private readonly Dictionary<Helpers.Enums.AdvancedCommand.CommandId, Command> _commands;
 
         #endregion Private Fields
 
@@ -20,58 +20,62 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
             var getStatus20 = new Version(0, 0);
             var protocol10 = new Version(0, 1);
 
-            _commands = new Dictionary<AdvancedCommand.CommandId, Command>
+            _commands = new Dictionary<Helpers.Enums.AdvancedCommand.CommandId, Command>
             {
                 // Base Status Command
-                { AdvancedCommand.CommandId.GetStatus, new Command(AdvancedCommand.ResponseId.StatusData, getStatus20, StatusProtocolFeatures.None) },
-                { AdvancedCommand.CommandId.ResetSentData, new Command(AdvancedCommand.ResponseId.ResetSentDataAck, getStatus20, StatusProtocolFeatures.None) },
-                { AdvancedCommand.CommandId.ResetReceivedData, new Command(AdvancedCommand.ResponseId.ResetReceivedDataAck, getStatus20, StatusProtocolFeatures.None) },
-                { AdvancedCommand.CommandId.ResetSmsRx, new Command(AdvancedCommand.ResponseId.ResetSentSmsAck, getStatus20, StatusProtocolFeatures.None) },
-                { AdvancedCommand.CommandId.ResetSmsTx, new Command(AdvancedCommand.ResponseId.ResetReceivedSmsAck, getStatus20, StatusProtocolFeatures.None) },
-                { AdvancedCommand.CommandId.FormatSdCard, new Command(AdvancedCommand.ResponseId.FormatSdAck, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.GetStatusData, new Command(Helpers.Enums.AdvancedCommand.ResponseId.StatusData, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.ClearTotalSentSentRecvBytes, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ResetSentDataAck, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.ClearTotalSentRecvRecvBytes, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ResetReceivedDataAck, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.ClearTotalSentSmsCount, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ResetSentSmsAck, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.ClearTotalRecvSmsCount, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ResetReceivedSmsAck, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.FormatMmcMicrosdCard, new Command(Helpers.Enums.AdvancedCommand.ResponseId.FormatSdAck, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.RequestAvlDataRecordsCount, new Command(Helpers.Enums.AdvancedCommand.ResponseId.Ack, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.RequestAvlDataRecords, new Command(Helpers.Enums.AdvancedCommand.ResponseId.Ack, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.DeleteAvlDataRecords, new Command(Helpers.Enums.AdvancedCommand.ResponseId.Ack, getStatus20, StatusProtocolFeatures.None) },
 
                 // Secure service Command
-                { AdvancedCommand.CommandId.QueryDeviceUnlockKeyword, new Command(AdvancedCommand.ResponseId.Ack, getStatus20, StatusProtocolFeatures.None) },
-                { AdvancedCommand.CommandId.DeviceUnlockKeyword, new Command(AdvancedCommand.ResponseId.Ack, getStatus20, StatusProtocolFeatures.None) },
-                { AdvancedCommand.CommandId.ManageDeviceUnlockPasswordSha1, new Command(AdvancedCommand.ResponseId.Ack, getStatus20, StatusProtocolFeatures.None) },
-                { AdvancedCommand.CommandId.LlsFuelIds, new Command(AdvancedCommand.ResponseId.LlsFuelIds, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.QueryDeviceUnlockKeyword, new Command(Helpers.Enums.AdvancedCommand.ResponseId.Ack, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.DeviceUnlockKeyword, new Command(Helpers.Enums.AdvancedCommand.ResponseId.Ack, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.ManageDeviceUnlockPasswordSha1, new Command(Helpers.Enums.AdvancedCommand.ResponseId.Ack, getStatus20, StatusProtocolFeatures.None) },
+                { Helpers.Enums.AdvancedCommand.CommandId.RequestLlsFuelIds, new Command(Helpers.Enums.AdvancedCommand.ResponseId.LlsFuelIds, getStatus20, StatusProtocolFeatures.None) },
 
                 // Protocol 1.0 Commands
-                { AdvancedCommand.CommandId.GetDeviceInfo, new Command(AdvancedCommand.ResponseId.DeviceInfoResponse, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
-                { AdvancedCommand.CommandId.GetGnssInfo, new Command(AdvancedCommand.ResponseId.GnssInfoResponse, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
-                { AdvancedCommand.CommandId.GetGsmInfo, new Command(AdvancedCommand.ResponseId.GsmInfoResponse, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
-                { AdvancedCommand.CommandId.GetIoInfo, new Command(AdvancedCommand.ResponseId.IoInfoResponse, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
-                { AdvancedCommand.CommandId.GetObdInfo, new Command(AdvancedCommand.ResponseId.ObdInfo, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
-                { AdvancedCommand.CommandId.GetLvcanInfo, new Command(AdvancedCommand.ResponseId.LvcanInfo, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
+                { Helpers.Enums.AdvancedCommand.CommandId.GetDeviceInfo, new Command(Helpers.Enums.AdvancedCommand.ResponseId.DeviceInfoResponse, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
+                { Helpers.Enums.AdvancedCommand.CommandId.GetGnssInfo, new Command(Helpers.Enums.AdvancedCommand.ResponseId.GnssInfoResponse, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
+                { Helpers.Enums.AdvancedCommand.CommandId.GetGsmInfo, new Command(Helpers.Enums.AdvancedCommand.ResponseId.GsmInfoResponse, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
+                { Helpers.Enums.AdvancedCommand.CommandId.RequestIoInfo, new Command(Helpers.Enums.AdvancedCommand.ResponseId.IoInfoResponse, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
+                { Helpers.Enums.AdvancedCommand.CommandId.RequestObdInfo, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ObdInfo, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
+                { Helpers.Enums.AdvancedCommand.CommandId.RequestLvcanInfo, new Command(Helpers.Enums.AdvancedCommand.ResponseId.LvcanInfo, protocol10, StatusProtocolFeatures.StatusProtocol10Commands) },
 
                 // BLE scan bluetooth commands
-                { AdvancedCommand.CommandId.ScanBtDevices, new Command(AdvancedCommand.ResponseId.ScanBtBleDevicesResponse, protocol10, StatusProtocolFeatures.BleScanEnabled) },
-                { AdvancedCommand.CommandId.ConnectToBtDevice, new Command(AdvancedCommand.ResponseId.ConnectToBtBleDevice, protocol10, StatusProtocolFeatures.BleScanEnabled) },
+                { Helpers.Enums.AdvancedCommand.CommandId.DiscoverBleDevices, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ScanBtBleDevicesResponse, protocol10, StatusProtocolFeatures.BleScanEnabled) },
+                { Helpers.Enums.AdvancedCommand.CommandId.GetBleServices, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ConnectToBtBleDevice, protocol10, StatusProtocolFeatures.BleScanEnabled) },
 
                 // Maintenance Commands
-                { AdvancedCommand.CommandId.StartReadAcc, new Command(AdvancedCommand.ResponseId.StartReadAcc, protocol10, StatusProtocolFeatures.Maintenance) },
-                { AdvancedCommand.CommandId.StopReadAcc, new Command(AdvancedCommand.ResponseId.StopReadAcc, protocol10, StatusProtocolFeatures.Maintenance) },
-                { AdvancedCommand.CommandId.GetAccResult, new Command(AdvancedCommand.ResponseId.GetAccResult, protocol10, StatusProtocolFeatures.Maintenance) },
-                { AdvancedCommand.CommandId.ToggleDout, new Command(AdvancedCommand.ResponseId.ToggleDout, protocol10, StatusProtocolFeatures.Maintenance) },
+                { Helpers.Enums.AdvancedCommand.CommandId.RequestAccelerationCapture, new Command(Helpers.Enums.AdvancedCommand.ResponseId.StartReadAcc, protocol10, StatusProtocolFeatures.Maintenance) },
+                { Helpers.Enums.AdvancedCommand.CommandId.StopAccelerationCapture, new Command(Helpers.Enums.AdvancedCommand.ResponseId.StopReadAcc, protocol10, StatusProtocolFeatures.Maintenance) },
+                { Helpers.Enums.AdvancedCommand.CommandId.UploadAccelerationData, new Command(Helpers.Enums.AdvancedCommand.ResponseId.GetAccResult, protocol10, StatusProtocolFeatures.Maintenance) },
+                { Helpers.Enums.AdvancedCommand.CommandId.DoutControl, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ToggleDout, protocol10, StatusProtocolFeatures.Maintenance) },
 
                 //File Management
-                { AdvancedCommand.CommandId.InitiateMqttWritingToFlash, new Command(AdvancedCommand.ResponseId.FileManagementRequestResponse, protocol10, StatusProtocolFeatures.Maintenance | StatusProtocolFeatures.Mqtt) },
-                { AdvancedCommand.CommandId.StartMqttDataFlash, new Command(AdvancedCommand.ResponseId.FileDataAckNack, protocol10, StatusProtocolFeatures.Maintenance | StatusProtocolFeatures.Mqtt) },
-                { AdvancedCommand.CommandId.StartDataDeviceFirmware, new Command(AdvancedCommand.ResponseId.FileDataAckNack, protocol10, StatusProtocolFeatures.Maintenance | StatusProtocolFeatures.Mqtt) },
+                { Helpers.Enums.AdvancedCommand.CommandId.FileManagement, new Command(Helpers.Enums.AdvancedCommand.ResponseId.FileManagementRequestResponse, protocol10, StatusProtocolFeatures.Maintenance | StatusProtocolFeatures.Mqtt) },
+                { Helpers.Enums.AdvancedCommand.CommandId.FileDataPacket, new Command(Helpers.Enums.AdvancedCommand.ResponseId.FileDataAckNack, protocol10, StatusProtocolFeatures.Maintenance | StatusProtocolFeatures.Mqtt) },
+                { Helpers.Enums.AdvancedCommand.CommandId.StartDataDeviceFirmware, new Command(Helpers.Enums.AdvancedCommand.ResponseId.FileDataAckNack, protocol10, StatusProtocolFeatures.Maintenance | StatusProtocolFeatures.Mqtt) },
+                { Helpers.Enums.AdvancedCommand.CommandId.FileDownloadCompleted, new Command(Helpers.Enums.AdvancedCommand.ResponseId.FileDownloadChunk, protocol10, StatusProtocolFeatures.Maintenance | StatusProtocolFeatures.Mqtt) },
 
                 //Dallas Temperature
-                { AdvancedCommand.CommandId.DallasTemperatureRead, new Command(AdvancedCommand.ResponseId.DallasTemperatureIds, protocol10, StatusProtocolFeatures.DallasTemperatureSensors) },
+                { Helpers.Enums.AdvancedCommand.CommandId.RequestDallasTemperatureIds, new Command(Helpers.Enums.AdvancedCommand.ResponseId.DallasTemperatureIds, protocol10, StatusProtocolFeatures.DallasTemperatureSensors) },
 
                 //Log In List
-                { AdvancedCommand.CommandId.LoginListQuery, new Command(AdvancedCommand.ResponseId.LoginListIds, protocol10, StatusProtocolFeatures.LogInList) },
+                { Helpers.Enums.AdvancedCommand.CommandId.RequestLoginListIds, new Command(Helpers.Enums.AdvancedCommand.ResponseId.LoginListIds, protocol10, StatusProtocolFeatures.LogInList) },
 
                 //Extended Features
-                { AdvancedCommand.CommandId.FmsGet, new Command(AdvancedCommand.ResponseId.FmsInfo, protocol10, StatusProtocolFeatures.FmsCommands) },
-                { AdvancedCommand.CommandId.CanFMBGet, new Command(AdvancedCommand.ResponseId.ManualCanInfo, protocol10, StatusProtocolFeatures.FmsCommands) },
-                { AdvancedCommand.CommandId.TCO12Get, new Command(AdvancedCommand.ResponseId.TachographInfo, protocol10, StatusProtocolFeatures.FmsCommands) },
+                { Helpers.Enums.AdvancedCommand.CommandId.FmsGet, new Command(Helpers.Enums.AdvancedCommand.ResponseId.FmsInfo, protocol10, StatusProtocolFeatures.FmsCommands) },
+                { Helpers.Enums.AdvancedCommand.CommandId.CanFMBGet, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ManualCanInfo, protocol10, StatusProtocolFeatures.FmsCommands) },
+                { Helpers.Enums.AdvancedCommand.CommandId.TCO12Get, new Command(Helpers.Enums.AdvancedCommand.ResponseId.TachographInfo, protocol10, StatusProtocolFeatures.FmsCommands) },
 
                 // Extended Status Data
-                { AdvancedCommand.CommandId.GetExtendedStatusData, new Command(AdvancedCommand.ResponseId.ExtendedStatusData, protocol10, StatusProtocolFeatures.ExtendedStatusData) },
+                { Helpers.Enums.AdvancedCommand.CommandId.GetExtendedStatusData, new Command(Helpers.Enums.AdvancedCommand.ResponseId.ExtendedStatusData, protocol10, StatusProtocolFeatures.ExtendedStatusData) },
             };
         }
 
@@ -79,7 +83,7 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
 
         #region Public Methods
 
-        public AdvancedCommand.ResponseId? Response(AdvancedCommand.CommandId id, Version version, StatusProtocolFeatures features)
+        public Helpers.Enums.AdvancedCommand.ResponseId? Response(Helpers.Enums.AdvancedCommand.CommandId id, Version version, StatusProtocolFeatures features)
         {
             if (_commands.TryGetValue(id, out Command command))
             {
@@ -100,7 +104,7 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
         {
             #region Private Fields
 
-            public readonly AdvancedCommand.ResponseId Response;
+            public readonly Helpers.Enums.AdvancedCommand.ResponseId Response;
 
             public readonly Version Version;
 
@@ -110,7 +114,7 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
 
             #region Public Constructors
 
-            public Command(AdvancedCommand.ResponseId response, Version version, StatusProtocolFeatures features)
+            public Command(Helpers.Enums.AdvancedCommand.ResponseId response, Version version, StatusProtocolFeatures features)
             {
                 Response = response;
                 Version = version;

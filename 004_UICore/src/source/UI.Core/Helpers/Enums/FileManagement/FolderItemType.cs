@@ -1,0 +1,8 @@
+namespace UI.Core.Helpers.Enums.FileManagement
+{
+    public enum FolderItemType
+    {
+        File,
+        Directory
+    }
+}
