@@ -1,0 +1,59 @@
+// Stands in for the tracker device: started by hand, it prints the port path to open and serves until Ctrl+C.
+// Arguments: [--tcp <port>] [--host <loopback name>] [--data <directory with parameters.txt and info.txt>]
+using System;
+using System.Globalization;
+using System.Threading;
+
+namespace DeviceStandIn
+{
+    internal static class Program
+    {
+        private const string DefaultHost = "localhost";
+
+        private static int Main(string[] args)
+        {
+            string data = null;
+            string host = DefaultHost;
+            int? port = null;
+            for (var i = 0; i + 1 < args.Length; i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--tcp":
+                        port = int.Parse(args[i + 1], CultureInfo.InvariantCulture);
+                        break;
+                    case "--host":
+                        host = args[i + 1];
+                        break;
+                    case "--data":
+                        data = args[i + 1];
+                        break;
+                    default:
+                        Console.Error.WriteLine("Arguments: [--tcp <port>] [--host <loopback name>] [--data <directory>]");
+                        return 1;
+                }
+            }
+
+            using (var device = TrackerStandIn.Start(data))
+            {
+                Console.WriteLine($"Device stand-in serving on {device.PortName}");
+                if (port != null)
+                {
+                    var endPoint = device.ListenTcp(host, port.Value);
+                    Console.WriteLine($"and on {host}:{endPoint.Port}");
+                }
+
+                Console.WriteLine("Ctrl+C stops it.");
+                var stop = new ManualResetEventSlim();
+                Console.CancelKeyPress += (sender, e) =>
+                {
+                    e.Cancel = true;
+                    stop.Set();
+                };
+                stop.Wait();
+            }
+
+            return 0;
+        }
+    }
+}
