@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using SerialPortWrapper;
 using UI.Core.Conventions;
+using UI.Core.Helpers;
 
 namespace UI.Core.Communication
 {
@@ -48,6 +49,8 @@ namespace UI.Core.Communication
             SupportXimMinification = Slot(15) == "1";
             ProtocolVersion = ToVersion(Slot(16));
             StatusProtocolFeatures = (StatusProtocolFeatures)ToInt(Slot(17));
+            FwHwFeatures = new FwHwFeatures();
+            FwHwFeatures.EnableAll();
         }
 
         /// <summary>
@@ -95,6 +98,11 @@ namespace UI.Core.Communication
         public Version ProtocolVersion { get; }
 
         public StatusProtocolFeatures StatusProtocolFeatures { get; }
+
+        /// <summary>
+        /// The device reports no feature limits: all features are on.
+        /// </summary>
+        public FwHwFeatures FwHwFeatures { get; }
 
         private string Slot(int slot)
         {
