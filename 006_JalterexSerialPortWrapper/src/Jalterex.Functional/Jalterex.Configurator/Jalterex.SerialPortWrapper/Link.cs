@@ -6,5 +6,10 @@ namespace SerialPortWrapper
         {
             return new SerialLink();
         }
+
+        public static ILink BlueTooth()
+        {
+            return new BluetoothLink();
+        }
     }
 }
