@@ -25,7 +25,8 @@ namespace InTheHand.Net.Bluetooth
         {
             Task.Run(async () =>
             {
-                BluetoothDeviceInfo[] devices;
+                BluetoothDeviceInfo[] devices = null;
+                Exception error = null;
 
                 try
                 {
@@ -39,15 +40,17 @@ namespace InTheHand.Net.Bluetooth
                 }
                 catch (Exception ex)
                 {
-                    DiscoverDevicesComplete?.Invoke(this, new DiscoverDevicesEventArgs(null, ex, userState));
-                    return;
+                    error = ex;
                 }
 
-                DiscoverDevicesProgress?.Invoke(this, new DiscoverDevicesEventArgs(devices, null, userState));
+                if (error == null)
+                {
+                    DiscoverDevicesProgress?.Invoke(this, new DiscoverDevicesEventArgs(devices, null, userState));
+                }
 
                 await Task.Delay(InquiryLength).ConfigureAwait(false);
 
-                DiscoverDevicesComplete?.Invoke(this, new DiscoverDevicesEventArgs(devices, null, userState));
+                DiscoverDevicesComplete?.Invoke(this, new DiscoverDevicesEventArgs(devices, error, userState));
             });
         }
     }
