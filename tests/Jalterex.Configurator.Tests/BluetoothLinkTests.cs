@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using DeviceStandIn;
 using InTheHand.Net.Bluetooth;
 using UI.Core.Communication.ConnectionManagers;
+using UI.Core.DiscoveringServices.Bluetooth;
 using Xunit;
 
 namespace Jalterex.Configurator.Tests
@@ -49,6 +50,23 @@ namespace Jalterex.Configurator.Tests
 
             Assert.Equal(_device.State.Imei, info.Value.Imei);
             Assert.False(manager.Link.LinkCreated);
+        }
+
+        [Fact]
+        public async Task DiscoveryKeepsTheTrackersOnlyKeyedByAddress()
+        {
+            var setting = Environment.GetEnvironmentVariable(BluetoothRadio.DevicesSetting);
+            Environment.SetEnvironmentVariable(BluetoothRadio.DevicesSetting, $"{setting};AA:BB:CC:DD:EE:FF {_device.ListenTcp("localhost", 0)} 200404");
+            var monitor = new BluetoothDeviceMonitor();
+
+            monitor.Resume();
+            for (int i = 0; i < 50 && monitor.Devices().Count == 0; i++)
+            {
+                await Task.Delay(100);
+            }
+            monitor.Stop();
+
+            Assert.Equal(new[] { "001122334455" }, monitor.Devices());
         }
 
         [Fact]
