@@ -2,6 +2,8 @@ using FMB.Configurator.ResponseValidators;
 using UI.Core.Communication.ResponseHandlers;
 using UI.Core.Communication.ResponseParsers;
 using UI.Core.Communication.ResponseValidators;
+using UI.Core.Controls.Dependencies;
+using UI.Core.Factory;
 using Unity;
 
 namespace UI.Core.Container
@@ -19,6 +21,8 @@ namespace UI.Core.Container
             container.RegisterType<ILogInListResponseValidator, LogInListResponseValidator>();
             container.RegisterType<ILogInListResponseParser, LogInListResponseParser>();
             container.RegisterType<ILogInListResponseHandler, LogInListResponseHandler>();
+            container.RegisterType<IRuleDependencyCreator, RuleDependencyCreator>();
+            container.RegisterType<IVisibilityDependence, VisibilityDependence>();
             return container;
         }
     }
