@@ -1,6 +1,7 @@
 // Stands in for the tracker device: one connection to it. Splits the incoming bytes into text commands (ending in \r)
 // and binary frames (starting with the protocol id), answers them from the shared state, and sends log lines while
-// logging is on. It knows nothing of the transport: bytes come in through Receive and go out through the write callback.
+// logging is on. It knows nothing of the transport: bytes come in through Receive and go out through the write callback;
+// the transport calls Closed when the other end closes the port, which ends a configuration session.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,6 +39,9 @@ namespace DeviceStandIn
             _logTimer = new Timer(_ => SendLogLine(), null, LogInterval, LogInterval);
         }
 
+        // Between ":cfg_connect" and ":cfg_disconnect", a reboot or the port's closing.
+        public bool InSession { get; set; }
+
         public void Receive(byte[] data, int count)
         {
             lock (_state)
@@ -46,6 +50,15 @@ namespace DeviceStandIn
                 while (TakeRequest())
                 {
                 }
+            }
+        }
+
+        public void Closed()
+        {
+            lock (_state)
+            {
+                InSession = false;
+                _input.Clear();
             }
         }
 

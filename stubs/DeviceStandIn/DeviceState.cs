@@ -87,8 +87,6 @@ namespace DeviceStandIn
 
         public int UartBootModeStatus { get; set; }
 
-        public bool InSession { get; set; }
-
         public bool LogEnabled { get; set; }
 
         public List<string> LogLines { get; } = new List<string>
@@ -227,7 +225,7 @@ namespace DeviceStandIn
         public Dictionary<byte, string> CertificatePaths { get; } = new Dictionary<byte, string>
         {
             [2] = "/cert/root.pem",
-            [3] = "/cert/device.pem",
+            [3] = "/cert/device.crt",
             [4] = "/cert/device.key"
         };
 

@@ -111,6 +111,11 @@ namespace DeviceStandIn
                 }
 
                 var hungUp = (descriptors[0].ReturnedEvents & PollHangUp) != 0;
+                if (hungUp && _connected)
+                {
+                    _session.Closed();
+                }
+
                 _connected = !hungUp;
                 if ((descriptors[0].ReturnedEvents & PollIn) != 0)
                 {
