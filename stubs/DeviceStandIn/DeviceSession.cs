@@ -1,7 +1,7 @@
 // Stands in for the tracker device: one connection to it. Splits the incoming bytes into text commands (ending in \r)
 // and binary frames (starting with the protocol id), answers them from the shared state, and sends log lines while
 // logging is on. It knows nothing of the transport: bytes come in through Receive and go out through the write callback;
-// the transport calls Closed when the other end closes the port, which ends a configuration session.
+// the transport calls Closed when the other end closes the port, which drops a request left half received.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,9 +39,6 @@ namespace DeviceStandIn
             _logTimer = new Timer(_ => SendLogLine(), null, LogInterval, LogInterval);
         }
 
-        // Between ":cfg_connect" and ":cfg_disconnect", a reboot or the port's closing.
-        public bool InSession { get; set; }
-
         public void Receive(byte[] data, int count)
         {
             lock (_state)
@@ -57,7 +54,6 @@ namespace DeviceStandIn
         {
             lock (_state)
             {
-                InSession = false;
                 _input.Clear();
             }
         }
@@ -89,11 +85,7 @@ namespace DeviceStandIn
                 }
 
                 var frame = Take(length);
-                if (!_state.Silent)
-                {
-                    _binary.Handle(frame);
-                }
-
+                Answer(() => _binary.Handle(frame));
                 return true;
             }
 
@@ -104,12 +96,26 @@ namespace DeviceStandIn
             }
 
             var line = Encoding.ASCII.GetString(Take(end + 1), 0, end);
-            if (!_state.Silent)
+            Answer(() => _text.Handle(line));
+            return true;
+        }
+
+        // A request the device cannot read (a payload too short for its command) gets no answer.
+        private void Answer(Action handle)
+        {
+            if (_state.Silent)
             {
-                _text.Handle(line);
+                return;
             }
 
-            return true;
+            try
+            {
+                handle();
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is FormatException)
+            {
+                Console.Error.WriteLine($"Device stand-in dropped a request: {e.Message}");
+            }
         }
 
         // True also for the first bytes of a frame still on their way.

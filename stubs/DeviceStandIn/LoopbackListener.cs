@@ -40,7 +40,8 @@ namespace DeviceStandIn
                 {
                     _client = _listener.AcceptTcpClient();
                     var stream = _client.GetStream();
-                    using (var session = new DeviceSession(_state, bytes => Write(stream, bytes), () => _client.Connected))
+                    var open = true;
+                    using (var session = new DeviceSession(_state, bytes => Write(stream, bytes), () => open))
                     {
                         var buffer = new byte[4096];
                         int count;
@@ -48,6 +49,8 @@ namespace DeviceStandIn
                         {
                             session.Receive(buffer, count);
                         }
+
+                        open = false;
                     }
                 }
                 catch (Exception) when (_disposed)

@@ -1,6 +1,5 @@
 // Stands in for the tracker device: its text commands (":cfg_...", ":sec_...", ".log:...", ...), each answered with
-// one line ending in \r (none for ".log:1", ".reset" and ":cfg_disconnect", nor for ".log:0" within a configuration
-// session: the client reads that answer only on a port it opened without ":cfg_connect").
+// one line ending in \r (none for ".log:1", ".reset" and ":cfg_disconnect"). ":cfg_connect" stops the log output.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -55,12 +54,10 @@ namespace DeviceStandIn
             switch (name)
             {
                 case ":cfg_connect":
-                    _session.InSession = true;
                     _state.LogEnabled = false;
                     _state.Authorized = !_state.KeywordSet;
                     return "<CFG_CONNECT>\r";
                 case ":cfg_disconnect":
-                    _session.InSession = false;
                     return null;
                 case ":cfg_info":
                     return Info();
@@ -94,7 +91,7 @@ namespace DeviceStandIn
                     return Unlock(argument);
                 case ".log:0":
                     _state.LogEnabled = false;
-                    return _session.InSession ? null : "<LOG>:0\r";
+                    return "<LOG>:0\r";
                 case ".log:1":
                     _state.LogEnabled = true;
                     return null;
@@ -157,7 +154,6 @@ namespace DeviceStandIn
         private void Reboot()
         {
             _state.Parameters = new Dictionary<int, string>(_state.SavedParameters);
-            _session.InSession = false;
             _state.LogEnabled = false;
             _state.Authorized = !_state.KeywordSet;
             _state.BluetoothScanning = false;
