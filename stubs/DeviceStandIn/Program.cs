@@ -36,11 +36,10 @@ namespace DeviceStandIn
 
             using (var device = TrackerStandIn.Start(data))
             {
-                Console.WriteLine($"Device stand-in serving on {device.PortName}");
+                Console.WriteLine($"Device stand-in serving on {device.PortName ?? "no pseudo-terminal here"}");
                 if (port != null)
                 {
-                    var endPoint = device.ListenTcp(host, port.Value);
-                    Console.WriteLine($"and on {host}:{endPoint.Port}");
+                    Console.WriteLine($"and on {device.ListenTcp(host, port.Value)}");
                 }
 
                 Console.WriteLine("Ctrl+C stops it.");

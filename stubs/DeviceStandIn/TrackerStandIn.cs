@@ -1,5 +1,5 @@
 // Stands in for the tracker device: the device itself. It serves its protocol on a pseudo-terminal (PortName, opened by
-// the program like a COM port) and, when asked, on a loopback TCP endpoint too; both reach the same State.
+// the program like a COM port; none on Windows) and, when asked, on a loopback TCP endpoint too; both reach the same State.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,7 @@ namespace DeviceStandIn
         private TrackerStandIn(DeviceState state)
         {
             State = state;
-            _terminal = new PseudoTerminal(state);
+            _terminal = OperatingSystem.IsWindows() ? null : new PseudoTerminal(state);
         }
 
         // Where parameters.txt and info.txt are copied beside the assembly.
@@ -28,7 +28,7 @@ namespace DeviceStandIn
 
         public DeviceState State { get; }
 
-        public string PortName => _terminal.PortName;
+        public string PortName => _terminal?.PortName;
 
         // Serves the same device on host (a loopback name) and port (0 picks a free one); returns the endpoint.
         public IPEndPoint ListenTcp(string host, int port)
@@ -45,7 +45,7 @@ namespace DeviceStandIn
                 listener.Dispose();
             }
 
-            _terminal.Dispose();
+            _terminal?.Dispose();
         }
     }
 }
