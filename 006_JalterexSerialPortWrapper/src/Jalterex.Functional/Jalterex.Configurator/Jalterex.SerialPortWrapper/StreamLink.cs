@@ -42,6 +42,11 @@ namespace SerialPortWrapper
 
         public Task<Result> OpenAsync(string target, CancellationToken cancellationToken)
         {
+            if (Connected && Address == target)
+            {
+                return Task.FromResult(Result.Ok());
+            }
+
             try
             {
                 _pending.Clear();
@@ -85,6 +90,7 @@ namespace SerialPortWrapper
 
         public async Task<Result> WriteAsync(ICommand command, CancellationToken cancellationToken = default)
         {
+            DiscardUnread();
             return await this.WriteAsync(command.Bytes, cancellationToken).ConfigureAwait(false)
                 ? Result.Ok()
                 : Result.Fail($"Failed to write to {Address}");
@@ -149,6 +155,17 @@ namespace SerialPortWrapper
                 }
 
                 Log.Debug($"Skipped a frame of another request: {EndianBitConverter.ToHexString(frame.Binary)}");
+            }
+        }
+
+        // What is left unread of earlier answers (a reply nobody waited for) is not the next command's answer.
+        private void DiscardUnread()
+        {
+            _pending.Clear();
+            var buffer = new byte[4096];
+            while (Connected && DataAvailable)
+            {
+                Stream.Read(buffer, 0, buffer.Length);
             }
         }
 
