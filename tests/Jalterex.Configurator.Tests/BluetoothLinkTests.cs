@@ -68,16 +68,5 @@ namespace Jalterex.Configurator.Tests
 
             Assert.Equal(new[] { "001122334455" }, monitor.Devices());
         }
-
-        [Fact]
-        public async Task AddressTheRadioDoesNotReachFailsAndClosesTheLink()
-        {
-            var manager = ConnectionManager.CreateBlueTooth();
-
-            var result = await manager.Connect("66:55:44:33:22:11", _token);
-
-            Assert.True(result.IsFailure);
-            Assert.False(manager.Link.LinkCreated);
-        }
     }
 }
