@@ -32,12 +32,6 @@ namespace Jalterex.FirmwareUpdater
                 .ToDictionary(x => x[0].Trim(), x => x.Length == 2 ? x[1].Trim() : string.Empty);
 
             var image = new ArraySegment<byte>(bytes, headerLength + HeaderEnd.Length, bytes.Length - headerLength - HeaderEnd.Length);
-            var frames = new List<ArraySegment<byte>>();
-
-            for (int offset = 0; offset < image.Count; offset += FrameSize)
-            {
-                frames.Add(image.Slice(offset, Math.Min(FrameSize, image.Count - offset)));
-            }
 
             return new FrameContainer(
                 Version.Parse(properties["Version"]),
@@ -47,7 +41,20 @@ namespace Jalterex.FirmwareUpdater
                 List(properties, "Devices").ToList(),
                 List(properties, "Firmwares").Select(Version.Parse).ToList(),
                 properties,
-                frames);
+                Frames(image));
+        }
+
+        // The image cut into the frames it is sent in.
+        public static List<ArraySegment<byte>> Frames(ArraySegment<byte> image)
+        {
+            var frames = new List<ArraySegment<byte>>();
+
+            for (int offset = 0; offset < image.Count; offset += FrameSize)
+            {
+                frames.Add(image.Slice(offset, Math.Min(FrameSize, image.Count - offset)));
+            }
+
+            return frames;
         }
 
         private static IEnumerable<string> List(Dictionary<string, string> properties, string key)

@@ -36,12 +36,14 @@ namespace Jalterex.FirmwareUpdater
                 }
 
                 if (!slots.TryGetValue("4", out var imei) || !slots.TryGetValue("3", out var hardwareVersion)
-                    || !slots.TryGetValue("0", out var firmwareVersion) || !slots.TryGetValue("14", out var specId))
+                    || !slots.TryGetValue("0", out var firmwareVersionText) || !slots.TryGetValue("14", out var specIdText)
+                    || !Version.TryParse(firmwareVersionText, out var firmwareVersion)
+                    || !int.TryParse(specIdText, NumberStyles.Integer, CultureInfo.InvariantCulture, out var specId))
                 {
                     throw new DeviceNotConnectedException($"No device info on {port.Address}.");
                 }
 
-                return new Device(imei, hardwareVersion, Version.Parse(firmwareVersion), int.Parse(specId, CultureInfo.InvariantCulture));
+                return new Device(imei, hardwareVersion, firmwareVersion, specId);
             }
             finally
             {

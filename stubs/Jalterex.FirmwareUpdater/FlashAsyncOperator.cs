@@ -38,10 +38,13 @@ namespace Jalterex.FirmwareUpdater
 
                 events.Raise(new FlashOperationStartEventArgs(FlashOperationState.TransmittionStart));
 
-                for (int index = 0; index < container.Frames.Count; index++)
+                // The frames are cut from the image sent, which may be a minified copy of the file's.
+                var frames = ContainerLoader.Frames(container.Image);
+
+                for (int index = 0; index < frames.Count; index++)
                 {
-                    await ExpectAsync(port, $":fw_data:{index}:{Convert.ToHexString(container.Frames[index])}", $"<FW_DATA>:{index}", timeout, cancellationToken).ConfigureAwait(false);
-                    events.Raise(new FlashOperationProgressEventArgs(FlashOperationState.Transmiting, index + 1, container.Frames.Count));
+                    await ExpectAsync(port, $":fw_data:{index}:{Convert.ToHexString(frames[index])}", $"<FW_DATA>:{index}", timeout, cancellationToken).ConfigureAwait(false);
+                    events.Raise(new FlashOperationProgressEventArgs(FlashOperationState.Transmiting, index + 1, frames.Count));
                 }
 
                 var crc = Crc16.ComputeChecksum(container.Image.ToArray());
