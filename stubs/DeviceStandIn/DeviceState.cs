@@ -20,7 +20,8 @@ namespace DeviceStandIn
         public const uint SentSmsCounterId = 203;
         public const uint ReceivedSmsCounterId = 204;
 
-        // cfg_info slot of the IMEI (DeviceInfo's numbering).
+        // cfg_info slots of the firmware version and the IMEI (DeviceInfo's numbering).
+        public const int FirmwareVersionSlot = 0;
         public const int ImeiSlot = 4;
 
         public static DeviceState Load(string dataDirectory)
@@ -86,6 +87,13 @@ namespace DeviceStandIn
         }
 
         public int UartBootModeStatus { get; set; }
+
+        // Firmware update: the announced image length and the frames received so far (no image while none runs).
+        public int FirmwareImageLength { get; set; }
+
+        public List<byte> FirmwareImage { get; set; }
+
+        public int FirmwareFramesReceived { get; set; }
 
         public bool LogEnabled { get; set; }
 

@@ -1,9 +1,12 @@
-// Stands in for the tracker device: its text commands (":cfg_...", ":sec_...", ".log:...", ...), each answered with
-// one line ending in \r (none for ".log:1", ".reset" and ":cfg_disconnect"). ":cfg_connect" stops the log output.
+// Stands in for the tracker device: its text commands (":cfg_...", ":sec_...", ".log:...", its boot loader's ":fw_...",
+// ...), each answered with one line ending in \r (none for ".log:1", ".reset" and ":cfg_disconnect"). ":cfg_connect"
+// stops the log output.
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using SerialPortWrapper;
 
 namespace DeviceStandIn
 {
@@ -100,6 +103,12 @@ namespace DeviceStandIn
                     return null;
                 case ".run_uart_boot_mode?":
                     return $"<UPDATEFWST>:{_state.UartBootModeStatus}\r";
+                case ":fw_update":
+                    return StartFirmwareUpdate(argument);
+                case ":fw_data":
+                    return FirmwareData(argument.Split(':'));
+                case ":fw_end":
+                    return EndFirmwareUpdate(argument);
                 default:
                     return null;
             }
@@ -159,6 +168,48 @@ namespace DeviceStandIn
             _state.BluetoothScanning = false;
             _state.PairingDevice = null;
             _state.AccCapturing = false;
+        }
+
+        // "<image length>": the boot loader takes an image of that length, in frames.
+        private string StartFirmwareUpdate(string argument)
+        {
+            var started = int.TryParse(argument, NumberStyles.None, CultureInfo.InvariantCulture, out var length) && length > 0;
+            _state.FirmwareImageLength = length;
+            _state.FirmwareImage = started ? new List<byte>() : null;
+            _state.FirmwareFramesReceived = 0;
+            return $"<FW_UPDATE>:{Flag(started)}\r";
+        }
+
+        // "<frame index>:<hex>": frames are taken in order; answers the index of the last frame it holds.
+        private string FirmwareData(string[] fields)
+        {
+            if (_state.FirmwareImage != null && fields.Length == 2 && fields[0] == _state.FirmwareFramesReceived.ToString(CultureInfo.InvariantCulture))
+            {
+                _state.FirmwareImage.AddRange(Convert.FromHexString(fields[1]));
+                _state.FirmwareFramesReceived++;
+            }
+
+            return $"<FW_DATA>:{_state.FirmwareFramesReceived - 1}\r";
+        }
+
+        // "<CRC-16 of the image, hex>": a whole image with that CRC is installed and the device restarts with it,
+        // reporting the firmware version the image names in its first line.
+        private string EndFirmwareUpdate(string argument)
+        {
+            var image = _state.FirmwareImage?.ToArray() ?? new byte[0];
+            var end = Array.IndexOf(image, (byte)'\n');
+            var version = end < 0 ? string.Empty : Encoding.ASCII.GetString(image, 0, end).Trim();
+            var installed = _state.FirmwareImage != null && image.Length == _state.FirmwareImageLength
+                && ushort.TryParse(argument, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var crc) && crc == Crc16.ComputeChecksum(image)
+                && Version.TryParse(version, out _);
+            _state.FirmwareImage = null;
+            if (installed)
+            {
+                _state.Info[DeviceState.FirmwareVersionSlot] = version;
+                Reboot();
+            }
+
+            return $"<FW_END>:{Flag(installed)}\r";
         }
 
         // "<SECSTAT>result,keyword set,authorized,locked,attempts left".
