@@ -23,7 +23,9 @@ namespace Jalterex.Configurator.Tests
             Assert.Equal(0x1234, EndianBitConverter.ToUInt16(bytes, 3));
             Assert.Equal(-2, EndianBitConverter.ToInt16(bytes, 1));
             Assert.Equal(unchecked((int)0xFFFE1234), EndianBitConverter.ToInt32(bytes, 1));
-            Assert.Equal(1.0f, EndianBitConverter.ToSingle(new byte[] { 0x3F, 0x80, 0, 0 }));
+            var single = new byte[] { 0x3F, 0x80, 0, 0 };
+            Assert.Equal(1.0f, EndianBitConverter.ToSingle(single));
+            Assert.Equal(new byte[] { 0x3F, 0x80, 0, 0 }, single);
             Assert.Equal(1.0, EndianBitConverter.ToDouble(new byte[] { 0x3F, 0xF0, 0, 0, 0, 0, 0, 0 }));
             Assert.Equal("0x0ABC", EndianBitConverter.ToHexString(new byte[] { 0x0A, 0xBC }));
             Assert.Equal(string.Empty, EndianBitConverter.ToHexString(new byte[0]));

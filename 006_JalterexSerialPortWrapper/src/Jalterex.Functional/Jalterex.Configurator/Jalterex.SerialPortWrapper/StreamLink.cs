@@ -49,6 +49,7 @@ namespace SerialPortWrapper
 
             try
             {
+                Close();
                 _pending.Clear();
                 Open(target);
                 Address = target;
