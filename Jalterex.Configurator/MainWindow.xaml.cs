@@ -66,7 +66,14 @@ namespace Jalterex.Configurator
                 return;
             }
 
-            device.UpdateDeviceInfo(deviceInfo.Value);
+            var updated = device.UpdateDeviceInfo(deviceInfo.Value);
+
+            if (updated.IsFailure)
+            {
+                Notify(updated);
+                return;
+            }
+
             _currentDevice.InitializeOnline(device);
             _currentDevice.ProtocolVersion = deviceInfo.Value.ProtocolVersion;
             _currentDevice.StatusProtocolFeatures = deviceInfo.Value.StatusProtocolFeatures;
@@ -104,7 +111,15 @@ namespace Jalterex.Configurator
                 await Disconnect();
             }
 
-            _currentDevice.InitializeOffline(ConfigurationCatalogue.Find(model));
+            var configuration = ConfigurationCatalogue.Find(model);
+
+            if (configuration == null)
+            {
+                Notify(Result.Fail($"The configuration of {model} can't be read"));
+                return;
+            }
+
+            _currentDevice.InitializeOffline(configuration);
             _currentDevice.SetConfigurationTypeOffline();
 
             OpenConfiguration(ConfigurationCatalogue.Load(model));
@@ -125,7 +140,7 @@ namespace Jalterex.Configurator
             PropertyVault.Default.Clear();
             PropertyVault.Default.ClearDependenciesList();
 
-            Views.ItemsSource = configuration.Value.ViewConfigurations
+            Views.ItemsSource = configuration.Value.GeneratedViewsList
                 .Select(view => new KeyValuePair<string, ObservableCollection<ControlBase>>(view.Name, Generators.GenerateControls(view.UiControls)))
                 .ToList();
 
