@@ -1,3 +1,4 @@
+using System.Windows;
 using Configuration.Generator.Shared.XmlModels;
 using UI.Core.Converters;
 using UI.Core.EventMessenger;
@@ -23,13 +24,13 @@ namespace UI.Core.Controls.Dependencies
             if (!string.IsNullOrEmpty(uiControl.VisibilityDependOnValues))
             {
                 Messenger.Instance.Subscribe(control, c => c.Visibility, dependOnId,
-                    new VisibilityControlConverter(true), uiControl.VisibilityDependOnValues);
+                    new ListedValueConverter(Visibility.Visible, Visibility.Collapsed), uiControl.VisibilityDependOnValues);
             }
 
             if (!string.IsNullOrEmpty(uiControl.InvisibilityDependOnValues))
             {
                 Messenger.Instance.Subscribe(control, c => c.Visibility, dependOnId,
-                    new VisibilityControlConverter(false), uiControl.InvisibilityDependOnValues);
+                    new ListedValueConverter(Visibility.Collapsed, Visibility.Visible), uiControl.InvisibilityDependOnValues);
             }
 
             if (!string.IsNullOrEmpty(uiControl.DisableOnValues))
@@ -41,7 +42,7 @@ namespace UI.Core.Controls.Dependencies
             if (!string.IsNullOrEmpty(uiControl.EnableOnValues))
             {
                 Messenger.Instance.Subscribe(control, c => c.Disabled, dependOnId,
-                    new EnableControlConverter(), uiControl.EnableOnValues);
+                    new ListedValueConverter(false, true), uiControl.EnableOnValues);
             }
         }
     }
