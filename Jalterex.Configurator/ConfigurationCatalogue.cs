@@ -37,16 +37,16 @@ namespace Jalterex.Configurator
         {
             var configuration = Load(model);
 
-            if (configuration.IsFailure)
-            {
-                return null;
-            }
+            return configuration.IsFailure ? null : Version(configuration.Value);
+        }
 
+        public static ExistingConfigurationVersion Version(XmlConfiguration configuration)
+        {
             return new ExistingConfigurationVersion
             {
-                SoftwareVersion = configuration.Value.Version,
-                FmType = configuration.Value.FmType,
-                HardwareVersion = new HardwareVersion(configuration.Value.HwVersion)
+                SoftwareVersion = configuration.Version,
+                FmType = configuration.FmType,
+                HardwareVersion = new HardwareVersion(configuration.HwVersion)
             };
         }
     }

@@ -111,18 +111,18 @@ namespace Jalterex.Configurator
                 await Disconnect();
             }
 
-            var configuration = ConfigurationCatalogue.Find(model);
+            var configuration = ConfigurationCatalogue.Load(model);
 
-            if (configuration == null)
+            if (configuration.IsFailure)
             {
-                Notify(Result.Fail($"The configuration of {model} can't be read"));
+                Notify(configuration);
                 return;
             }
 
-            _currentDevice.InitializeOffline(configuration);
+            _currentDevice.InitializeOffline(ConfigurationCatalogue.Version(configuration.Value));
             _currentDevice.SetConfigurationTypeOffline();
 
-            OpenConfiguration(ConfigurationCatalogue.Load(model));
+            OpenConfiguration(configuration);
         }
 
         private void OpenConfiguration(Result<XmlConfiguration> configuration)
