@@ -26,7 +26,8 @@ namespace DeviceStandIn
         private readonly object _writeLock = new object();
         private readonly TextProtocol _text;
         private readonly BinaryProtocol _binary;
-        private readonly Timer _logTimer;
+        private readonly Thread _logger;
+        private volatile bool _disposed;
         private int _logLine;
 
         public DeviceSession(DeviceState state, Action<byte[]> write, Func<bool> connected)
@@ -36,7 +37,8 @@ namespace DeviceStandIn
             _connected = connected;
             _text = new TextProtocol(state, this);
             _binary = new BinaryProtocol(state, this);
-            _logTimer = new Timer(_ => SendLogLine(), null, LogInterval, LogInterval);
+            _logger = new Thread(SendLogLines) { IsBackground = true, Name = "Device stand-in log" };
+            _logger.Start();
         }
 
         public void Receive(byte[] data, int count)
@@ -173,6 +175,16 @@ namespace DeviceStandIn
             }
         }
 
+        // A thread of its own: log lines keep coming while the thread pool is busy.
+        private void SendLogLines()
+        {
+            while (!_disposed)
+            {
+                Thread.Sleep(LogInterval);
+                SendLogLine();
+            }
+        }
+
         private void SendLogLine()
         {
             lock (_state)
@@ -189,7 +201,8 @@ namespace DeviceStandIn
 
         public void Dispose()
         {
-            _logTimer.Dispose();
+            _disposed = true;
+            _logger.Join();
         }
     }
 }

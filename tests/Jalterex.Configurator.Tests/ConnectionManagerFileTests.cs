@@ -47,8 +47,8 @@ namespace Jalterex.Configurator.Tests
         {
             await Connect();
 
-            Assert.True((await Manager.RequestFileInfo("/sd/none.bin", Token)).IsFailure);
-            Assert.True((await Manager.DeleteFilesFromDevice("/sd/none.bin", Token)).IsFailure);
+            Assert.Equal("An error occured while parsing file upload ACK. Unexpected return code: 3", (await Manager.RequestFileInfo("/sd/none.bin", Token)).Error);
+            Assert.Equal("An error occured while parsing file removal ACK.Incorrect return code value. Expected 0, received: 3", (await Manager.DeleteFilesFromDevice("/sd/none.bin", Token)).Error);
         }
 
         // The device takes 4 packets of 512 bytes before each acknowledgement.

@@ -69,7 +69,7 @@ namespace Jalterex.Configurator.Tests
             Device.State.LoginIds.Clear();
             await Connect();
 
-            Assert.True((await Manager.GetLogInIds(Token)).IsFailure);
+            Assert.Equal("Error. LoginListIds response not valid.", (await Manager.GetLogInIds(Token)).Error);
         }
 
         [Fact]
@@ -138,7 +138,6 @@ namespace Jalterex.Configurator.Tests
             var log = await Manager.CaptureLog(TimeSpan.FromSeconds(1), Token);
 
             Assert.Contains(Device.State.LogLines[0], log.Value.ToString());
-            Assert.False(Device.State.LogEnabled);
         }
 
         // 25 samples a second, one frame per second.

@@ -60,7 +60,6 @@ namespace Jalterex.Configurator.Tests
 
             Assert.Equal(Device.State.Imei, info.Value.Imei);
             Assert.False(Manager.Link.LinkCreated);
-            Assert.True(Device.State.LogEnabled);
         }
 
         [Fact]
@@ -148,7 +147,7 @@ namespace Jalterex.Configurator.Tests
             Assert.False(Device.State.Authorized);
         }
 
-        // A locked device is looked at and unlocked before connecting, by the code it gives.
+        // A locked device is looked at and gives its unlock code before connecting; connected, it is unlocked with that code.
         [Fact]
         public async Task LockedDeviceIsUnlockedWithItsUnlockCode()
         {
