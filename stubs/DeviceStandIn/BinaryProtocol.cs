@@ -50,7 +50,6 @@ namespace DeviceStandIn
             var body = frame.Skip(DeviceSession.ProtocolId.Length).Take(frame.Length - DeviceSession.ProtocolId.Length - 2).ToArray();
             if (Crc16.ComputeChecksum(body) != EndianBitConverter.ToUInt16(frame, frame.Length - 2))
             {
-                _state.BadFramesReceived++;
                 return;
             }
 
@@ -125,9 +124,6 @@ namespace DeviceStandIn
                 case CommandId.FileDataPacket:
                     _files.DataPacket(frame, payload);
                     break;
-                case CommandId.FileDownloadCompleted:
-                    _files.DownloadCompleted(frame, payload);
-                    break;
             }
         }
 
@@ -178,18 +174,15 @@ namespace DeviceStandIn
             return ids.SelectMany(x => EndianBitConverter.GetBytes(x)).ToArray();
         }
 
-        // Removes every file on the SD card; answers 1, or 0 without a card.
+        // Removes every file on the SD card; answers 1.
         private void FormatSdCard(byte[] request)
         {
-            if (_state.SdCardPresent)
+            foreach (var path in _state.Files.Keys.Where(x => x.StartsWith(_state.SdCardDirectory, StringComparison.Ordinal)).ToList())
             {
-                foreach (var path in _state.Files.Keys.Where(x => x.StartsWith(_state.SdCardDirectory, StringComparison.Ordinal)).ToList())
-                {
-                    _state.Files.Remove(path);
-                }
+                _state.Files.Remove(path);
             }
 
-            _session.SendFrame(request, ResponseId.FormatSdAck, new[] { (byte)(_state.SdCardPresent ? 1 : 0) });
+            _session.SendFrame(request, ResponseId.FormatSdAck, new byte[] { 1 });
         }
 
         // [output id][1 on / 0 off]: answers [output id][state], state 0xFF for an output the device does not have.

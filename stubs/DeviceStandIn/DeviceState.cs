@@ -39,7 +39,6 @@ namespace DeviceStandIn
 
             state.Parameters = new Dictionary<int, string>(state.DefaultParameters);
             state.SavedParameters = new Dictionary<int, string>(state.DefaultParameters);
-            state.UnlockCode = state.NextUnlockCode();
             return state;
         }
 
@@ -60,15 +59,10 @@ namespace DeviceStandIn
             }
         }
 
-        private int _lockCount;
-
         // Switches for error cases: answer nothing at all; send the next binary frame with a wrong CRC.
         public bool Silent { get; set; }
 
         public bool CorruptNextCrc { get; set; }
-
-        // Binary requests dropped because their CRC was wrong.
-        public int BadFramesReceived { get; set; }
 
         // Configuration: factory values, the working set and the set kept by cfg_save (restored on reboot).
         public Dictionary<int, string> DefaultParameters { get; } = new Dictionary<int, string>();
@@ -80,11 +74,7 @@ namespace DeviceStandIn
         // The fixed cfg_info slots; the SIM and keyword slots are added from the state below.
         public SortedDictionary<int, string> Info { get; } = new SortedDictionary<int, string>();
 
-        public string Imei
-        {
-            get => Info[ImeiSlot];
-            set => Info[ImeiSlot] = value;
-        }
+        public string Imei => Info[ImeiSlot];
 
         public int UartBootModeStatus { get; set; }
 
@@ -116,7 +106,8 @@ namespace DeviceStandIn
 
         public int KeywordAttemptsLeft { get; set; } = MaxKeywordAttempts;
 
-        public string UnlockCode { get; set; }
+        // The code that unlocks the device: the last six digits of its IMEI.
+        public string UnlockCode => Imei.Substring(Imei.Length - 6);
 
         // SIM cards; ActiveSim is 1 or 2.
         public SimCard[] Sims { get; } = { new SimCard("1234", true, 1), new SimCard("0000", false, 1) };
@@ -192,8 +183,6 @@ namespace DeviceStandIn
 
         public bool BluetoothDiscoverable { get; set; }
 
-        public bool BluetoothSecureSimplePairing { get; set; } = true;
-
         public BluetoothDevice PairingDevice { get; set; }
 
         public bool LastPairingSucceeded { get; set; }
@@ -217,8 +206,6 @@ namespace DeviceStandIn
             .ToList();
 
         // File system: files by path, dumps on the SD card, certificates by their Download/Upload value.
-        public bool SdCardPresent { get; set; } = true;
-
         public string SdCardDirectory { get; set; } = "/sd/";
 
         public string DumpDirectory { get; set; } = "/sd/dump/";
@@ -243,22 +230,12 @@ namespace DeviceStandIn
 
         public long FreeSpace { get; set; } = 1 << 20;
 
-        // The last FileDownloadCompleted code the client sent (0 ok, 3 failed).
-        public byte? LastDownloadCompletedCode { get; set; }
-
         public StatusValue Counter(uint id)
         {
             return StatusGroups[AdvancedCommand.CommandId.GetStatusData].First(x => x.Id == id);
         }
 
         public SimCard ActiveSimCard => Sims[ActiveSim - 1];
-
-        // A new code each time the device locks itself.
-        public string NextUnlockCode()
-        {
-            var seed = Encoding.ASCII.GetBytes(Imei + ":" + _lockCount++);
-            return SerialPortWrapper.Crc16.ComputeChecksum(seed).ToString("X4") + (Imei.Length >= 4 ? Imei.Substring(Imei.Length - 4) : Imei);
-        }
 
         public static int Now()
         {

@@ -1,5 +1,4 @@
-// Stands in for the tracker device: its file system over the FileManagement, FileDataPacket and FileDownloadCompleted
-// frames. A FileManagement request is [command] {[u16 parameter id][u8 type][value]}*; the answers are items of the same
+// Stands in for the tracker device: its file system over the FileManagement and FileDataPacket frames. A FileManagement request is [command] {[u16 parameter id][u8 type][value]}*; the answers are items of the same
 // shape at the places the client's parsers read them.
 using System;
 using System.Collections.Generic;
@@ -29,7 +28,6 @@ namespace DeviceStandIn
 
         // Return codes.
         private const byte Done = 0;
-        private const byte GeneralError = 1;
         private const byte AlreadyExists = 2;
         private const byte NotFound = 3;
         private const byte WrongPath = 4;
@@ -42,16 +40,11 @@ namespace DeviceStandIn
         // FileDataAckNack codes.
         private const byte PacketsReceived = 0;
         private const byte FileReceived = 1;
-        private const byte ResendPacket = 2;
         private const byte DataError = 3;
-
-        // FileDownloadCompleted code asking for one chunk again.
-        private const byte ResendChunk = 2;
 
         private readonly DeviceState _state;
         private readonly DeviceSession _session;
         private UploadSession _upload;
-        private byte[] _download;
 
         public FileSystemProtocol(DeviceState state, DeviceSession session)
         {
@@ -207,11 +200,6 @@ namespace DeviceStandIn
 
         private ByteWriter DumpFiles()
         {
-            if (!_state.SdCardPresent)
-            {
-                return Answer(FileManagementCommand.DownloadFile, GeneralError);
-            }
-
             var names = _state.Files.Keys
                 .Where(x => x.StartsWith(_state.DumpDirectory, StringComparison.Ordinal))
                 .Select(x => x.Substring(_state.DumpDirectory.Length))
@@ -243,7 +231,6 @@ namespace DeviceStandIn
                 return;
             }
 
-            _download = file.Content;
             var chunks = (file.Content.Length + _state.ChunkSize - 1) / _state.ChunkSize;
             Send(request, Answer(FileManagementCommand.DownloadFile, Done)
                 .Item(PacketCountItem, 0x05, EndianBitConverter.GetBytes((uint)chunks))
@@ -252,27 +239,9 @@ namespace DeviceStandIn
                 .Item(FileSizeItem, 0x05, EndianBitConverter.GetBytes((uint)file.Content.Length)));
             for (var chunk = 1; chunk <= chunks; chunk++)
             {
-                SendChunk(request, chunk);
+                var data = file.Content.Skip((chunk - 1) * _state.ChunkSize).Take(_state.ChunkSize).ToArray();
+                _session.SendFrame(request, ResponseId.FileDownloadChunk, EndianBitConverter.GetBytes((uint)chunk).Concat(data).ToArray());
             }
-        }
-
-        private void SendChunk(byte[] request, int chunk)
-        {
-            var data = _download.Skip((chunk - 1) * _state.ChunkSize).Take(_state.ChunkSize).ToArray();
-            _session.SendFrame(request, ResponseId.FileDownloadChunk, EndianBitConverter.GetBytes((uint)chunk).Concat(data).ToArray());
-        }
-
-        // [0] done, [3] failed: no answer; [2][i32 chunk]: that chunk again.
-        public void DownloadCompleted(byte[] request, byte[] payload)
-        {
-            if (payload[0] == ResendChunk && _download != null && payload.Length >= 5)
-            {
-                SendChunk(request, EndianBitConverter.ToInt32(payload, 1));
-                return;
-            }
-
-            _state.LastDownloadCompletedCode = payload[0];
-            _download = null;
         }
 
         // The target is a path or a certificate (Upload value); the number of packets is needed, size and CRC are checked
@@ -315,48 +284,30 @@ namespace DeviceStandIn
             Send(request, answer);
         }
 
-        // [i32 packet number][data]. Every n-th packet and the last one are acknowledged: with the number of the first
-        // missing packet to send again, or as received. A packet sent again is not acknowledged; it may complete the file.
+        // [i32 packet number][data], taken in order. Every n-th packet is acknowledged as received; the last one as the
+        // stored file, or as a data error when the file's size or CRC is not the announced one.
         public void DataPacket(byte[] request, byte[] payload)
         {
-            if (_upload == null || payload.Length < 4)
+            if (_upload == null)
             {
                 return;
             }
 
             var number = EndianBitConverter.ToInt32(payload, 0);
-            var again = _upload.Packets.Count > 0 && number < _upload.Packets.Keys.Last();
-            _upload.Packets[number] = payload.Skip(4).ToArray();
-            var last = _upload.Packets.Keys.Last();
-            if (!again && (number % _state.UploadFramesBeforeAck == 0 || number == _upload.ExpectedPackets))
+            _upload.Content.AddRange(payload.Skip(4));
+            if (number == _upload.ExpectedPackets)
             {
-                var missing = Enumerable.Range(1, number).FirstOrDefault(x => !_upload.Packets.ContainsKey(x));
-                if (missing != 0)
-                {
-                    SendAckNack(request, ResendPacket, missing);
-                    return;
-                }
-
-                if (number < _upload.ExpectedPackets)
-                {
-                    SendAckNack(request, PacketsReceived, number);
-                    return;
-                }
+                SendAckNack(request, StoreUpload() ? FileReceived : DataError, number);
             }
-
-            if (last == _upload.ExpectedPackets && _upload.Packets.Count == _upload.ExpectedPackets)
+            else if (number % _state.UploadFramesBeforeAck == 0)
             {
-                var stored = StoreUpload();
-                if (!again)
-                {
-                    SendAckNack(request, stored ? FileReceived : DataError, number);
-                }
+                SendAckNack(request, PacketsReceived, number);
             }
         }
 
         private bool StoreUpload()
         {
-            var content = _upload.Packets.Values.SelectMany(x => x).ToArray();
+            var content = _upload.Content.ToArray();
             var valid = (_upload.FileSize == null || _upload.FileSize == content.Length)
                 && (_upload.FileCrc == null || _upload.FileCrc == Crc16.ComputeChecksum(content));
             if (valid)

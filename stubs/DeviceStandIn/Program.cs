@@ -1,5 +1,5 @@
 // Stands in for the tracker device: started by hand, it prints the port path to open and serves until Ctrl+C.
-// Arguments: [--tcp <port>] [--host <loopback name>] [--data <directory with parameters.txt and info.txt>]
+// Arguments: [--tcp <port>] [--data <directory with parameters.txt and info.txt>]
 using System;
 using System.Globalization;
 using System.Threading;
@@ -8,12 +8,11 @@ namespace DeviceStandIn
 {
     internal static class Program
     {
-        private const string DefaultHost = "localhost";
+        private const string Host = "localhost";
 
         private static int Main(string[] args)
         {
             string data = null;
-            string host = DefaultHost;
             int? port = null;
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
@@ -22,14 +21,11 @@ namespace DeviceStandIn
                     case "--tcp":
                         port = int.Parse(args[i + 1], CultureInfo.InvariantCulture);
                         break;
-                    case "--host":
-                        host = args[i + 1];
-                        break;
                     case "--data":
                         data = args[i + 1];
                         break;
                     default:
-                        Console.Error.WriteLine("Arguments: [--tcp <port>] [--host <loopback name>] [--data <directory>]");
+                        Console.Error.WriteLine("Arguments: [--tcp <port>] [--data <directory>]");
                         return 1;
                 }
             }
@@ -39,7 +35,7 @@ namespace DeviceStandIn
                 Console.WriteLine($"Device stand-in serving on {device.PortName ?? "no pseudo-terminal here"}");
                 if (port != null)
                 {
-                    Console.WriteLine($"and on {device.ListenTcp(host, port.Value)}");
+                    Console.WriteLine($"and on {device.ListenTcp(Host, port.Value)}");
                 }
 
                 Console.WriteLine("Ctrl+C stops it.");

@@ -18,12 +18,8 @@ namespace DeviceStandIn
         private const int BtPairGroup = 2;
         private const int BtResult = 0;
         private const int BtPairingCode = 1;
-        private const int BtListWithoutSecurityMode4 = 2;
         private const int BtListWithSecurityMode4 = 3;
         private const int BtListLength = 10;
-
-        // cfg_pin_op operation (the client's SimPinOperationCode).
-        private const int ToggleActiveSim = 0;
 
         private readonly DeviceState _state;
         private readonly DeviceSession _session;
@@ -248,7 +244,6 @@ namespace DeviceStandIn
             if (_state.KeywordAttemptsLeft == 0)
             {
                 _state.Locked = true;
-                _state.UnlockCode = _state.NextUnlockCode();
             }
 
             return false;
@@ -305,14 +300,10 @@ namespace DeviceStandIn
             return KeywordStatus(true);
         }
 
-        // "operation,current PIN,new PIN": answers "result,retries left" of the SIM the PIN was checked on.
+        // "operation,current PIN,new PIN"; the operation is toggling the active SIM, the PIN that of the other SIM. Answers
+        // "result,retries left" of the SIM the PIN was checked on.
         private string SimPinOperation(string[] fields)
         {
-            if (fields[0] != ToggleActiveSim.ToString(CultureInfo.InvariantCulture))
-            {
-                return $"<SIMPIN_OP_RESULT>:0,{_state.ActiveSimCard.RetriesLeft}\r";
-            }
-
             var other = 3 - _state.ActiveSim;
             var sim = _state.Sims[other - 1];
             var pin = fields.Length > 1 ? fields[1] : string.Empty;
@@ -430,11 +421,10 @@ namespace DeviceStandIn
         // Count, then always ten "address,name" pairs; empty places have the address 000000000000.
         private string DeviceList(List<BluetoothDevice> devices)
         {
-            var mode = _state.BluetoothSecureSimplePairing ? BtListWithSecurityMode4 : BtListWithoutSecurityMode4;
             var listed = devices.Take(BtListLength).ToList();
             var pairs = listed.Select(x => $"{x.Address},{x.Name}")
                 .Concat(Enumerable.Repeat("000000000000,", BtListLength - listed.Count));
-            return BluetoothAnswer(BtListGroup, mode, listed.Count + "," + string.Join(",", pairs));
+            return BluetoothAnswer(BtListGroup, BtListWithSecurityMode4, listed.Count + "," + string.Join(",", pairs));
         }
 
         private static string BluetoothAnswer(int group, int type, string value)

@@ -21,7 +21,7 @@ namespace DeviceStandIn
 
         public ushort? FileCrc { get; }
 
-        // Packet data by packet number (1 based).
-        public SortedDictionary<int, byte[]> Packets { get; } = new SortedDictionary<int, byte[]>();
+        // The data of the packets received so far, in order.
+        public List<byte> Content { get; } = new List<byte>();
     }
 }
