@@ -76,7 +76,7 @@ namespace DeviceStandIn
                     break;
                 case CommandId.RequestAvlDataRecordsCount:
                     _recordsSent = 0;
-                    SendAck(frame, 1);
+                    _session.SendAck(frame, 1);
                     _session.SendFrame(frame, ResponseId.AvlDataRecordsCount, EndianBitConverter.GetBytes((long)_state.Records.Count));
                     break;
                 case CommandId.RequestAvlDataRecords:
@@ -84,7 +84,7 @@ namespace DeviceStandIn
                     break;
                 case CommandId.DeleteAvlDataRecords:
                     _state.Records.RemoveRange(0, _recordsSent);
-                    SendAck(frame, _recordsSent);
+                    _session.SendAck(frame, _recordsSent);
                     _recordsSent = 0;
                     break;
                 case CommandId.RequestLlsFuelIds:
@@ -127,11 +127,6 @@ namespace DeviceStandIn
             }
         }
 
-        private void SendAck(byte[] request, int count)
-        {
-            _session.SendFrame(request, ResponseId.Ack, new[] { (byte)count });
-        }
-
         // Values packed into frames of at most MaxFramePayload bytes, each frame starting with its index.
         private void SendStatus(byte[] request, ResponseId answer, List<StatusValue> values, bool extended)
         {
@@ -146,7 +141,7 @@ namespace DeviceStandIn
                 frames.Last().Add(bytes);
             }
 
-            SendAck(request, frames.Count);
+            _session.SendAck(request, frames.Count);
             foreach (var frame in frames)
             {
                 _session.SendFrame(request, answer, frame.ToArray());
@@ -158,13 +153,13 @@ namespace DeviceStandIn
         {
             if (_recordsSent >= _state.Records.Count)
             {
-                SendAck(request, 0);
+                _session.SendAck(request, 0);
                 return;
             }
 
             var left = _state.Records.Count - _recordsSent;
             _session.SendFrame(request, ResponseId.RecordsCount, new ByteWriter().Add(EndianBitConverter.GetBytes((short)0)).Add(EndianBitConverter.GetBytes((short)left)).ToArray());
-            SendAck(request, 1);
+            _session.SendAck(request, 1);
             _session.SendFrame(request, ResponseId.AvlDataRecord, _state.Records[_recordsSent++]);
         }
 
@@ -201,14 +196,14 @@ namespace DeviceStandIn
         // One frame per device: [index][1: MAC][2: name][3: RSSI].
         private void SendBleDevices(byte[] request)
         {
-            SendAck(request, _state.BleDevices.Count);
+            _session.SendAck(request, _state.BleDevices.Count);
             for (var i = 0; i < _state.BleDevices.Count; i++)
             {
                 var device = _state.BleDevices[i];
                 var payload = new ByteWriter()
                     .Add((byte)i)
                     .Item(1, 0x12, device.Address)
-                    .Item(2, 0x10, Text(device.Name))
+                    .TextItem(2, device.Name)
                     .Item(3, 0x01, new[] { (byte)device.Rssi });
                 _session.SendFrame(request, ResponseId.ScanBtBleDevicesResponse, payload.ToArray());
             }
@@ -219,19 +214,14 @@ namespace DeviceStandIn
         {
             var device = _state.BleDevices.FirstOrDefault(x => x.Address.SequenceEqual(address));
             var services = device?.Services ?? new List<string>();
-            SendAck(request, services.Count);
+            _session.SendAck(request, services.Count);
             for (var i = 0; i < services.Count; i++)
             {
                 var payload = new ByteWriter()
                     .Add(EndianBitConverter.GetBytes((ushort)i))
-                    .Item(1, 0x10, Text(services[i]));
+                    .TextItem(1, services[i]);
                 _session.SendFrame(request, ResponseId.ConnectToBtBleDevice, payload.ToArray());
             }
-        }
-
-        private static byte[] Text(string text)
-        {
-            return new[] { (byte)text.Length }.Concat(EndianBitConverter.GetBytes(text)).ToArray();
         }
 
         // [seconds]: captures that many seconds at once; answers 1, or 0 when it has no memory for that long.
@@ -257,7 +247,7 @@ namespace DeviceStandIn
         private void SendAccSamples(byte[] request)
         {
             var seconds = _state.AccSamples.GroupBy(x => x.Time).ToList();
-            SendAck(request, seconds.Count);
+            _session.SendAck(request, seconds.Count);
             foreach (var second in seconds)
             {
                 var payload = new ByteWriter().Add(EndianBitConverter.GetBytes(second.Key));

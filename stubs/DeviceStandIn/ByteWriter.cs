@@ -1,5 +1,6 @@
 // Stands in for the tracker device: builds the payloads of its binary answers.
 using System.Collections.Generic;
+using System.Text;
 using SerialPortWrapper;
 
 namespace DeviceStandIn
@@ -26,6 +27,12 @@ namespace DeviceStandIn
         public ByteWriter Item(ushort id, byte type, byte[] value)
         {
             return Add(EndianBitConverter.GetBytes(id)).Add(type).Add(value);
+        }
+
+        // A text item: [u16 id][0x10][u8 length][ASCII text].
+        public ByteWriter TextItem(ushort id, string text)
+        {
+            return Add(EndianBitConverter.GetBytes(id)).Add(0x10).Add((byte)text.Length).Add(Encoding.ASCII.GetBytes(text));
         }
 
         public byte[] ToArray()

@@ -167,6 +167,12 @@ namespace DeviceStandIn
             Send(frame.Concat(EndianBitConverter.GetBytes(crc)).ToArray());
         }
 
+        // The Ack frame that announces how many answer frames follow.
+        public void SendAck(byte[] request, int count)
+        {
+            SendFrame(request, AdvancedCommand.ResponseId.Ack, new[] { (byte)count });
+        }
+
         private void Send(byte[] bytes)
         {
             lock (_writeLock)

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using UI.Core.Helpers.Enums;
+using UI.Core.Helpers.Enums.FileManagement;
 
 namespace DeviceStandIn
 {
@@ -205,7 +206,7 @@ namespace DeviceStandIn
             .Select(i => Encoding.ASCII.GetBytes($"record {i}: 54.6872,25.2797 speed {i * 10}"))
             .ToList();
 
-        // File system: files by path, dumps on the SD card, certificates by their Download/Upload value.
+        // File system: files by path, dumps on the SD card, certificates by their Download value.
         public string SdCardDirectory { get; set; } = "/sd/";
 
         public string DumpDirectory { get; set; } = "/sd/dump/";
@@ -217,11 +218,11 @@ namespace DeviceStandIn
             ["/cert/root.pem"] = new DeviceFile(Encoding.ASCII.GetBytes("-----BEGIN CERTIFICATE-----\nMIIB\n-----END CERTIFICATE-----\n"), 1700000200)
         };
 
-        public Dictionary<byte, string> CertificatePaths { get; } = new Dictionary<byte, string>
+        public Dictionary<FileManagementRequestParameterDownloadValue, string> CertificatePaths { get; } = new Dictionary<FileManagementRequestParameterDownloadValue, string>
         {
-            [2] = "/cert/root.pem",
-            [3] = "/cert/device.crt",
-            [4] = "/cert/device.key"
+            [FileManagementRequestParameterDownloadValue.RootCertificate] = "/cert/root.pem",
+            [FileManagementRequestParameterDownloadValue.DeviceCertificate] = "/cert/device.crt",
+            [FileManagementRequestParameterDownloadValue.DevicePrivateKey] = "/cert/device.key"
         };
 
         public ushort ChunkSize { get; set; } = 512;

@@ -143,11 +143,6 @@ namespace DeviceStandIn
                 .Item(ReturnCodeItem, 0x00, new[] { returnCode });
         }
 
-        private static byte[] Text(string text)
-        {
-            return new[] { (byte)text.Length }.Concat(Encoding.ASCII.GetBytes(text)).ToArray();
-        }
-
         private void Send(byte[] request, ByteWriter answer)
         {
             _session.SendFrame(request, ResponseId.FileManagementRequestResponse, answer.ToArray());
@@ -178,12 +173,12 @@ namespace DeviceStandIn
         {
             if (value == DumpList)
             {
-                _session.SendFrame(request, ResponseId.Ack, new byte[] { 1 });
+                _session.SendAck(request, 1);
                 Send(request, DumpFiles());
                 return;
             }
 
-            if (!_state.CertificatePaths.TryGetValue(value, out var path))
+            if (!_state.CertificatePaths.TryGetValue((FileManagementRequestParameterDownloadValue)value, out var path))
             {
                 Send(request, Answer(FileManagementCommand.DownloadFile, WrongParameters));
                 return;
@@ -195,7 +190,7 @@ namespace DeviceStandIn
                 return;
             }
 
-            Send(request, Answer(FileManagementCommand.DownloadFile, Done).Item(ItemNameItem, 0x10, Text(path)));
+            Send(request, Answer(FileManagementCommand.DownloadFile, Done).TextItem(ItemNameItem, path));
         }
 
         private ByteWriter DumpFiles()
@@ -206,11 +201,11 @@ namespace DeviceStandIn
                 .OrderBy(x => x, StringComparer.Ordinal)
                 .ToList();
             var answer = Answer(FileManagementCommand.DownloadFile, Done)
-                .Item(RootDirectoryItem, 0x10, Text(_state.DumpDirectory))
+                .TextItem(RootDirectoryItem, _state.DumpDirectory)
                 .Item(ItemCountItem, 0x03, EndianBitConverter.GetBytes((ushort)names.Count));
             foreach (var name in names)
             {
-                answer.Item(ItemNameItem, 0x10, Text(name));
+                answer.TextItem(ItemNameItem, name);
             }
 
             return answer;
@@ -244,13 +239,13 @@ namespace DeviceStandIn
             }
         }
 
-        // The target is a path or a certificate (Upload value); the number of packets is needed, size and CRC are checked
+        // The target is a path or a certificate (the Upload value numbers them as the Download value does); the number of packets is needed, size and CRC are checked
         // when given. Answers the number of packets the device takes before each acknowledgement.
         private void StartUpload(byte[] request, string path, Dictionary<FileManagementRequestParameter, byte[]> parameters)
         {
             if (path == null && parameters.TryGetValue(FileManagementRequestParameter.Upload, out var upload))
             {
-                _state.CertificatePaths.TryGetValue(upload[0], out path);
+                _state.CertificatePaths.TryGetValue((FileManagementRequestParameterDownloadValue)upload[0], out path);
             }
 
             var packets = Number(parameters, FileManagementRequestParameter.NumberOfPackets);

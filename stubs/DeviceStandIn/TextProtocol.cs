@@ -7,18 +7,13 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using SerialPortWrapper;
+using UI.Core.Communication;
+using UI.Core.Communication.Commands.BluetoothControlCommands;
 
 namespace DeviceStandIn
 {
     internal sealed class TextProtocol
     {
-        // First two fields of a BTCMDRES answer (the client's BTCmd and BTCmdResType).
-        private const int BtScanGroup = 0;
-        private const int BtListGroup = 1;
-        private const int BtPairGroup = 2;
-        private const int BtResult = 0;
-        private const int BtPairingCode = 1;
-        private const int BtListWithSecurityMode4 = 3;
         private const int BtListLength = 10;
 
         private readonly DeviceState _state;
@@ -321,7 +316,7 @@ namespace DeviceStandIn
             return $"<SIMPIN_OP_RESULT>:{Flag(succeeded)},{sim.RetriesLeft}\r";
         }
 
-        // "group,subcommand[,parameter]".
+        // "group,subcommand[,parameter]": the client's BTCmd and the BtScan, BtCtrl or BtPair of that group.
         private string Bluetooth(string[] fields)
         {
             if (fields.Length < 2 || !int.TryParse(fields[0], out var group) || !int.TryParse(fields[1], out var subcommand))
@@ -330,73 +325,70 @@ namespace DeviceStandIn
             }
 
             var parameter = fields.Length > 2 ? fields[2] : null;
-            switch (group)
+            switch ((BTCmd)group)
             {
-                case BtScanGroup:
-                    return BluetoothScan(subcommand);
-                case BtListGroup:
-                    return BluetoothList(subcommand, parameter);
-                case BtPairGroup:
-                    return BluetoothPair(subcommand, parameter);
+                case BTCmd.SCAN:
+                    return BluetoothScan((BtScan)subcommand);
+                case BTCmd.LIST:
+                    return BluetoothList((BtCtrl)subcommand, parameter);
+                case BTCmd.PIN:
+                    return BluetoothPair((BtPair)subcommand, parameter);
                 default:
                     return null;
             }
         }
 
-        // Stop scan 0, start scan 1, scan state 2, discoverable 3.
-        private string BluetoothScan(int subcommand)
+        private string BluetoothScan(BtScan subcommand)
         {
             switch (subcommand)
             {
-                case 0:
+                case BtScan.StopScan:
                     _state.BluetoothScanning = false;
                     break;
-                case 1:
+                case BtScan.StartScan:
                     _state.BluetoothScanning = true;
                     _state.DiscoveredBluetoothDevices.Clear();
                     _state.DiscoveredBluetoothDevices.AddRange(_state.BluetoothDevicesInRange);
                     break;
-                case 3:
+                case BtScan.EnableDiscoverable:
                     _state.BluetoothDiscoverable = true;
-                    return BluetoothAnswer(BtScanGroup, BtResult, Flag(_state.BluetoothDiscoverable));
+                    return BluetoothAnswer(BTCmd.SCAN, BTCmdResType.RES, Flag(_state.BluetoothDiscoverable));
             }
 
-            return BluetoothAnswer(BtScanGroup, BtResult, Flag(_state.BluetoothScanning));
+            return BluetoothAnswer(BTCmd.SCAN, BTCmdResType.RES, Flag(_state.BluetoothScanning));
         }
 
-        // Discovered list 0, paired list 1, clear paired 2, clear one paired device 3.
-        private string BluetoothList(int subcommand, string address)
+        private string BluetoothList(BtCtrl subcommand, string address)
         {
             switch (subcommand)
             {
-                case 0:
+                case BtCtrl.GetDiscovered:
                     return DeviceList(_state.DiscoveredBluetoothDevices);
-                case 1:
+                case BtCtrl.GetPaired:
                     return DeviceList(_state.PairedBluetoothDevices);
-                case 2:
+                case BtCtrl.ClearAllPaired:
                     _state.PairedBluetoothDevices.Clear();
-                    return BluetoothAnswer(BtListGroup, BtResult, "1");
-                case 3:
+                    return BluetoothAnswer(BTCmd.LIST, BTCmdResType.RES, "1");
+                case BtCtrl.ClearPairedByAddress:
                     var removed = _state.PairedBluetoothDevices.RemoveAll(x => x.Address == address) > 0;
-                    return BluetoothAnswer(BtListGroup, BtResult, Flag(removed));
+                    return BluetoothAnswer(BTCmd.LIST, BTCmdResType.RES, Flag(removed));
                 default:
                     return null;
             }
         }
 
-        // Pairing state 0, pair with an address 1, enter PIN 2.
-        private string BluetoothPair(int subcommand, string parameter)
+        private string BluetoothPair(BtPair subcommand, string parameter)
         {
             switch (subcommand)
             {
-                case 0:
+                case BtPair.GetPairingStatus:
                     return _state.PairingDevice != null
-                        ? BluetoothAnswer(BtPairGroup, BtPairingCode, PairingCode(_state.PairingDevice))
-                        : BluetoothAnswer(BtPairGroup, BtResult, Flag(_state.LastPairingSucceeded));
-                case 1:
+                        ? BluetoothAnswer(BTCmd.PIN, BTCmdResType.RESPAIR, PairingCode(_state.PairingDevice))
+                        : BluetoothAnswer(BTCmd.PIN, BTCmdResType.RES, Flag(_state.LastPairingSucceeded));
+                case BtPair.StartPairingByAddress:
                     _state.PairingDevice = _state.DiscoveredBluetoothDevices.FirstOrDefault(x => x.Address == parameter);
-                    return BluetoothAnswer(BtPairGroup, BtResult, Flag(_state.PairingDevice != null));
-                case 2:
+                    return BluetoothAnswer(BTCmd.PIN, BTCmdResType.RES, Flag(_state.PairingDevice != null));
+                case BtPair.EnterPin:
                     var device = _state.PairingDevice;
                     _state.LastPairingSucceeded = device != null && parameter == device.Pin;
                     if (_state.LastPairingSucceeded && _state.PairedBluetoothDevices.All(x => x.Address != device.Address))
@@ -405,7 +397,7 @@ namespace DeviceStandIn
                     }
 
                     _state.PairingDevice = null;
-                    return BluetoothAnswer(BtPairGroup, BtResult, Flag(_state.LastPairingSucceeded));
+                    return BluetoothAnswer(BTCmd.PIN, BTCmdResType.RES, Flag(_state.LastPairingSucceeded));
                 default:
                     return null;
             }
@@ -424,12 +416,12 @@ namespace DeviceStandIn
             var listed = devices.Take(BtListLength).ToList();
             var pairs = listed.Select(x => $"{x.Address},{x.Name}")
                 .Concat(Enumerable.Repeat("000000000000,", BtListLength - listed.Count));
-            return BluetoothAnswer(BtListGroup, BtListWithSecurityMode4, listed.Count + "," + string.Join(",", pairs));
+            return BluetoothAnswer(BTCmd.LIST, BTCmdResType.YES_SEC4, listed.Count + "," + string.Join(",", pairs));
         }
 
-        private static string BluetoothAnswer(int group, int type, string value)
+        private static string BluetoothAnswer(BTCmd group, BTCmdResType type, string value)
         {
-            return $"<BTCMDRES>{group},{type},{value}\r";
+            return $"<BTCMDRES>{(int)group},{(int)type},{value}\r";
         }
 
         private static string Flag(bool value)

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using UI.Core.Helpers.Enums.FileManagement;
 using Xunit;
 
 namespace Jalterex.Configurator.Tests
@@ -77,7 +76,7 @@ namespace Jalterex.Configurator.Tests
             var upload = await Manager.NotifyDeviceWithUploading(file, Token);
             File.Delete(file);
 
-            Assert.Equal(new[] { ("/cert/root.pem", FileManagementRequestParameterDownloadValue.RootCertificate) }, certificates.Select(x => (x.Path, x.Type)));
+            Assert.Equal(new[] { ("/cert/root.pem", "RootCertificate") }, certificates.Select(x => (x.Path, $"{x.Type}")));
             Assert.True(upload.IsSuccess);
         }
     }
