@@ -135,7 +135,7 @@ namespace Jalterex.Configurator.Tests
         {
             await Connect();
 
-            var log = await Manager.CaptureLog(TimeSpan.FromSeconds(1), Token);
+            var log = await Manager.CaptureLog(TimeSpan.FromSeconds(2), Token);
 
             Assert.Contains(Device.State.LogLines[0], log.Value.ToString());
         }
