@@ -19,7 +19,7 @@ namespace UI.Core.Communication.Interfaces
     /// <summary>
     /// The device jobs CommandExecutor runs over one link.
     /// </summary>
-    public interface IConnectionManager
+    public interface IConnectionManager : IBluetoothDiscoverable
     {
         Task<Result<DeviceInfo>> GetDeviceInfo(CancellationToken cancellationToken);
 
@@ -80,32 +80,6 @@ namespace UI.Core.Communication.Interfaces
         Task<Result> ResetSentSms(CancellationToken cancellationToken);
 
         Task<Result> ResetReceivedSms(CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> EnableDiscoverable(CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> StartScan(CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> StopScan(CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> GetScanState(CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> GetDiscoveredList(CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> GetPairedList(CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> StartPairing(string address, CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> GetPairingStatus(CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> EnterPin(string pin, CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> ClearAllPairedList(CancellationToken cancellationToken);
-
-        Task<Result<BluetoothControlInfo>> ClearPairedByAddress(string address, CancellationToken cancellationToken);
-
-        Task<Result<List<ResponseValue>>> DiscoverBleDevices(CancellationToken cancellationToken);
-
-        Task<Result<List<ResponseValue>>> GetBleServices(byte[] address, CancellationToken cancellationToken);
 
         Task<Result<StringBuilder>> CaptureLog(TimeSpan logCaptureTimeout, CancellationToken cancellationToken);
 
