@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using DeviceStandIn;
 using SerialPortWrapper;
@@ -130,14 +131,17 @@ namespace Jalterex.Configurator.Tests
             Assert.Equal(beacon.Services, services.Select(x => x.Value));
         }
 
+        // The capture reads the reply to its closing .log:0 itself, so the next job does not take it for its own answer.
         [Fact]
         public async Task CaptureLogCollectsLinesUntilItsTimeIsUp()
         {
             await Connect();
 
             var log = await Manager.CaptureLog(TimeSpan.FromSeconds(2), Token);
+            var leftOver = await Manager.Link.ReadAsync(new CancellationTokenSource(TimeSpan.FromSeconds(1)).Token);
 
             Assert.Contains(Device.State.LogLines[0], log.Value.ToString());
+            Assert.True(leftOver.HasNoValue);
         }
 
         // 25 samples a second, one frame per second.

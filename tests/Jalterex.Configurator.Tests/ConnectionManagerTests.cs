@@ -176,14 +176,18 @@ namespace Jalterex.Configurator.Tests
             Assert.Equal(2, Device.State.ActiveSim);
         }
 
+        // A failed handshake or log switch closes the port it opened, so the port can be probed again. Each wait is cut to a second.
         [Fact]
-        public async Task SilentDeviceTimesOutTheConnect()
+        public async Task SilentDeviceFailsTheConnectAndTheKeywordLookAndLeavesThePortFree()
         {
             Device.State.Silent = true;
+            CancellationToken Second() => new CancellationTokenSource(TimeSpan.FromSeconds(1)).Token;
 
-            var result = await Manager.Connect(Device.PortName, Token);
-
-            Assert.Equal("Failed to get connect response", result.Error);
+            Assert.Equal(("Failed to get connect response", false), ((await Manager.Connect(Device.PortName, Second())).Error, Manager.Link.LinkCreated));
+            Assert.Equal(("Failed to disable log", false), ((await Manager.GetKeywordStatus(Device.PortName, true, Second())).Error, Manager.Link.LinkCreated));
+            Assert.Equal(("Failed to disable log", false), ((await Manager.GetUnlockCode(Device.PortName, Second())).Error, Manager.Link.LinkCreated));
+            Device.State.Silent = false;
+            Assert.True((await Manager.GetDeviceInfoFromPort(Device.PortName, Token)).IsSuccess);
         }
     }
 }

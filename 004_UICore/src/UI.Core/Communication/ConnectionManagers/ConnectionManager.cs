@@ -202,6 +202,7 @@ namespace UI.Core.Communication.ConnectionManagers
                 var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
                 if (!connectResult.IsSuccess)
                 {
+                    Link.Close();
                     Log.Error(connectResult.Error);
                     return connectResult;
                 }
@@ -412,7 +413,10 @@ namespace UI.Core.Communication.ConnectionManagers
                         .ConfigureAwait(false);
 
                     if (result.IsFailure)
+                    {
+                        Link.Close();
                         return Result.Fail<KeywordInfo>("Failed to disable log");
+                    }
                 }
 
                 var keywordInfo = await GetKeywordStatusInternal(cancellationToken).ConfigureAwait(false);
@@ -505,7 +509,10 @@ namespace UI.Core.Communication.ConnectionManagers
                     .ConfigureAwait(false);
 
                 if (result.IsFailure)
+                {
+                    Link.Close();
                     return Result.Fail<string>("Failed to disable log");
+                }
 
                 var command = GetKeywordUnlockCommand.Default;
                 var unlockCode = await Link.WriteAsync(command, cancellationToken)
@@ -1349,7 +1356,11 @@ namespace UI.Core.Communication.ConnectionManagers
                         sb.Append(response.Value.Text);
                 }
 
-                await Link.WriteAsync(DisableLogCommand.Default).ConfigureAwait(false);
+                await Link.WriteAsync(DisableLogCommand.Default)
+                    .OnSuccess(() => ResultTimeoutExtension
+                        .ExecuteWithTimeout(token => Link.ReadAsync(token), Timeout, "Log disable timeout", cancellationToken)
+                        .ToResult("Not connected", Log))
+                    .ConfigureAwait(false);
                 return Result.Ok(sb);
             }
             finally
