@@ -47,6 +47,11 @@ namespace Jalterex.Configurator
                 return;
             }
 
+            if (_currentDevice.Connected)
+            {
+                await Disconnect();
+            }
+
             _currentDevice.InitializeOnline(device);
             _currentDevice.SetConfigurationTypeOnline();
 
@@ -79,6 +84,11 @@ namespace Jalterex.Configurator
             _currentDevice.StatusProtocolFeatures = deviceInfo.Value.StatusProtocolFeatures;
 
             OpenConfiguration(ConfigurationCatalogue.Load(deviceInfo.Value.HwVersion));
+
+            if (_configuration.IsSuccess)
+            {
+                await Read();
+            }
         }
 
         private async void OnDisconnect(object sender, RoutedEventArgs e)

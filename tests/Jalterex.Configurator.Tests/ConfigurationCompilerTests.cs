@@ -73,6 +73,16 @@ namespace Jalterex.Configurator.Tests
         }
 
         [Fact]
+        public void CollectionsAndListsAreAddedWhereNoControlBindsToAList()
+        {
+            var root = XElement.Parse("<V><UiControl List='Phones'/></V>");
+
+            _compiler.AddCollectionsAndLists(root, XElement.Parse("<C/>"), XElement.Parse("<L><ListConfiguration Name='Phones'/></L>"));
+
+            Assert.Equal("<V><UiControl List=\"Phones\"><ListConfiguration Name=\"Phones\" /></UiControl></V>", root.ToString(SaveOptions.DisableFormatting));
+        }
+
+        [Fact]
         public void CollectionsAndListsRejectDuplicateNameAndMissingList()
         {
             var root = XElement.Parse("<V><UiControl Collection='OnOff'/><UiControl SourceBindToList='Phones'/><UiControl List='Nope'/></V>");

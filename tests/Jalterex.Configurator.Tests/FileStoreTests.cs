@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using FMB.Portation;
@@ -74,6 +75,20 @@ namespace Jalterex.Configurator.Tests
             Assert.Equal("FMB920", (string)json["HwVersion"]);
             Assert.Null(json["Title"]);
             Assert.Equal(101, (int)json["ConfigurationPortationItems"][0]["Id"]);
+        }
+
+        [Fact]
+        public void HtmlExportWritesTheItemsIntoThePagesScript()
+        {
+            var path = Path.Combine(_folder, "status.html");
+            var items = new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("Operator", "Tele2"), new KeyValuePair<string, object>("Uptime", 3600) };
+
+            Assert.True(FileStore.Instance.HtmlSerialize(items, path).IsSuccess);
+
+            var page = File.ReadAllText(path);
+            Assert.Contains("var statuses = [", page);
+            Assert.Contains("\"Operator\": \"Tele2\"", page);
+            Assert.Contains("\"Uptime\": 3600", page);
         }
 
         [Fact]

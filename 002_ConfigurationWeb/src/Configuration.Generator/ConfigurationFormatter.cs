@@ -32,7 +32,7 @@ namespace Configuration.Generator
 
 		public Dictionary<string, List<XElement>> ParseDescendantNodes(XElement rootElement, params string[] requiredAttributes)
 		{
-			var dictionary = new Dictionary<string, List<XElement>>();
+			var dictionary = requiredAttributes.ToDictionary(x => x, x => new List<XElement>());
 
 			var controlElements = rootElement.Descendants();
 

@@ -66,7 +66,7 @@ namespace UI.Core.Factory.Controls
 
         public string LocalizationKey => "fileTransfer." + _label.ToLowerInvariant().Replace("/", "_").Replace(" ", "_");
         public string TooltipLocalizationKey => LocalizationKey + ".tooltip";
-        public string UnlocalizedValue { get; }
+        public string UnlocalizedValue => _label;
         public object[] Params { get; }
 
         private async Task OnFileUpload(CancellationToken cancellationToken)

@@ -42,7 +42,8 @@ namespace UI.Core.Factory.Controls
                         MinLength = list.TextMinLength,
                         Mask = list.Mask,
                         MaxLength = list.TextMaxLength,
-                        Image = list.Image.ResourceExists() ? "/Brand;component/" + list.Image : null
+                        Image = list.Image.ResourceExists() ? "/Brand;component/" + list.Image : null,
+                        LabelControl = LabelControl.Create(list.StartId, uiControl.Label)
                     };
 
                     // generate properties which will be added to listControl.Values
