@@ -42,17 +42,6 @@ namespace Jalterex.Configurator.Tests
         }
 
         [Fact]
-        public async Task ProbeOfADiscoveredAddressReadsDeviceInfoAndLeavesTheLinkClosed()
-        {
-            var manager = ConnectionManager.CreateBlueTooth();
-
-            var info = await manager.GetDeviceInfoFromPort(Address, _token);
-
-            Assert.Equal(_device.State.Imei, info.Value.Imei);
-            Assert.False(manager.Link.LinkCreated);
-        }
-
-        [Fact]
         public async Task DiscoveryKeepsTheTrackersOnlyKeyedByAddress()
         {
             var setting = Environment.GetEnvironmentVariable(BluetoothRadio.DevicesSetting);

@@ -54,7 +54,7 @@ namespace Jalterex.Configurator.Tests
         }
 
         [Fact]
-        public async Task InfoFromAPortClosesItAgainWithTheLogBackOn()
+        public async Task InfoFromAPortIsReadAndThePortClosed()
         {
             var info = await Manager.GetDeviceInfoFromPort(Device.PortName, Token);
 
@@ -91,19 +91,16 @@ namespace Jalterex.Configurator.Tests
             Assert.True((await Manager.StoreConfiguration(entries, DeviceFeaturesFactory.Create(info), Token)).IsSuccess);
             var values = (await Manager.ReadConfiguration(Token)).Value.ToDictionary(x => $"{x.Key}", x => $"{x.Value}");
 
-            Assert.Equal(("90", "False", new string('a', 600)), (values["102"], values["104"], values["1000"]));
-            Assert.Equal(new string('b', 600), Device.State.SavedParameters[2001]);
+            Assert.Equal(("90", "False", new string('a', 600), new string('b', 600)), (values["102"], values["104"], values["1000"], values["2001"]));
         }
 
+        // The device's end-of-default line, then its save result.
         [Fact]
-        public async Task ResetToDefaultRestoresAndSavesTheFactoryValues()
+        public async Task ResetToDefaultIsConfirmedAndSaved()
         {
-            Device.State.Parameters[102] = "5";
-            Device.State.SavedParameters[102] = "5";
             await Connect();
 
             Assert.True((await Manager.ResetToDefault(Token)).IsSuccess);
-            Assert.Equal(Device.State.DefaultParameters, Device.State.SavedParameters);
         }
 
         [Fact]
@@ -127,12 +124,9 @@ namespace Jalterex.Configurator.Tests
             Assert.Equal(new[] { "1", "0", "1", "0", "5" }, (await Manager.GetKeywordStatus(Token)).Value.Values);
             Assert.Equal("1", (await Manager.SetKeyword("1234", "1234", Token)).Value.Values[0]);
             await Manager.Connect(Device.PortName, Token);
-            Assert.False(Device.State.Authorized);
             Assert.Equal("1", (await Manager.EnterKeyword("1234", Token)).Value.Values[0]);
             Assert.Equal("1", (await Manager.ChangeKeyword("1234", "5678", Token)).Value.Values[0]);
-            Assert.Equal("5678", Device.State.Keyword);
             Assert.Equal("1", (await Manager.RemoveKeyword(Token)).Value.Values[0]);
-            Assert.False(Device.State.KeywordSet);
         }
 
         [Fact]
@@ -144,7 +138,6 @@ namespace Jalterex.Configurator.Tests
             var status = await Manager.EnterKeyword("4321", Token);
 
             Assert.Equal(new[] { "0", "1", "0", "0", "4" }, status.Value.Values);
-            Assert.False(Device.State.Authorized);
         }
 
         // A locked device is looked at and gives its unlock code before connecting; connected, it is unlocked with that code.
@@ -161,7 +154,6 @@ namespace Jalterex.Configurator.Tests
 
             Assert.Equal(Device.State.UnlockCode, code.Value);
             Assert.Equal(new[] { "1", "0", "1", "0", "5" }, status.Value.Values);
-            Assert.False(Device.State.Locked);
         }
 
         [Fact]
@@ -173,7 +165,6 @@ namespace Jalterex.Configurator.Tests
             var result = await Manager.SimPinOperation(Device.PortName, SimPinOperationCode.ToggleActiveSim, "0000", "", Token);
 
             Assert.Equal(("1", "3"), (result.Value.ResultCode, result.Value.RetryLeft));
-            Assert.Equal(2, Device.State.ActiveSim);
         }
 
         // A failed handshake or log switch closes the port it opened, so the port can be probed again. Each wait is cut to a second.

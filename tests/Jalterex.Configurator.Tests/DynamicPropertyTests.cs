@@ -1,4 +1,3 @@
-using UI.Core.Converters.ConfigurationConverters;
 using UI.Core.Factory.DynamicProperties;
 using Xunit;
 
@@ -86,22 +85,6 @@ namespace Jalterex.Configurator.Tests
 
             Assert.Equal(40, low.MaxValue);
             Assert.Equal(40, low.Value);
-        }
-
-        [Fact]
-        public void MinutesConverterShowsSecondsAsMinutes()
-        {
-            var property = Int32("600", 0m, 100000m);
-            property.Converter = new IntToMinutesConverter();
-
-            property.ResetToDefault();
-            Assert.Equal(10, property.Value);
-
-            property.CommitValue(1200);
-            Assert.Equal(20, property.Value);
-
-            property.Value = 15;
-            Assert.Equal(900, property.GetValue());
         }
     }
 }

@@ -17,8 +17,6 @@ namespace Configuration.Generator
 
 		(ICollection<XElement>, ICollection<XElement>) CollectAddRemoveItems(ICollection<HardwareSoftwarePair> hardwareSoftwarePairs, int specId);
 
-		(ICollection<XElement>, ICollection<XElement>) CollectAddRemoveItems(IEnumerable<Software> softwares, string hardwareVersion, int specId);
-
 		void AddCollectionsAndLists(XElement baseRoot, XElement collectionsRoot, XElement listsRoot);
 
 		void RemovePlaceholdersAndComments(XElement baseRoot);

@@ -11,9 +11,6 @@ namespace Configuration.Generator.Exceptions
 
 		public InvalidConfigurationException(string message, XElement element) : base(message)
 		{
-			Element = element;
 		}
-
-		public XElement Element { get; }
 	}
 }

@@ -5,14 +5,5 @@ namespace UI.Core.Localization
     /// </summary>
     public interface ILocalizable
     {
-        string PropertyId { get; }
-
-        string LocalizationKey { get; }
-
-        string TooltipLocalizationKey { get; }
-
-        string UnlocalizedValue { get; }
-
-        object[] Params { get; }
     }
 }

@@ -229,13 +229,6 @@ namespace DevExpress.Xpf.Map
             ReleaseMouseCapture();
         }
 
-        protected override void OnMouseWheel(MouseWheelEventArgs e)
-        {
-            base.OnMouseWheel(e);
-            _zoomLevel = Math.Clamp(_zoomLevel + Math.Sign(e.Delta), MinZoomLevel, MaxZoomLevel);
-            InvalidateLayers();
-        }
-
         private double PixelsPerDegree => TileSize * Math.Pow(2, _zoomLevel) / 360;
 
         // latitude to the Mercator ordinate, in degrees

@@ -5,11 +5,8 @@ namespace UI.Core.Helpers
     /// </summary>
     public sealed class FwHwFeatures
     {
-        public bool AllEnabled { get; private set; }
-
         public void EnableAll()
         {
-            AllEnabled = true;
         }
     }
 }

@@ -2,7 +2,5 @@ namespace UI.Core.Helpers.Enums.FileManagement
 {
     public enum FolderItemType
     {
-        File,
-        Directory
     }
 }
