@@ -239,6 +239,17 @@ namespace Jalterex.Configurator
             Notify(await _commandExecutor.OnRebootAsyncCommand(CancellationToken.None), "The device is rebooting");
         }
 
+        private void OnDeviceServices(object sender, RoutedEventArgs e)
+        {
+            if (!_currentDevice.Connected)
+            {
+                Notify(Result.Fail("Device not connected"));
+                return;
+            }
+
+            new DeviceServicesWindow { Owner = this }.ShowDialog();
+        }
+
         private static void Notify(Result result, string success = null)
         {
             if (result.IsFailure)
