@@ -7,12 +7,6 @@ namespace UI.Core.Communication
     {
         protected BluetoothControlInfo(int command, int resultType)
         {
-            Command = command;
-            ResultType = resultType;
         }
-
-        public int Command { get; }
-
-        public int ResultType { get; }
     }
 }
