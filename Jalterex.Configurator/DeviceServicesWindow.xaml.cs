@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,7 +10,6 @@ using FMB.Portation;
 using Jalterex.Firmware;
 using Jalterex.Functional;
 using Jalterex.WPF.Base;
-using log4net;
 using Microsoft.Win32;
 using SerialPortWrapper;
 using UI.Core;
@@ -19,7 +17,6 @@ using UI.Core.Communication;
 using UI.Core.Communication.Events;
 using UI.Core.Communication.Events.CertificateUpload;
 using UI.Core.Communication.Events.FileDownload;
-using UI.Core.Communication.Events.Notification;
 using UI.Core.Communication.Models.FileManagement;
 using UI.Core.Communication.Responses.AdvancedResponses;
 using UI.Core.Conventions;
@@ -27,6 +24,7 @@ using UI.Core.Device;
 using UI.Core.EventMessenger;
 using UI.Core.Helpers.Enums;
 using UI.Core.Helpers.Extensions;
+using static Jalterex.Configurator.MainWindow;
 
 namespace Jalterex.Configurator
 {
@@ -40,8 +38,6 @@ namespace Jalterex.Configurator
         private const string JsonFilter = "JSON (*.json)|*.json";
         private const string HtmlFilter = "HTML (*.html)|*.html";
         private const string LogFilter = "Log (*.log)|*.log|Text (*.txt)|*.txt";
-
-        private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         private readonly CurrentDevice _currentDevice = ResourceLocator.Find<CurrentDevice>(nameof(CurrentDevice));
         private readonly CommandExecutor _commandExecutor = ResourceLocator.Find<CommandExecutor>(nameof(CommandExecutor));
@@ -729,15 +725,6 @@ namespace Jalterex.Configurator
             }
 
             Results.ScrollIntoView(last);
-        }
-
-        private static void Notify(Result result)
-        {
-            if (result.IsFailure)
-            {
-                Log.Warn(result.Error);
-                Messenger.Instance.Send(MessageNotificationEventArgs.Failure(result.Error));
-            }
         }
     }
 }

@@ -250,7 +250,7 @@ namespace Jalterex.Configurator
             new DeviceServicesWindow { Owner = this }.ShowDialog();
         }
 
-        private static void Notify(Result result, string success = null)
+        internal static void Notify(Result result, string success = null)
         {
             if (result.IsFailure)
             {
