@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using FMB.Portation;
@@ -199,20 +200,17 @@ namespace Jalterex.Configurator
                 ids => ids.Select(x => x.ToString("X16", CultureInfo.InvariantCulture)));
         }
 
-        private async void OnToggleOnDout(object sender, RoutedEventArgs e)
+        private void OnToggleOnDout(object sender, RoutedEventArgs e)
         {
-            var id = Number(OutputId.Text, "The output id", byte.MaxValue);
-
-            if (id.IsFailure)
-            {
-                Notify(id);
-                return;
-            }
-
-            Write($"Output {id.Value} on", await _commandExecutor.ToggleOnDout(id.Value, CancellationToken.None));
+            ToggleDout("on", _commandExecutor.ToggleOnDout);
         }
 
-        private async void OnToggleOffDout(object sender, RoutedEventArgs e)
+        private void OnToggleOffDout(object sender, RoutedEventArgs e)
+        {
+            ToggleDout("off", _commandExecutor.ToggleOffDout);
+        }
+
+        private async void ToggleDout(string state, Func<int, CancellationToken, Task<Result>> toggle)
         {
             var id = Number(OutputId.Text, "The output id", byte.MaxValue);
 
@@ -222,7 +220,7 @@ namespace Jalterex.Configurator
                 return;
             }
 
-            Write($"Output {id.Value} off", await _commandExecutor.ToggleOffDout(id.Value, CancellationToken.None));
+            Write($"Output {id.Value} {state}", await toggle(id.Value, CancellationToken.None));
         }
 
         // Security
