@@ -178,6 +178,13 @@ namespace Jalterex.Configurator
         private async void OnSaveToDevice(object sender, RoutedEventArgs e)
         {
             var changes = PropertyVault.Default.ResolveChanges();
+
+            if (changes.IsFailure)
+            {
+                Notify(changes);
+                return;
+            }
+
             var stored = await _commandExecutor.OnStoreConfigurationAsyncCommand(changes.Value, CancellationToken.None);
 
             if (stored.IsSuccess)

@@ -152,7 +152,7 @@ namespace Jalterex.Firmware
 
 		// Not accepted
 		public static FirmwareUpdateResult NotAcceptedVersion() => new FirmwareUpdateResult(
-			FirmwareUpdateResultType.NotAcceptedInvalidHeader,
+			FirmwareUpdateResultType.NotAcceptedNotAllowed,
 			Firmware.Transmission.NotAllowed
 		);
 

@@ -21,6 +21,10 @@ namespace Configuration.Generator
 				{
 					dictionary.Add(key, element);
 				}
+				catch (ArgumentNullException)
+				{
+					throw new InvalidConfigurationException($"Element '{arrayElementName}' has no attribute '{keyAttribute}'.", element);
+				}
 				catch (ArgumentException)
 				{
 					throw new InvalidConfigurationException($"Element '{arrayElementName}' with attribute '{keyAttribute}=\"{key}\"' is a duplicate.", element);

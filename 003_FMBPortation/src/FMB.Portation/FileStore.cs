@@ -236,14 +236,14 @@ namespace FMB.Portation
                 builder.AppendFormat("SpecId:{0};", portation.SpecId);
                 foreach (var item in portation.ConfigurationPortationItems)
                 {
-                    builder.AppendFormat("{0}:{1};", item.Id, item.Value);
+                    builder.AppendFormat("{0}:{1};", item.Id, item.Value?.Replace(";", "_"));
                 }
 
                 if (gzip)
                 {
                     using (var memoryStream = new MemoryStream())
                     {
-                        using (var stream = new StreamWriter(memoryStream, Encoding.ASCII))
+                        using (var stream = new StreamWriter(memoryStream, new UTF8Encoding(false)))
                         {
                             stream.Write(builder.ToString());
                             stream.Flush();

@@ -6,7 +6,7 @@ namespace UI.Core.Factory.Controls
 {
     public class IntegerUpDownControl : LabeledControlBase
     {
-        public override ControlType ControlType => ControlType.DoubleUpDown;
+        public override ControlType ControlType => ControlType.IntegerUpDown;
 
         public static IntegerUpDownControl Create(UiControl uiControl)
         {

@@ -40,7 +40,7 @@ namespace FMB.Portation.Serialization
             for (int i = lines[5].StartsWith("specid", StringComparison.OrdinalIgnoreCase) ? 6 : 5; i < lines.Length - 1; i++)
             {
                 var line = lines[i];                
-                var keyValue = line.Split(Separator);
+                var keyValue = line.Split(Separator, 2);
                 string value = null;
 
                 int key;

@@ -112,6 +112,8 @@ namespace UI.Core.Device
             FmType = configuration.FmType;
             Imei = string.Empty;
             ConfigurationVersion = new Version(configuration.SoftwareVersion);
+            FirmwareVersion = null;
+            FirmwareRevision = string.Empty;
             ActiveSim = 1;
             Sim1Status = SimStatus.Unknown;
             Sim2Status = SimStatus.Unknown;
@@ -121,8 +123,11 @@ namespace UI.Core.Device
             SupportedVersion = configuration.SoftwareVersion;
             ConfigurationSecured = false;
             KeywordSupported = false;
+            Keyword = string.Empty;
             ActiveSimLockEnabled = false;
             ReadRecordsEnabled = false;
+            FwHwFeatures = new FwHwFeatures();
+            FwHwFeatures.EnableAll();
             Authorized = false;
             Key = configuration.Key;
             ConfigurationIdentity = configuration.Identity;

@@ -69,6 +69,10 @@ namespace UI.Core.DiscoveringServices
                     {
                         Log.Error("OnDiscoveringServiceStateChanged(...)", ex);
                     }
+                    finally
+                    {
+                        Interlocked.CompareExchange(ref _cancellationTokenSource, null, cancellationTokenSource);
+                    }
 
                     break;
                 case DiscoveringServiceState.Stop:
@@ -103,8 +107,8 @@ namespace UI.Core.DiscoveringServices
         {
             if (!_semaphore.TryWait())
             {
-                Log.Warn("InfiniteDiscovering already running.");
-                return;
+                Log.Warn("InfiniteDiscovering already running, waiting for it to end.");
+                await _semaphore.WaitAsync().ConfigureAwait(false);
             }
 
             try
@@ -143,7 +147,7 @@ namespace UI.Core.DiscoveringServices
                     await Task.Delay(5000, cancellationToken).ConfigureAwait(false);
                 }
             }
-            catch (TaskCanceledException)
+            catch (OperationCanceledException)
             {
                 Log.Debug("Device scan was cancelled.");
             }

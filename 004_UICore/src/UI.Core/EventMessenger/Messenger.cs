@@ -131,7 +131,7 @@ namespace UI.Core.EventMessenger
                 return;
             }
 
-            foreach (RegisteredAction action in actions)
+            foreach (RegisteredAction action in actions.ToList())
             {
                 action.Execute(args);
             }

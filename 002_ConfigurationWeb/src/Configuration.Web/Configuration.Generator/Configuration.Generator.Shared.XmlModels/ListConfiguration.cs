@@ -61,6 +61,8 @@ namespace Configuration.Generator.Shared.XmlModels
         {
             ItemsInColumn = DefaultItemsInColumn;
             TextMaxLength = DefaultTextMaxLength;
+            Min = double.MinValue;
+            Max = double.MaxValue;
         }
     }
 }

@@ -34,6 +34,7 @@ namespace Configuration.Generator.Shared.XmlModels
             TextMaxLength = DefaultTextMaxLength;
             Min = decimal.MinValue;
             Max = decimal.MaxValue;
+            FontSize = DefaultFontSize;
         }
 
         [XmlAttribute]

@@ -160,6 +160,12 @@ namespace UI.Core.Factory
             _dependencies.Clear();
         }
 
+        // Controls that take their limit from the same parameter, before it is generated, all wait for it.
+        private void AddDependency(int parameterId, Action<object> dependency)
+        {
+            _dependencies[parameterId] = _dependencies.TryGetValue(parameterId, out var dependencies) ? dependencies + dependency : dependency;
+        }
+
         private ObjectDynamicProperty HandleObjectDynamicPropertyGeneration(UiControl uiControl)
         {
             var dynamicProperty = PropertyObjectCreator.CreateObjectDynamicProperty(uiControl);
@@ -188,7 +194,7 @@ namespace UI.Core.Factory
             
             if (uiControl.MinId != 0)
             {
-                _dependencies.Add(uiControl.MinId, min2 =>
+                AddDependency(uiControl.MinId, min2 =>
                 {
                     var min1 = uiControl.Min.Equals(decimal.MinValue) ? byte.MinValue : (byte)uiControl.Min;
 
@@ -198,7 +204,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MaxId != 0)
             {
-                _dependencies.Add(uiControl.MaxId, max2 =>
+                AddDependency(uiControl.MaxId, max2 =>
                 {
                     var max1 = uiControl.Max.Equals(decimal.MaxValue) ? byte.MaxValue : (byte)uiControl.Max;
 
@@ -217,7 +223,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MinId != 0)
             {
-                _dependencies.Add(uiControl.MinId, min2 =>
+                AddDependency(uiControl.MinId, min2 =>
                 {
                     var min1 = uiControl.Min.Equals(decimal.MinValue) ? short.MinValue : (short)uiControl.Min;
 
@@ -227,7 +233,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MaxId != 0)
             {
-                _dependencies.Add(uiControl.MaxId, max2 =>
+                AddDependency(uiControl.MaxId, max2 =>
                 {
                     var max1 = uiControl.Max.Equals(decimal.MaxValue) ? short.MaxValue : (short)uiControl.Max;
 
@@ -246,7 +252,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MinId != 0)
             {
-                _dependencies.Add(uiControl.MinId, min2 =>
+                AddDependency(uiControl.MinId, min2 =>
                 {
                     var min1 = uiControl.Min.Equals(decimal.MinValue) ? ushort.MinValue : (ushort)uiControl.Min;
 
@@ -256,7 +262,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MaxId != 0)
             {
-                _dependencies.Add(uiControl.MaxId, max2 =>
+                AddDependency(uiControl.MaxId, max2 =>
                 {
                     var max1 = uiControl.Max.Equals(decimal.MaxValue) ? ushort.MaxValue : (ushort)uiControl.Max;
 
@@ -275,7 +281,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MinId != 0)
             {
-                _dependencies.Add(uiControl.MinId, min2 =>
+                AddDependency(uiControl.MinId, min2 =>
                 {
                     var min1 = uiControl.Min.Equals(decimal.MinValue) ? Int32.MinValue : (int)uiControl.Min;
 
@@ -285,7 +291,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MaxId != 0)
             {
-                _dependencies.Add(uiControl.MaxId, max2 =>
+                AddDependency(uiControl.MaxId, max2 =>
                 {
                     var max1 = uiControl.Max.Equals(decimal.MaxValue) ? Int32.MaxValue : (int)uiControl.Max;
 
@@ -304,7 +310,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MinId != 0)
             {
-                _dependencies.Add(uiControl.MinId, min2 =>
+                AddDependency(uiControl.MinId, min2 =>
                 {
                     var min1 = uiControl.Min.Equals(decimal.MinValue) ? UInt32.MinValue : (uint)uiControl.Min;
 
@@ -314,7 +320,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MaxId != 0)
             {
-                _dependencies.Add(uiControl.MaxId, max2 =>
+                AddDependency(uiControl.MaxId, max2 =>
                 {
                     var max1 = uiControl.Max.Equals(decimal.MaxValue) ? UInt32.MaxValue : (uint)uiControl.Max;
 
@@ -333,7 +339,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MinId != 0)
             {
-                _dependencies.Add(uiControl.MinId, min2 =>
+                AddDependency(uiControl.MinId, min2 =>
                 {
                     var min1 = uiControl.Min.Equals(decimal.MinValue) ? Int64.MinValue : (long)uiControl.Min;
 
@@ -343,7 +349,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MaxId != 0)
             {
-                _dependencies.Add(uiControl.MaxId, max2 =>
+                AddDependency(uiControl.MaxId, max2 =>
                 {
                     var max1 = uiControl.Max.Equals(decimal.MaxValue) ? Int64.MaxValue : (long)uiControl.Max;
 
@@ -362,7 +368,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MinId != 0)
             {
-                _dependencies.Add(uiControl.MinId, min2 =>
+                AddDependency(uiControl.MinId, min2 =>
                 {
                     var min1 = uiControl.Min.Equals(decimal.MinValue) ? UInt64.MinValue : (ulong)uiControl.Min;
 
@@ -372,7 +378,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MaxId != 0)
             {
-                _dependencies.Add(uiControl.MaxId, max2 =>
+                AddDependency(uiControl.MaxId, max2 =>
                 {
                     var max1 = uiControl.Max.Equals(decimal.MaxValue) ? UInt64.MaxValue : (ulong)uiControl.Max;
 
@@ -391,7 +397,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MinId != 0)
             {
-                _dependencies.Add(uiControl.MinId, min2 =>
+                AddDependency(uiControl.MinId, min2 =>
                 {
                     float min1 = uiControl.Min.Equals(decimal.MinValue) ? float.MinValue : (float)(float)uiControl.Min;
 
@@ -401,7 +407,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MaxId != 0)
             {
-                _dependencies.Add(uiControl.MaxId, max2 =>
+                AddDependency(uiControl.MaxId, max2 =>
                 {
                     float max1 = uiControl.Max.Equals(decimal.MaxValue) ? float.MaxValue : (float)(float)uiControl.Max;
 
@@ -420,7 +426,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MinId != 0)
             {
-                _dependencies.Add(uiControl.MinId, min2 =>
+                AddDependency(uiControl.MinId, min2 =>
                 {
                     var min1 = (decimal)uiControl.Min;
 
@@ -430,7 +436,7 @@ namespace UI.Core.Factory
 
             if (uiControl.MaxId != 0)
             {
-                _dependencies.Add(uiControl.MaxId, max2 =>
+                AddDependency(uiControl.MaxId, max2 =>
                 {
                     var max1 = (decimal)uiControl.Max;
 

@@ -280,7 +280,7 @@ namespace UI.Core.Communication.ConnectionManagers
                         .OnSuccess(response => response.ToResult()
                             .OnSuccess(SetParametersResponse.GetResponseValues)
                             .OnSuccess(responseValues => responseValues.FirstOrDefault().Value)
-                            .OnSuccess(value => int.Parse(value.ToString())))
+                            .OnSuccess(value => int.TryParse(value.ToString(), out var count) ? count : -1))
                         .Ensure(paramCount => paramCount == command.ParameterCount, "SETPARAM_RESULT does not match")
                         .ConfigureAwait(false);
 
@@ -424,7 +424,7 @@ namespace UI.Core.Communication.ConnectionManagers
                 if (disableLog)
                 {
                     await Link.WriteAsync(EnableLogCommand.Default, cancellationToken)
-                        .OnSuccess(() => Link.Close()).ConfigureAwait(false);
+                        .OnBoth(_ => Link.Close()).ConfigureAwait(false);
                 }
 
                 return keywordInfo;
@@ -525,7 +525,7 @@ namespace UI.Core.Communication.ConnectionManagers
                     .ConfigureAwait(false);
 
                 await Link.WriteAsync(EnableLogCommand.Default, cancellationToken)
-                    .OnSuccess(() => Link.Close())
+                    .OnBoth(_ => Link.Close())
                     .ConfigureAwait(false);
 
                 if (unlockCode.IsFailure)
@@ -590,7 +590,12 @@ namespace UI.Core.Communication.ConnectionManagers
                         .ToResult("Failed reset to default"))
                     .Ensure(response => string.Equals(response.Text, "<DEFAULT_CFG_END>\r", StringComparison.Ordinal), "Reset failed")
                     .OnSuccess(response => Link.WriteAsync(storeConfigurationCommand, cancellationToken))
-                    .OnSuccess(() => Link.ReadAsync(cancellationToken, new byte[] {13}).ToResult("Failed get responce"))
+                    .OnSuccess(() => ResultTimeoutExtension.ExecuteWithTimeout(
+                            token => Link.ReadAsync(token, new byte[] {13}),
+                            Timeout,
+                            "Timeout",
+                            cancellationToken)
+                        .ToResult("Failed get responce"))
                     .OnSuccess(response => GetStoreConfigurationValue(response))
                     .Ensure(value => value == 1, "Save command failed")
                     .ConfigureAwait(false);

@@ -36,6 +36,7 @@ namespace UI.Core.Factory.Controls
                 }
 
                 this.SetProperty(ref this._collection, value);
+                this.AllowedValues = this._collection?.Select(x => x.Value).ToList() ?? new List<T>();
                 if (this.Property != null)
                 {
                     if (this._collection != null && this._collection.Count > 1)

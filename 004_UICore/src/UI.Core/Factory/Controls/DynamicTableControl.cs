@@ -76,7 +76,7 @@ namespace UI.Core.Factory.Controls
 
         private static bool ColumnsRowCountIsValid(IList<TableControlColumn> columns)
         {
-            if (columns[0].UiControls.Count <= 0)
+            if (columns.Count == 0 || columns[0].UiControls.Count <= 0)
                 return false;
 
             if (columns.Select(x => x.UiControls.Count).ToArray().Distinct().Count() != 1)

@@ -35,8 +35,8 @@ namespace UI.Core.Factory.DynamicProperties
             : this()
         {
             Increment = (T)TypeConverter.Convert(typeof(T), increament);
-            MinValue = (T)TypeConverter.Convert(typeof(T), (decimal)minValue == decimal.MinValue ? GenericMinValue : minValue);
-            MaxValue = (T)TypeConverter.Convert(typeof(T), (decimal)maxValue == decimal.MaxValue ? GenericMaxValue : maxValue);
+            MinValue = (T)TypeConverter.Convert(typeof(T), minValue.Equals(decimal.MinValue) ? GenericMinValue : minValue);
+            MaxValue = (T)TypeConverter.Convert(typeof(T), maxValue.Equals(decimal.MaxValue) ? GenericMaxValue : maxValue);
             Value = (T)TypeConverter.Convert(typeof(T), value);
             DefaultValue = (T)TypeConverter.Convert(typeof(T), value);
             FontSize = (T)TypeConverter.Convert(typeof(T), fontSize);

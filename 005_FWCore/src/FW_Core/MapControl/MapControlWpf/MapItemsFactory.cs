@@ -63,7 +63,7 @@ namespace Jalterex.MapControl.MapControlWpf
         public static MapRectangle GetMapRectangle(double centerLat, double centerLng, double radius)
         {
             GeoPoint geoPoint1 = new GeoPoint(centerLat, centerLng);
-            return MapRectangle.CreateByCenter(new GeoMapCoordinateSystem(), geoPoint1, radius, radius);
+            return MapRectangle.CreateByCenter(new GeoMapCoordinateSystem(), geoPoint1, radius * 2, radius * 2);
         }
 
         public static MapPolygon GetMapPolygon(CoordPointCollection points)

@@ -103,6 +103,14 @@ namespace Jalterex.MapControl.MapControlWpf
                 return;
             }
 
+            if (e.OldValue is ObservableCollection<MapGeometryItem> oldList)
+            {
+                foreach (var viewModel in oldList.Where(x => !list.Contains(x)))
+                {
+                    mapControl.VisibleItems.Remove(viewModel.MapShape);
+                }
+            }
+
             foreach (var viewModel in list)
             {
                 mapControl.MapGeometryItem_PropertyChanged(viewModel);

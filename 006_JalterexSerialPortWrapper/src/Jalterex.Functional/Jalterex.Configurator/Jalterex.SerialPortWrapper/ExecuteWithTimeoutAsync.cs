@@ -6,6 +6,18 @@ namespace SerialPortWrapper
 {
     public static class ExecuteWithTimeoutAsync
     {
+        // The timer may fire while the operation's clean-up is disposing the source; it is then too late to cancel.
+        private static void Cancel(object cancellationTokenSource)
+        {
+            try
+            {
+                ((CancellationTokenSource)cancellationTokenSource).Cancel();
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        }
+
         public static async Task ExecuteAsync(Func<CancellationToken, Task> function, int timeout, CancellationToken cancellationToken)
         {
             CancellationTokenRegistration registration = default(CancellationTokenRegistration);
@@ -16,7 +28,7 @@ namespace SerialPortWrapper
             {
                 cancellationTokenSource = new CancellationTokenSource();
                 timer = new Timer(
-                    x => ((CancellationTokenSource)x).Cancel(),
+                    Cancel,
                     cancellationTokenSource,
                     timeout,
                     Timeout.Infinite);
@@ -46,7 +58,7 @@ namespace SerialPortWrapper
             {
                 cancellationTokenSource = new CancellationTokenSource();
                 timer = new Timer(
-                    x => ((CancellationTokenSource)x).Cancel(),
+                    Cancel,
                     cancellationTokenSource,
                     timeout,
                     Timeout.Infinite);
@@ -76,7 +88,7 @@ namespace SerialPortWrapper
             {
                 cancellationTokenSource = new CancellationTokenSource();
                 timer = new Timer(
-                    x => ((CancellationTokenSource)x).Cancel(),
+                    Cancel,
                     cancellationTokenSource,
                     timeout,
                     Timeout.Infinite);
@@ -105,7 +117,7 @@ namespace SerialPortWrapper
             {
                 cancellationTokenSource = new CancellationTokenSource();
                 timer = new Timer(
-                    x => ((CancellationTokenSource)x).Cancel(),
+                    Cancel,
                     cancellationTokenSource,
                     timeout,
                     Timeout.Infinite);

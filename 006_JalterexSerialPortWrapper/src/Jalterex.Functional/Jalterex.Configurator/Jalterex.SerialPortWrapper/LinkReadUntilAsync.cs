@@ -21,6 +21,7 @@ namespace SerialPortWrapper
         private static async Task<byte[]> ReadUntilAsyncImpl(ILink link, Func<(byte[] buffer, int offset, int count), bool> predicate, TimeSpan timeout, CancellationToken cancellationToken)
         {
             var tcs = new TaskCompletionSource<byte[]>();
+            var reading = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
             Timer timer = null;
             CancellationTokenRegistration registration = default(CancellationTokenRegistration);
             try
@@ -36,13 +37,16 @@ namespace SerialPortWrapper
                 {
                     registration = cancellationToken.Register(x => ((TaskCompletionSource<byte[]>)x).TrySetResult(null), tcs);
                 }
-                ReceiveDataAsync(tcs, link, predicate, cancellationToken);
+                ReceiveDataAsync(tcs, link, predicate, reading.Token);
                 return await tcs.Task.ConfigureAwait(false);
             }
             finally
             {
                 registration.Dispose();
                 timer?.Dispose();
+                // A read that timed out stops reading, so that what comes later is left for the next read.
+                reading.Cancel();
+                reading.Dispose();
             }
         }
 

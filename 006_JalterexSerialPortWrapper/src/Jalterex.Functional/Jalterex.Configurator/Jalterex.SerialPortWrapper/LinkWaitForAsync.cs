@@ -23,6 +23,7 @@ namespace SerialPortWrapper
         private static async Task<bool> WaitForAsyncImpl(ILink link, byte[] array, int offset, int count, TimeSpan timeout, CancellationToken cancellationToken)
         {
             var tcs = new TaskCompletionSource<bool>();
+            var reading = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
             Timer timer = null;
             CancellationTokenRegistration registration = default(CancellationTokenRegistration);
             try
@@ -38,13 +39,16 @@ namespace SerialPortWrapper
                 {
                     registration = cancellationToken.Register(x => ((TaskCompletionSource<bool>)x).TrySetResult(false), tcs);
                 }
-                ReceiveDataAsync(tcs, link, array, offset, count, cancellationToken);
+                ReceiveDataAsync(tcs, link, array, offset, count, reading.Token);
                 return await tcs.Task.ConfigureAwait(false);
             }
             finally
             {
                 registration.Dispose();
                 timer?.Dispose();
+                // A wait that timed out stops reading, so that what comes later is left for the next read.
+                reading.Cancel();
+                reading.Dispose();
             }
         }
 

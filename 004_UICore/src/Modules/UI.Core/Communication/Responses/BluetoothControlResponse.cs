@@ -60,7 +60,7 @@ namespace UI.Core.Communication.Responses
 					if (valueList.Length > 3)
 					{
 						var deviceList = new BluetoothControlInfoDevList(firstValue, secondValue);
-						for (var i = 2; i < 12; i++)
+						for (var i = 2; i < 12 && i * 2 < valueList.Length; i++)
 						{
 							var address = valueList[(i * 2) - 1];
 

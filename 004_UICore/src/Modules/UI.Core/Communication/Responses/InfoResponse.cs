@@ -22,7 +22,7 @@ namespace UI.Core.Communication.Responses
 
             foreach (var line in Lines)
             {
-                if (line.Length < RowStart.Length)
+                if (!line.StartsWith(RowStart, StringComparison.Ordinal))
                 {
                     continue;
                 }

@@ -24,6 +24,11 @@ namespace UI.Core.Communication.Responses
 			}
 
 			var separatorindex = responseBase.Text.LastIndexOf(':');
+			if (separatorindex < 0)
+			{
+				return null;
+			}
+
 			var endOfLine = responseBase.Text.IndexOf('\r', separatorindex);
 			if (endOfLine <= separatorindex)
 			{
@@ -95,6 +100,11 @@ namespace UI.Core.Communication.Responses
 			var re = new System.Text.RegularExpressions.Regex(ResponseRegexString, System.Text.RegularExpressions.RegexOptions.Multiline | System.Text.RegularExpressions.RegexOptions.Compiled | System.Text.RegularExpressions.RegexOptions.CultureInvariant);
 
 			var match = re.Match(responseBase.Text);
+			if (!match.Success)
+			{
+				return null;
+			}
+
 			var returnList = new List<ResponseValue>();
 
 			var value = match.Groups["value"].Value;

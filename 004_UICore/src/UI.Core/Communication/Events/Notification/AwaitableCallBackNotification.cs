@@ -11,18 +11,15 @@ namespace UI.Core.Communication.Events.Notification
 		{
 			var taskCompletionSource = new TaskCompletionSource<Result>();
 			
-			if (notificationType == NotificationType.YesNo)
-			{
-				Messenger.Instance.Send(CallbackNotificationEventArgs.YesNo(message, header,
-					s =>
-					{
-						taskCompletionSource.SetResult(Result.Ok());
-					},
-					() =>
-					{
-						taskCompletionSource.SetResult(Result.Fail("Request was cancelled"));
-					}));
-			}
+			Messenger.Instance.Send(new CallbackNotificationEventArgs(notificationType, message, header,
+				s =>
+				{
+					taskCompletionSource.SetResult(Result.Ok());
+				},
+				() =>
+				{
+					taskCompletionSource.SetResult(Result.Fail("Request was cancelled"));
+				}));
 
 			return await taskCompletionSource.Task;
 		}

@@ -19,17 +19,17 @@ namespace UI.Core.Factory.DynamicProperties
             get => _value;
             set
             {
-                foreach (var _ in Dependencies)
-                {
-                    _(value);
-                }
                 foreach (var rule in ValidationRules)
                 {
                     if (rule.Predicate(value))
                     {
-                        SetProperty(ref _value, rule.ValidValueCallback(value));
-                        return;
+                        value = rule.ValidValueCallback(value);
+                        break;
                     }
+                }
+                foreach (var _ in Dependencies)
+                {
+                    _(value);
                 }
 
                 SetProperty(ref _value, value);
@@ -80,7 +80,7 @@ namespace UI.Core.Factory.DynamicProperties
             }
         }
 
-        public override bool WasModified => !Value.Equals(OldValue);
+        public override bool WasModified => !Equals(Value, OldValue);
 
         protected DynamicPropertyBase()
         {

@@ -18,7 +18,7 @@ namespace UI.Core.Helpers.Extensions
                 return false;
             }
 
-            return source.ToString(3).Equals(target.ToString(3));
+            return source.Major == target.Major && source.Minor == target.Minor && Math.Max(source.Build, 0) == Math.Max(target.Build, 0);
         }
 
         public static bool IsLowerOrEqualThan(string currentVersion, string checkVersion, bool checkMajor = true, bool checkMinor = true, bool checkRevision = false, bool checkBuild = false)

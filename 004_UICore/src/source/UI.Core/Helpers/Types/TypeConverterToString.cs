@@ -15,7 +15,7 @@ namespace UI.Core.Helpers.Types
         public static String ConvertValue(object value)
         {
             Func<object, string> convertFunc;
-            if (!TypeConverters.TryGetValue(value.GetType(), out convertFunc))
+            if (value == null || !TypeConverters.TryGetValue(value.GetType(), out convertFunc))
             {
                 return Convert.ToString(value);
             }

@@ -7,7 +7,7 @@ namespace UI.Core.Communication.Responses.AdvancedResponses
 	{
 		public static bool TryParse(AdvancedResponse response, out short bad, out short valid)
 		{
-			if (response.ResponseId != ResponseId.RecordsCount)
+			if (response.ResponseId != ResponseId.RecordsCount || response.Payload.Length < 4)
 			{
 				bad = 0;
 				valid = 0;

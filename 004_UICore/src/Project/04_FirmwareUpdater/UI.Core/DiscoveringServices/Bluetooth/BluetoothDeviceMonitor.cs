@@ -19,6 +19,7 @@ namespace UI.Core.DiscoveringServices.Bluetooth
         private readonly Stopwatch _stopwatch = new Stopwatch();
         private readonly Dictionary<string, DateTime> _entries = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
         private int _state;
+        private int _discovering;
 
         public BluetoothDeviceMonitor()
         {
@@ -70,6 +71,11 @@ namespace UI.Core.DiscoveringServices.Bluetooth
 
         private void StartAsync()
         {
+            if (Interlocked.Exchange(ref _discovering, 1) == 1)
+            {
+                return;
+            }
+
             _stopwatch.Restart();
             _component.DiscoverDevicesAsync(maxDevices: 0xff, authenticated: true, remembered: false, unknown: false, discoverableOnly: true, userState: this);
         }
@@ -150,6 +156,7 @@ namespace UI.Core.DiscoveringServices.Bluetooth
 
         private void Completed()
         {
+            Interlocked.Exchange(ref _discovering, 0);
             if (Interlocked.CompareExchange(ref _state, STATE_RUNNING, STATE_RUNNING) == STATE_RUNNING)
             {
                 StartAsync();

@@ -49,6 +49,11 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 					len = data[pos++];
 				}
 
+				if (data.Length < pos + len)
+				{
+					return result;
+				}
+
 				// Get the value.
 				byte[] bytes = new byte[len];
 				Buffer.BlockCopy(data, pos, bytes, 0, len);

@@ -60,6 +60,11 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
         /// <param name="chunk">Chunk with file data.</param>
         public void AddChunck(DownloadChunk chunk)
         {
+            if (Chunks.Any(x => x.Id == chunk.Id))
+            {
+                return;
+            }
+
             Chunks.Add(chunk);
             if (HaveAllChunks)
             {

@@ -26,6 +26,11 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 				return Result.Fail<FileDataAckNackInfo>("File data ACK/NACK packet response is not valid");
 			}
 
+			if (_advancedResponse.Payload.Length < 5)
+			{
+				return Result.Fail<FileDataAckNackInfo>("File data ACK/NACK packet response is too short");
+			}
+
 			int offset = 0;
 			ByteToValueConverterFactory.Converter converter = ByteToValueConverterFactory.Default.Get<int>();
 
