@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using DeviceStandIn;
 using Jalterex.Firmware;
+using SerialPortWrapper;
 using UI.Core.Communication;
+using UI.Core.Communication.Commands;
 using UI.Core.Communication.ConnectionManagers;
 using UI.Core.Communication.DeviceExceptionalFeatures;
 using UI.Core.Conventions;
@@ -165,6 +168,20 @@ namespace Jalterex.Configurator.Tests
             var result = await Manager.SimPinOperation(Device.PortName, SimPinOperationCode.ToggleActiveSim, "0000", "", Token);
 
             Assert.Equal(("1", "3"), (result.Value.ResultCode, result.Value.RetryLeft));
+        }
+
+        // A read or a wait that times out stops reading the link, so the answer to the next command is left for its own read.
+        [Fact]
+        public async Task TimedOutReadsLeaveTheNextAnswerToItsRead()
+        {
+            await Connect();
+
+            Assert.False(await Manager.Link.WaitForAsync(new byte[] { 13 }, TimeSpan.FromMilliseconds(200), Token));
+            Assert.Null(await Manager.Link.ReadUntilAsync((byte)13, TimeSpan.FromMilliseconds(200), Token));
+            await Manager.Link.WriteAsync(InfoCommand.Default, Token);
+            var answer = await Manager.Link.ReadUntilAsync((byte)13, TimeSpan.FromSeconds(5), Token);
+
+            Assert.StartsWith("cfg_info:", answer == null ? null : Encoding.ASCII.GetString(answer));
         }
 
         // A failed handshake or log switch closes the port it opened, so the port can be probed again. Each wait is cut to a second.

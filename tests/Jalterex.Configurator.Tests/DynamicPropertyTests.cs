@@ -38,6 +38,14 @@ namespace Jalterex.Configurator.Tests
         }
 
         [Fact]
+        public void TypedConstructorTakesItsLimits()
+        {
+            var property = new Int32DynamicProperty(5, 1, 0, 10);
+
+            Assert.Equal((5, 0, 10), (property.Value, property.MinValue, property.MaxValue));
+        }
+
+        [Fact]
         public void StringIsCutToMaxLength()
         {
             var property = new StringDynamicProperty("abc", 0, 5);
@@ -53,6 +61,7 @@ namespace Jalterex.Configurator.Tests
         {
             var property = Int32("5", 0m, 100m);
             Assert.False(property.WasModified);
+            Assert.False(new ObjectDynamicProperty().WasModified);
 
             property.UpdateValue("7");
             Assert.True(property.WasModified);
@@ -85,6 +94,10 @@ namespace Jalterex.Configurator.Tests
 
             Assert.Equal(40, low.MaxValue);
             Assert.Equal(40, low.Value);
+
+            // The dependency gets the value the property keeps, not one past its limit.
+            high.UpdateValue("400");
+            Assert.Equal(100, low.MaxValue);
         }
     }
 }

@@ -20,6 +20,7 @@ namespace Jalterex.Configurator.Tests
             var portation = new ConfigurationPortation { Version = "1.2.3", HwVersion = "FMB920", Title = "Name: x", MinConfiguratorVersion = "1.0", FmType = "FMB", SpecId = 7 };
             portation.ConfigurationPortationItems.Add(new ConfigurationPortationItem { Id = 101, Value = "abc" });
             portation.ConfigurationPortationItems.Add(new ConfigurationPortationItem { Id = 102, Value = "" });
+            portation.ConfigurationPortationItems.Add(new ConfigurationPortationItem { Id = 103, Value = "host:8080" });
             return portation;
         }
 
@@ -35,7 +36,7 @@ namespace Jalterex.Configurator.Tests
 
             Assert.True(loaded.IsSuccess);
             Assert.Equal(("1.2.3", "FMB920", "Name: x", "FMB", 7), (loaded.Value.Version, loaded.Value.HwVersion, loaded.Value.Title, loaded.Value.FmType, loaded.Value.SpecId));
-            Assert.Equal(new[] { "101=abc", "102=" }, loaded.Value.ConfigurationPortationItems.Select(x => $"{x.Id}={x.Value}"));
+            Assert.Equal(new[] { "101=abc", "102=", "103=host:8080" }, loaded.Value.ConfigurationPortationItems.Select(x => $"{x.Id}={x.Value}"));
         }
 
         [Fact]
@@ -59,7 +60,7 @@ namespace Jalterex.Configurator.Tests
 
             Assert.True(loaded.IsSuccess);
             Assert.Equal("Name: x", loaded.Value.Title);
-            Assert.Equal(new[] { "101=abc", "102=" }, loaded.Value.ConfigurationPortationItems.Select(x => $"{x.Id}={x.Value}"));
+            Assert.Equal(new[] { "101=abc", "102=", "103=host:8080" }, loaded.Value.ConfigurationPortationItems.Select(x => $"{x.Id}={x.Value}"));
         }
 
         [Fact]

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using System.Xml.Serialization;
+using Configuration.Generator.Shared.XmlModels;
 using DeviceStandIn;
 using UI.Core.Factory;
 using Xunit;
@@ -23,6 +25,15 @@ namespace Jalterex.Configurator.Tests
                 .Concat(lists);
 
             Assert.Equal(DeviceState.Load(TrackerStandIn.DefaultDataDirectory).DefaultParameters.Keys.OrderBy(x => x), named.Distinct().OrderBy(x => x));
+        }
+
+        // A list that leaves its Min and Max out allows the whole range.
+        [Fact]
+        public void ListWithoutLimitsAllowsTheWholeRange()
+        {
+            var list = (ListConfiguration)new XmlSerializer(typeof(ListConfiguration)).Deserialize(new StringReader("<ListConfiguration Name='Phones' ListType='string'/>"));
+
+            Assert.Equal((double.MinValue, double.MaxValue), (list.Min, list.Max));
         }
 
         // The rule's header names the rule's parameter; a message the file lacks has neither header nor body.
