@@ -355,7 +355,7 @@ namespace FMB.Portation
             }
         }
 
-        public void Save(string filePath, byte[] fileBytes)
+        public bool Save(string filePath, byte[] fileBytes)
         {
             try
             {
@@ -369,11 +369,14 @@ namespace FMB.Portation
                 {
                     stream.Write(fileBytes, 0, fileBytes.Length);
                 }
+                return true;
             }
             catch (Exception e)
             {
                 Log.Error("Failed to save bytes", e);
             }
+
+            return false;
         }
 
         public bool Save(string filePath, StringBuilder stringBuilder)

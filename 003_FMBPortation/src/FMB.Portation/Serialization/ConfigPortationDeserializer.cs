@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Jalterex.Functional;
 
 namespace FMB.Portation.Serialization
@@ -22,6 +23,11 @@ namespace FMB.Portation.Serialization
         public Result<ConfigurationPortation> Deserialize(StreamReader reader)
         {
             var lines = reader.ReadToEnd().Split(';');
+            if (lines.Length < 6 || lines.Take(lines[5].StartsWith("specid", StringComparison.OrdinalIgnoreCase) ? 6 : 5).Any(line => line.IndexOf(Separator) < 0))
+            {
+                return Result.Fail<ConfigurationPortation>("Failed to deserialize");
+            }
+
             var result = new ConfigurationPortation()
             {
                 Version = lines[0].Split(Separator)[1].Replace("_", ":"),

@@ -39,7 +39,7 @@ namespace UI.Core.Factory.Controls
                 this.AllowedValues = this._collection?.Select(x => x.Value).ToList() ?? new List<T>();
                 if (this.Property != null)
                 {
-                    if (this._collection != null && this._collection.Count > 1)
+                    if (this._collection != null && this._collection.Count > 0)
                     {
                         this.Property.UpdateValue(previousValue);
                     }

@@ -652,10 +652,11 @@ namespace UI.Core
                     if (!downloadItem.IsValid)
                         return Result.Fail("Invalid file", Log);
 
-                    FileStore.Instance.Save(dumpPath, downloadItem.FileBytes);
+                    var saved = FileStore.Instance.Save(dumpPath, downloadItem.FileBytes);
 
                     await ConnectionManager(true).OnSuccess(x => x.SendDownloadCompletedAck(true, LinkCancellationToken(cancellationToken).Token)).ConfigureAwait(false);
-                    totalDownloaded++;
+                    if (saved)
+                        totalDownloaded++;
                 }
 
                 if (totalDownloaded > 0)
@@ -777,9 +778,11 @@ namespace UI.Core
                     if (!downloadItem.IsValid)
                         return Result.Fail($"Downloaded file '{Path.GetFileName(certFilePath)}' is invalid. Files prior to this one were saved.");
 
-                    FileStore.Instance.Save(Path.Combine(fileSavePath, Path.GetFileName(certFilePath)), downloadItem.FileBytes);
+                    var saved = FileStore.Instance.Save(Path.Combine(fileSavePath, Path.GetFileName(certFilePath)), downloadItem.FileBytes);
 
                     await ConnectionManager(true).OnSuccess(x => x.SendDownloadCompletedAck(true, cancellationToken)).ConfigureAwait(false);
+                    if (!saved)
+                        return Result.Fail($"Failed to save file '{Path.GetFileName(certFilePath)}'. Files prior to this one were saved.");
                     Log.Info($"Certificate file '{certFilePath}' was successfully downloaded.");
                     currentFile++;
                 }
@@ -813,9 +816,11 @@ namespace UI.Core
                 if (!downloadItem.IsValid)
                     return Result.Fail($"Downloaded file {fileInDevicePath} is invalid.");
 
-                FileStore.Instance.Save(fileToSavePath, downloadItem.FileBytes);
+                var saved = FileStore.Instance.Save(fileToSavePath, downloadItem.FileBytes);
 
                 await ConnectionManager(true).OnSuccess(x => x.SendDownloadCompletedAck(true, cancellationToken)).ConfigureAwait(false);
+                if (!saved)
+                    return Result.Fail($"Failed to save file '{fileToSavePath}'.");
                 Log.Info($"File '{fileInDevicePath}' was successfully downloaded.");
             }
             finally
