@@ -30,7 +30,7 @@ namespace Jalterex.Configurator.Tests
         public void CfgFileLoadsBackWhatWasSaved(bool gzip)
         {
             var path = Path.Combine(_folder, "device.cfg");
-            Assert.True(FileStore.Instance.SemiColonSeparated(Portation(), path, gzip).IsSuccess);
+            Assert.True(FileStore.Instance.SemiColonSeparatedSerialize(Portation(), path, gzip).IsSuccess);
 
             var loaded = FileStore.Instance.SemiColonSeparatedDeserialize(path, gzip);
 

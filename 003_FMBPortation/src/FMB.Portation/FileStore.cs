@@ -129,10 +129,10 @@ namespace FMB.Portation
                     return Result.Ok();
                 }
 
-                using (var reader = new StreamWriter(settingsFilePath))
+                using (var writer = new StreamWriter(settingsFilePath))
                 {
                     var serializer = new XmlSerializer(typeof(T));
-                    serializer.Serialize(reader, listOfItems);
+                    serializer.Serialize(writer, listOfItems);
                     return Result.Ok();
                 }
             }
@@ -189,8 +189,8 @@ namespace FMB.Portation
 
         private static void Compress(MemoryStream memoryStream, string targetFile)
         {
-            using (FileStream fileToCompressStream = File.Create(targetFile))
-            using (GZipStream zipStream = new GZipStream(fileToCompressStream, CompressionMode.Compress))
+            using (FileStream targetStream = File.Create(targetFile))
+            using (GZipStream zipStream = new GZipStream(targetStream, CompressionMode.Compress))
             {
                 memoryStream.Seek(0, SeekOrigin.Begin);
                 memoryStream.CopyTo(zipStream);
@@ -223,7 +223,7 @@ namespace FMB.Portation
             }
         }
 
-        public Result SemiColonSeparated(ConfigurationPortation portation, string fileName, bool gzip = false)
+        public Result SemiColonSeparatedSerialize(ConfigurationPortation portation, string fileName, bool gzip = false)
         {
             try
             {
@@ -243,10 +243,10 @@ namespace FMB.Portation
                 {
                     using (var memoryStream = new MemoryStream())
                     {
-                        using (var stream = new StreamWriter(memoryStream, new UTF8Encoding(false)))
+                        using (var writer = new StreamWriter(memoryStream, new UTF8Encoding(false)))
                         {
-                            stream.Write(builder.ToString());
-                            stream.Flush();
+                            writer.Write(builder.ToString());
+                            writer.Flush();
                             memoryStream.Seek(0, SeekOrigin.Begin);
                             if (File.Exists(fileName))
                             {
@@ -258,9 +258,9 @@ namespace FMB.Portation
                 }
                 else
                 {
-                    using (var sr = File.CreateText(fileName))
+                    using (var writer = File.CreateText(fileName))
                     {
-                        sr.Write(builder.ToString());
+                        writer.Write(builder.ToString());
                     }
                 }
 
@@ -341,9 +341,9 @@ namespace FMB.Portation
                 zipStream.PutNextEntry(newEntry);
 
                 var buffer = new byte[4096];
-                using (FileStream streamReader = File.OpenRead(filename))
+                using (FileStream fileStream = File.OpenRead(filename))
                 {
-                    StreamUtils.Copy(streamReader, zipStream, buffer);
+                    StreamUtils.Copy(fileStream, zipStream, buffer);
                 }
                 zipStream.CloseEntry();
             }
@@ -359,10 +359,10 @@ namespace FMB.Portation
         {
             try
             {
-                string directoryFile = Path.GetDirectoryName(filePath);
-                if (!string.IsNullOrEmpty(directoryFile) && !Directory.Exists(directoryFile))
+                string directory = Path.GetDirectoryName(filePath);
+                if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
                 {
-                    Directory.CreateDirectory(directoryFile);
+                    Directory.CreateDirectory(directory);
                 }
 
                 using (FileStream stream = File.Create(filePath))
@@ -383,10 +383,10 @@ namespace FMB.Portation
         {
             try
             {
-                string directoryFile = Path.GetDirectoryName(filePath);
-                if (!string.IsNullOrEmpty(directoryFile) && !Directory.Exists(directoryFile))
+                string directory = Path.GetDirectoryName(filePath);
+                if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
                 {
-                    Directory.CreateDirectory(directoryFile);
+                    Directory.CreateDirectory(directory);
                 }
 
                 File.WriteAllText(filePath, stringBuilder.ToString());

@@ -258,7 +258,7 @@ namespace UI.Core
                 }
             }
 
-            return Task.FromResult(FileStore.Instance.SemiColonSeparated(configurationPortation, filePath, true));
+            return Task.FromResult(FileStore.Instance.SemiColonSeparatedSerialize(configurationPortation, filePath, true));
         }
 
 
