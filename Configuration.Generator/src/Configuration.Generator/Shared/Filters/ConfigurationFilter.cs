@@ -44,9 +44,9 @@ namespace Configuration.Generator.Shared.Filters
             return softwares.GroupBy(software => software.Version).Select(group => group.First()).ToList();
         }
 
-        public void RemoveDuplicateHardwares(IEnumerable<SoftwareModel> hardwares)
+        public void RemoveDuplicateHardwares(IEnumerable<SoftwareModel> softwares)
         {
-            foreach (var software in hardwares)
+            foreach (var software in softwares)
             {
                 software.Hardwares = software.Hardwares.Where((hardware, i) => !software.Hardwares.Take(i).Any(hardware.Equals)).ToList();
             }

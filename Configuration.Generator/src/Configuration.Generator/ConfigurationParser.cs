@@ -31,36 +31,36 @@ namespace Configuration.Generator
 			// We assume that every configuration will be parsed, that's why we are going in a descending order by version.
 			// Hardware with the highest version will be evaluated in the first iteration, following the one with second highest version.
 			var selectedHardwareVersion = subjectHardwareVersion;
-			string extendingHardwareSoftwareVersion = "";
+			string extendedHardwareVersion = "";
 
 			for (var i = 0; i < searchableSoftwares.Length; i++)
 			{
 				// We check if the software of our interest contains hardware with versioning that we are searching for.
-				if (searchableSoftwares[i].TryGetHardware(extendingHardwareSoftwareVersion, out var myHardware))
+				if (searchableSoftwares[i].TryGetHardware(extendedHardwareVersion, out _))
 				{
-					selectedHardwareVersion = extendingHardwareSoftwareVersion;
+					selectedHardwareVersion = extendedHardwareVersion;
 				}
 
 				// We push the pair of the current software and the required hardware version.
 				list.Add(new HardwareSoftwarePair(selectedHardwareVersion, searchableSoftwares[i]));
 
 				// We check if the current software contains the hardware version that we decided to add, this would determine if we should continue in the loop and find the hardware that is inherited by the currently added one.
-				if (searchableSoftwares[i].TryGetHardware(selectedHardwareVersion, out var mySoftware)
-					&& mySoftware.HasExtends)
+				if (searchableSoftwares[i].TryGetHardware(selectedHardwareVersion, out var selectedHardware)
+					&& selectedHardware.HasExtends)
 				{
-					foreach (var version in mySoftware.Versions)
+					foreach (var version in selectedHardware.Versions)
 					{
 						if (_configurationFilter.SoftwaresContainHardware(searchableSoftwares, version, i + 1))
-							throw new InvalidConfigurationException($"Hardware '{version}' has already been defined, it cannot inherit {mySoftware.Extends}.");
+							throw new InvalidConfigurationException($"Hardware '{version}' has already been defined, it cannot inherit {selectedHardware.Extends}.");
 					}
 
-					if (!_configurationFilter.SoftwaresContainHardware(searchableSoftwares, mySoftware.Extends, i + 1))
+					if (!_configurationFilter.SoftwaresContainHardware(searchableSoftwares, selectedHardware.Extends, i + 1))
 					{
-						throw new InvalidConfigurationException($"Cannot extend hardware '{mySoftware.Extends}' since it has not been defined.");
+						throw new InvalidConfigurationException($"Cannot extend hardware '{selectedHardware.Extends}' since it has not been defined.");
 					}
 
 					// We set the hardware version to go after the currently evaluated one, since the current hardware version of configuration inherits the other one.
-					extendingHardwareSoftwareVersion = mySoftware.Extends;
+					extendedHardwareVersion = selectedHardware.Extends;
 				}
 			}
 

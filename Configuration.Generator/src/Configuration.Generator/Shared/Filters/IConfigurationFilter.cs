@@ -22,7 +22,7 @@ namespace Configuration.Generator.Shared.Filters
 
         ICollection<SoftwareModel> RemoveDuplicateSoftwares(IEnumerable<SoftwareModel> softwares);
 
-        void RemoveDuplicateHardwares(IEnumerable<SoftwareModel> hardwares);
+        void RemoveDuplicateHardwares(IEnumerable<SoftwareModel> softwares);
 
         bool SoftwaresContainHardware(ISoftware[] softwares, string hardwareVersion, int offset);
     }
