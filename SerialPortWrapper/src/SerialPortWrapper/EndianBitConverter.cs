@@ -86,8 +86,7 @@ namespace SerialPortWrapper
             {
                 return string.Empty;
             }
-            var result = BitConverter.ToString(bytes).Replace("-", "");
-            return "0x" + result;
+            return "0x" + BitConverter.ToString(bytes).Replace("-", "");
         }
 
         public static float ToSingle(byte[] bytes)
@@ -122,17 +121,17 @@ namespace SerialPortWrapper
 
             public static ushort Swap(ushort value) => (ushort)((value >> 8) & 0x00FF | (value & 0x00FF) << 8);
 
-            public static int Swap(int value) => (int)((value >> 24) & 0x000000FF |
+            public static int Swap(int value) => ((value >> 24) & 0x000000FF |
                                                         ((value >> 16) & 0x000000FF) << 8 |
                                                         ((value >> 8) & 0x000000FF) << 16 |
                                                         ((value >> 0) & 0x000000FF) << 24);
 
-            public static uint Swap(uint value) => (uint)((value >> 24) & 0x000000FFu |
+            public static uint Swap(uint value) => ((value >> 24) & 0x000000FFu |
                                               ((value >> 16) & 0x000000FFu) << 8 |
                                               ((value >> 8) & 0x000000FFu) << 16 |
                                               ((value >> 0) & 0x000000FFu) << 24);
 
-            public static long Swap(long value) => (long)((value >> 56) & 0x00000000000000FFL |
+            public static long Swap(long value) => ((value >> 56) & 0x00000000000000FFL |
                                               ((value >> 48) & 0x00000000000000FFL) << 8 |
                                               ((value >> 40) & 0x00000000000000FFL) << 16 |
                                               ((value >> 32) & 0x00000000000000FFL) << 24 |
@@ -141,7 +140,7 @@ namespace SerialPortWrapper
                                               ((value >> 08) & 0x00000000000000FFL) << 48 |
                                               ((value >> 00) & 0x00000000000000FFL) << 56);
 
-            public static ulong Swap(ulong value) => (ulong)((value >> 56) & 0x00000000000000FFUL |
+            public static ulong Swap(ulong value) => ((value >> 56) & 0x00000000000000FFUL |
                                                ((value >> 48) & 0x00000000000000FFUL) << 8 |
                                                ((value >> 40) & 0x00000000000000FFUL) << 16 |
                                                ((value >> 32) & 0x00000000000000FFUL) << 24 |

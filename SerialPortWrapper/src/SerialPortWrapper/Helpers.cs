@@ -261,9 +261,7 @@ namespace SerialPortWrapper
         {
             for (var i = 0; i < length; i++)
             {
-                var temp1 = array1[offset1++];
-                var temp2 = array2[offset2++];
-                if (temp1 != temp2)
+                if (array1[offset1++] != array2[offset2++])
                 {
                     return false;
                 }

@@ -6,13 +6,13 @@ namespace SerialPortWrapper
 {
     public static class LinkReadUntilAsync
     {
-        public static Task<byte[]> ReadUntilAsync(this ILink link, byte exepected, CancellationToken cancellationToken) => ReadUntilAsyncImpl(link, x => Helpers.IndexOf(x.buffer, x.offset, x.count, exepected) >= 0, new TimeSpan(-TimeSpan.TicksPerMillisecond), cancellationToken);
+        public static Task<byte[]> ReadUntilAsync(this ILink link, byte expected, CancellationToken cancellationToken) => ReadUntilAsyncImpl(link, x => Helpers.IndexOf(x.buffer, x.offset, x.count, expected) >= 0, new TimeSpan(-TimeSpan.TicksPerMillisecond), cancellationToken);
 
-        public static Task<byte[]> ReadUntilAsync(this ILink link, byte[] exepected, CancellationToken cancellationToken) => ReadUntilAsyncImpl(link, x => Helpers.IndexOf(x.buffer, x.offset, x.count, exepected) >= 0, new TimeSpan(-TimeSpan.TicksPerMillisecond), cancellationToken);
+        public static Task<byte[]> ReadUntilAsync(this ILink link, byte[] expected, CancellationToken cancellationToken) => ReadUntilAsyncImpl(link, x => Helpers.IndexOf(x.buffer, x.offset, x.count, expected) >= 0, new TimeSpan(-TimeSpan.TicksPerMillisecond), cancellationToken);
 
-        public static Task<byte[]> ReadUntilAsync(this ILink link, byte exepected, TimeSpan timeout, CancellationToken cancellationToken) => ReadUntilAsyncImpl(link, x => Helpers.IndexOf(x.buffer, x.offset, x.count, exepected) >= 0, timeout, cancellationToken);
+        public static Task<byte[]> ReadUntilAsync(this ILink link, byte expected, TimeSpan timeout, CancellationToken cancellationToken) => ReadUntilAsyncImpl(link, x => Helpers.IndexOf(x.buffer, x.offset, x.count, expected) >= 0, timeout, cancellationToken);
 
-        public static Task<byte[]> ReadUntilAsync(this ILink link, byte[] exepected, TimeSpan timeout, CancellationToken cancellationToken) => ReadUntilAsyncImpl(link, x => Helpers.IndexOf(x.buffer, x.offset, x.count, exepected) >= 0, timeout, cancellationToken);
+        public static Task<byte[]> ReadUntilAsync(this ILink link, byte[] expected, TimeSpan timeout, CancellationToken cancellationToken) => ReadUntilAsyncImpl(link, x => Helpers.IndexOf(x.buffer, x.offset, x.count, expected) >= 0, timeout, cancellationToken);
 
         public static Task<byte[]> ReadUntilAsync(this ILink link, Func<(byte[] buffer, int offset, int count), bool> predicate, CancellationToken cancellationToken) => ReadUntilAsyncImpl(link, predicate, new TimeSpan(-TimeSpan.TicksPerMillisecond), cancellationToken);
 
