@@ -17,9 +17,7 @@ namespace Jalterex.MapControl.MapControlWpf
             Size size = new Size(Math.Abs(difLon), Math.Abs(difLat));
             
             Size kilometersSize = layer.GeoToKilometersSize(center, size);
-            double radius = Math.Sqrt(kilometersSize.Height * kilometersSize.Height + kilometersSize.Width * kilometersSize.Width);
-            
-            return radius;
+            return Math.Sqrt(kilometersSize.Height * kilometersSize.Height + kilometersSize.Width * kilometersSize.Width);
         }
     }
 }

@@ -48,7 +48,7 @@ namespace Jalterex.MapControl.MapControlWpf
         typeof(ICommand),
         typeof(MapControlWpf), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty SelectedZoneProperty = DependencyProperty.Register(
+        public static readonly DependencyProperty SelectedGeometryProperty = DependencyProperty.Register(
         "SelectedGeometry",
         typeof(ICommand),
         typeof(MapControlWpf), new PropertyMetadata(null));
@@ -113,7 +113,7 @@ namespace Jalterex.MapControl.MapControlWpf
 
             foreach (var viewModel in list)
             {
-                mapControl.MapGeometryItem_PropertyChanged(viewModel);
+                mapControl.UpdateVisibleShape(viewModel);
             }
 
 
@@ -127,7 +127,7 @@ namespace Jalterex.MapControl.MapControlWpf
             set => SetValue(MapGeometryShapesProperty, value);
         }
 
-        private void MapGeometryItem_PropertyChanged(MapGeometryItem mapGeometryItem)
+        private void UpdateVisibleShape(MapGeometryItem mapGeometryItem)
         {
             if (mapGeometryItem.MapShape != null)
             {
@@ -193,8 +193,8 @@ namespace Jalterex.MapControl.MapControlWpf
 
         public ICommand SelectedGeometry
         {
-            get => (ICommand)GetValue(SelectedZoneProperty);
-            set => SetValue(SelectedZoneProperty, value);
+            get => (ICommand)GetValue(SelectedGeometryProperty);
+            set => SetValue(SelectedGeometryProperty, value);
         }
 
         public int PolygonPointsCount
@@ -366,7 +366,7 @@ namespace Jalterex.MapControl.MapControlWpf
         {
             if (DrawingItems.FirstOrDefault() is { } mapShape)
             {
-                if (MapGeometryShapes.FirstOrDefault(MapGeometryZone => MapGeometryZone.IsSelected) is { } selectedZone)
+                if (MapGeometryShapes.FirstOrDefault(item => item.IsSelected) is { } selectedZone)
                 {
                     selectedZone.MapShape = mapShape;
                     ShapeAddedCommand?.Execute(selectedZone);

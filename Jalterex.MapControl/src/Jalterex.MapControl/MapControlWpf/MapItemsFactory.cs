@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Map;
 using System;
-using System.Windows;
 
 namespace Jalterex.MapControl.MapControlWpf
 {
@@ -28,8 +27,7 @@ namespace Jalterex.MapControl.MapControlWpf
         {
             GeoPoint center = new GeoPoint(centerLat, centerLng);
             radius = Math.Abs(radius);
-            Size circleSize = new Size(radius, radius);
-            MapEllipse circle = MapEllipse.CreateByCenter(new GeoMapCoordinateSystem(), center, circleSize.Height * 2, circleSize.Width * 2);
+            MapEllipse circle = MapEllipse.CreateByCenter(new GeoMapCoordinateSystem(), center, radius * 2, radius * 2);
             circle.CanResize = false;
 
             return circle;
@@ -62,8 +60,8 @@ namespace Jalterex.MapControl.MapControlWpf
 
         public static MapRectangle GetMapRectangle(double centerLat, double centerLng, double radius)
         {
-            GeoPoint geoPoint1 = new GeoPoint(centerLat, centerLng);
-            return MapRectangle.CreateByCenter(new GeoMapCoordinateSystem(), geoPoint1, radius * 2, radius * 2);
+            GeoPoint center = new GeoPoint(centerLat, centerLng);
+            return MapRectangle.CreateByCenter(new GeoMapCoordinateSystem(), center, radius * 2, radius * 2);
         }
 
         public static MapPolygon GetMapPolygon(CoordPointCollection points)
