@@ -36,7 +36,7 @@ namespace UI.Core.Device
         private string _keyword;
         private bool _activeSimLockEnabled;
         private bool _readRecordsEnabled;
-        private FwHwFeatures _features;
+        private FwHwFeatures _fwHwFeatures;
         private string[] _hardwareInfo;
         private bool _authorized;
         private IKey _key;
@@ -48,8 +48,8 @@ namespace UI.Core.Device
 
         protected DeviceBase()
         {
-            _features = new FwHwFeatures();
-            _features.EnableAll();
+            _fwHwFeatures = new FwHwFeatures();
+            _fwHwFeatures.EnableAll();
         }
 
         public Guid Identity
@@ -211,8 +211,8 @@ namespace UI.Core.Device
 
         public FwHwFeatures FwHwFeatures
         {
-            get { return _features; }
-            set { SetProperty(ref _features, value); }
+            get { return _fwHwFeatures; }
+            set { SetProperty(ref _fwHwFeatures, value); }
         }
 
         public string[] HardwareInfo

@@ -193,12 +193,12 @@ namespace UI.Core.EventMessenger
                               subscription.ValueConverterParameter);
         }
 
-        private static bool SetBinding(BindingMessage message, object targetProperty, PropertyInfo propertyInfo, IValueConverter valueConverter = null, object valueConverterParameter = null)
+        private static bool SetBinding(BindingMessage message, object target, PropertyInfo propertyInfo, IValueConverter valueConverter = null, object valueConverterParameter = null)
         {
             var binding = new Binding(propertyInfo.Name)
             {
                 Mode = BindingMode.OneWayToSource,
-                Source = targetProperty,
+                Source = target,
                 Converter = valueConverter,
                 ConverterParameter = valueConverterParameter,
                 NotifyOnSourceUpdated = true,
@@ -242,46 +242,46 @@ namespace UI.Core.EventMessenger
             BindingMessage[] bindings = _messages.Values.ToArray();
             _messages.Clear();
 
-            foreach (BindingMessage callbacks in bindings)
+            foreach (BindingMessage message in bindings)
             {
-                foreach (MessageBindingCallback callback in callbacks.Callbacks)
+                foreach (MessageBindingCallback callback in message.Callbacks)
                 {
                     BindingOperations.ClearAllBindings(callback);
                 }
 
-                callbacks.Callbacks.Clear();
+                message.Callbacks.Clear();
             }
 
             _subscriptions.Clear();
         }
 
         public void Subscribe<T, K>(
-            T targetProperty,
-            Expression<Func<T, K>> propertyName,
+            T target,
+            Expression<Func<T, K>> propertyExpression,
             int lookupKey,
             IValueConverter valueConverter = null,
             object valueConverterParameter = null)
         {
             if (_dispatcher.CheckAccess())
             {
-                DoSubscribe(targetProperty, propertyName, lookupKey, valueConverter, valueConverterParameter);
+                DoSubscribe(target, propertyExpression, lookupKey, valueConverter, valueConverterParameter);
             }
             else
             {
                 _dispatcher.BeginInvoke(
-                    new Action(() => DoSubscribe(targetProperty, propertyName, lookupKey, valueConverter,
+                    new Action(() => DoSubscribe(target, propertyExpression, lookupKey, valueConverter,
                                                  valueConverterParameter)));
             }
         }
 
         private void DoSubscribe<T, K>(
-            T targetProperty,
-            Expression<Func<T, K>> propertyName,
+            T target,
+            Expression<Func<T, K>> propertyExpression,
             int lookupKey,
             IValueConverter valueConverter,
             object valueConverterParameter)
         {
-            var mex = (MemberExpression)propertyName.Body;
+            var mex = (MemberExpression)propertyExpression.Body;
             var propertyInfo = (PropertyInfo)mex.Member;
 
             BindingMessage message;
@@ -289,14 +289,14 @@ namespace UI.Core.EventMessenger
             {
                 SetBinding(
                     message,
-                    targetProperty,
+                    target,
                     propertyInfo,
                     valueConverter,
                     valueConverterParameter);
                 return;
             }
 
-            _subscriptions.Add(new Subscription(targetProperty, propertyInfo, lookupKey, valueConverter,
+            _subscriptions.Add(new Subscription(target, propertyInfo, lookupKey, valueConverter,
                 valueConverterParameter));
         }
 

@@ -20,7 +20,7 @@ namespace UI.Core.Factory
             return objectDynamicProperty;
         }
 
-        public static StringDynamicProperty CreateteStringDynamicProperty(UiControl uiControl)
+        public static StringDynamicProperty CreateStringDynamicProperty(UiControl uiControl)
         {
             var stringDynamicProperty = new StringDynamicProperty(uiControl.Default, uiControl.TextMinLength, uiControl.TextMaxLength)
             {
@@ -30,7 +30,7 @@ namespace UI.Core.Factory
             return stringDynamicProperty;
         }
 
-        public static ByteDynamicProperty CreateteByteDynamicProperty(UiControl uiControl)
+        public static ByteDynamicProperty CreateByteDynamicProperty(UiControl uiControl)
         {
             var byteDynamicProperty = new ByteDynamicProperty(uiControl.Default, uiControl.Increment, uiControl.Min, uiControl.Max, uiControl.FontSize)
             {
@@ -40,7 +40,7 @@ namespace UI.Core.Factory
             return byteDynamicProperty;
         }
 
-        public static Int16DynamicProperty CreateteInt16DynamicProperty(UiControl uiControl)
+        public static Int16DynamicProperty CreateInt16DynamicProperty(UiControl uiControl)
         {
             var int16DynamicProperty = new Int16DynamicProperty(uiControl.Default, uiControl.Increment, uiControl.Min, uiControl.Max, uiControl.FontSize)
             {
@@ -50,7 +50,7 @@ namespace UI.Core.Factory
             return int16DynamicProperty;
         }
 
-        public static UInt16DynamicProperty CreateteUInt16DynamicProperty(UiControl uiControl)
+        public static UInt16DynamicProperty CreateUInt16DynamicProperty(UiControl uiControl)
         {
             var uInt16DynamicProperty = new UInt16DynamicProperty(uiControl.Default, uiControl.Increment, uiControl.Min, uiControl.Max, uiControl.FontSize)
             {
@@ -60,7 +60,7 @@ namespace UI.Core.Factory
             return uInt16DynamicProperty;
         }
 
-        public static Int32DynamicProperty CreateteInt32DynamicProperty(UiControl uiControl)
+        public static Int32DynamicProperty CreateInt32DynamicProperty(UiControl uiControl)
         {
             var int32DynamicProperty = new Int32DynamicProperty(uiControl.Default, uiControl.Increment, uiControl.Min, uiControl.Max, uiControl.FontSize)
             {
@@ -74,7 +74,7 @@ namespace UI.Core.Factory
             return int32DynamicProperty;
         }
 
-        public static UInt32DynamicProperty CreateteUInt32DynamicProperty(UiControl uiControl)
+        public static UInt32DynamicProperty CreateUInt32DynamicProperty(UiControl uiControl)
         {
             var uInt32DynamicProperty = new UInt32DynamicProperty(uiControl.Default, uiControl.Increment, uiControl.Min, uiControl.Max, uiControl.FontSize)
             {
@@ -84,7 +84,7 @@ namespace UI.Core.Factory
             return uInt32DynamicProperty;
         }
 
-        public static Int64DynamicProperty CreateteInt64DynamicProperty(UiControl uiControl)
+        public static Int64DynamicProperty CreateInt64DynamicProperty(UiControl uiControl)
         {
             var result = new Int64DynamicProperty(uiControl.Default, uiControl.Increment, uiControl.Min, uiControl.Max, uiControl.FontSize)
             {
@@ -94,7 +94,7 @@ namespace UI.Core.Factory
             return result;
         }
 
-        public static UInt64DynamicProperty CreateteUInt64DynamicProperty(UiControl uiControl)
+        public static UInt64DynamicProperty CreateUInt64DynamicProperty(UiControl uiControl)
         {
             var uInt64DynamicProperty = new UInt64DynamicProperty(uiControl.Default, uiControl.Increment, uiControl.Min, uiControl.Max, uiControl.FontSize)
             {
@@ -104,7 +104,7 @@ namespace UI.Core.Factory
             return uInt64DynamicProperty;
         }
 
-        public static FloatDynamicProperty CreateteFloatDynamicProperty(UiControl uiControl)
+        public static FloatDynamicProperty CreateFloatDynamicProperty(UiControl uiControl)
         {
             var floatDynamicProperty = new FloatDynamicProperty(uiControl.Default, uiControl.Increment, uiControl.Min, uiControl.Max, uiControl.FontSize)
             {
@@ -114,7 +114,7 @@ namespace UI.Core.Factory
             return floatDynamicProperty;
         }
 
-        public static DoubleDynamicProperty CreateteDoubleynamicProperty(UiControl uiControl)
+        public static DoubleDynamicProperty CreateDoubleDynamicProperty(UiControl uiControl)
         {
             var doubleDynamicProperty = new DoubleDynamicProperty(uiControl.Default, uiControl.Increment, uiControl.Min, uiControl.Max, uiControl.FontSize)
             {

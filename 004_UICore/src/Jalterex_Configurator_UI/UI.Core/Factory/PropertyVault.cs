@@ -139,12 +139,12 @@ namespace UI.Core.Factory
             finally
             {
                 var dependenciesUpdate = new List<int>();
-                foreach (var depenedency in _dependencies)
+                foreach (var dependency in _dependencies)
                 {
-                    if (DynamicProperties[depenedency.Key] is DynamicPropertyBase dProp)
+                    if (DynamicProperties[dependency.Key] is DynamicPropertyBase dProp)
                     {
-                        dProp.AddDependency(depenedency.Value);
-                        dependenciesUpdate.Add(depenedency.Key);
+                        dProp.AddDependency(dependency.Value);
+                        dependenciesUpdate.Add(dependency.Key);
                     }
                 }
 
@@ -176,7 +176,7 @@ namespace UI.Core.Factory
 
         private StringDynamicProperty HandleStringDynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteStringDynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateStringDynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
 
             if (Controls.Generators.DetectControlType(uiControl) != ControlType.Button)
@@ -189,7 +189,7 @@ namespace UI.Core.Factory
 
         private ByteDynamicProperty HandleByteDynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteByteDynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateByteDynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
             
             if (uiControl.MinId != 0)
@@ -218,7 +218,7 @@ namespace UI.Core.Factory
 
         private Int16DynamicProperty HandleInt16DynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteInt16DynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateInt16DynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
 
             if (uiControl.MinId != 0)
@@ -247,7 +247,7 @@ namespace UI.Core.Factory
 
         private UInt16DynamicProperty HandleUInt16DynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteUInt16DynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateUInt16DynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
 
             if (uiControl.MinId != 0)
@@ -276,7 +276,7 @@ namespace UI.Core.Factory
 
         private Int32DynamicProperty HandleInt32DynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteInt32DynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateInt32DynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
 
             if (uiControl.MinId != 0)
@@ -305,7 +305,7 @@ namespace UI.Core.Factory
 
         private UInt32DynamicProperty HandleUInt32DynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteUInt32DynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateUInt32DynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
 
             if (uiControl.MinId != 0)
@@ -334,7 +334,7 @@ namespace UI.Core.Factory
 
         private Int64DynamicProperty HandleInt64DynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteInt64DynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateInt64DynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
 
             if (uiControl.MinId != 0)
@@ -363,7 +363,7 @@ namespace UI.Core.Factory
 
         private UInt64DynamicProperty HandleUInt64DynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteUInt64DynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateUInt64DynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
 
             if (uiControl.MinId != 0)
@@ -392,14 +392,14 @@ namespace UI.Core.Factory
 
         private FloatDynamicProperty HandleFloatDynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteFloatDynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateFloatDynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
 
             if (uiControl.MinId != 0)
             {
                 AddDependency(uiControl.MinId, min2 =>
                 {
-                    float min1 = uiControl.Min.Equals(decimal.MinValue) ? float.MinValue : (float)(float)uiControl.Min;
+                    float min1 = uiControl.Min.Equals(decimal.MinValue) ? float.MinValue : (float)uiControl.Min;
 
                     dynamicProperty.MinValue = min1 > (float)min2 ? min1 : (float)min2;
                 });
@@ -409,7 +409,7 @@ namespace UI.Core.Factory
             {
                 AddDependency(uiControl.MaxId, max2 =>
                 {
-                    float max1 = uiControl.Max.Equals(decimal.MaxValue) ? float.MaxValue : (float)(float)uiControl.Max;
+                    float max1 = uiControl.Max.Equals(decimal.MaxValue) ? float.MaxValue : (float)uiControl.Max;
 
                     dynamicProperty.MaxValue = max1 < (float)max2 ? max1 : (float)max2;
                 });
@@ -421,14 +421,14 @@ namespace UI.Core.Factory
 
         private DoubleDynamicProperty HandleDoubleDynamicPropertyGeneration(UiControl uiControl)
         {
-            var dynamicProperty = PropertyObjectCreator.CreateteDoubleynamicProperty(uiControl);
+            var dynamicProperty = PropertyObjectCreator.CreateDoubleDynamicProperty(uiControl);
             DynamicProperties.Add(uiControl.ParameterId, dynamicProperty);
 
             if (uiControl.MinId != 0)
             {
                 AddDependency(uiControl.MinId, min2 =>
                 {
-                    var min1 = (decimal)uiControl.Min;
+                    var min1 = uiControl.Min;
 
                     dynamicProperty.MinValue = (double)min1 > (double)min2 ? (double)min1 : (double)min2;
                 });
@@ -438,7 +438,7 @@ namespace UI.Core.Factory
             {
                 AddDependency(uiControl.MaxId, max2 =>
                 {
-                    var max1 = (decimal)uiControl.Max;
+                    var max1 = uiControl.Max;
 
                     dynamicProperty.MaxValue = (double)max1 < (double)max2 ? (double)max1 : (double)max2;
                 });
@@ -504,7 +504,6 @@ namespace UI.Core.Factory
 
         public async Task<Result> UpdatePropertyVaultWithNewValues(IEnumerable<SerialPortWrapper.ResponseValue> parameters)
         {
-            var result = Result.Ok();
             var valuesList = parameters.ToList();
             foreach (var value in valuesList)
             {
@@ -521,13 +520,11 @@ namespace UI.Core.Factory
                 (DynamicProperties[Convert.ToInt32(value.Key)] as DynamicPropertyBase)?.CommitValue(value.Value);
             }
             _loadedFromDevice = true;
-            return await Task.FromResult(result);
+            return await Task.FromResult(Result.Ok());
         }
 
         public Result SetProperties(ConfigurationPortation portation)
         {
-            var result = Result.Ok();
-            
             foreach (var property in DynamicProperties.Values)
             {
                 ((DynamicPropertyBase)property).ResetToDefault();
@@ -542,7 +539,7 @@ namespace UI.Core.Factory
             {
                 (DynamicProperties[portationItem.Id] as DynamicPropertyBase)?.UpdateValue(portationItem.Value);
             }
-            return result;
+            return Result.Ok();
         }
 
         public Result<Dictionary<int, object>> GetCurrentValues()

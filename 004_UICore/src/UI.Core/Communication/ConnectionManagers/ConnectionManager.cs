@@ -249,7 +249,7 @@ namespace UI.Core.Communication.ConnectionManagers
                     if (readConfigurationResult.IsSuccess)
                         return readConfigurationResult;
 
-                    await TaskEx.Delay(TimeSpan.FromSeconds(1), cancellationToken).ConfigureAwait(false);
+                    await Task.Delay(TimeSpan.FromSeconds(1), cancellationToken).ConfigureAwait(false);
                 }
 
                 return Result.Fail<List<ResponseValue>>("Failed to read configuration");
@@ -328,8 +328,7 @@ namespace UI.Core.Communication.ConnectionManagers
                         .OnSuccess(responseDefault => SimOperationResponse.GetResponseValues(responseDefault)))
                     .ConfigureAwait(false);
 
-                var result = simPinResult.ToResult("Failed to get response");
-                return result;
+                return simPinResult.ToResult("Failed to get response");
             }
             finally
             {
@@ -653,12 +652,12 @@ namespace UI.Core.Communication.ConnectionManagers
                 Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.TransmissionTotalDataCount, (int) totalRecordCount));
 
                 var imeiBytes = Encoding.ASCII.GetBytes(imei);
-                var doubleImeiBytes = new byte[imeiBytes.Length + 2];
-                Array.Copy(EndianBitConverter.GetBytes((short) imeiBytes.Length), 0, doubleImeiBytes, 0, 2);
-                Array.Copy(imeiBytes, 0, doubleImeiBytes, 2, imeiBytes.Length);
+                var lengthPrefixedImeiBytes = new byte[imeiBytes.Length + 2];
+                Array.Copy(EndianBitConverter.GetBytes((short) imeiBytes.Length), 0, lengthPrefixedImeiBytes, 0, 2);
+                Array.Copy(imeiBytes, 0, lengthPrefixedImeiBytes, 2, imeiBytes.Length);
 
                 writer = new RecordsFileWriter(fileInfo);
-                writer.Write(doubleImeiBytes);
+                writer.Write(lengthPrefixedImeiBytes);
                 Result<AdvancedResponse> deleteRecordsResult = default;
                 while (true)
                 {
@@ -676,12 +675,12 @@ namespace UI.Core.Communication.ConnectionManagers
                             return Result.Fail(recordsResult.Error);
                         }
 
-                        if (!RecordsCountResponse.TryParse(recordsResult.Value, out var curr, out var _))
+                        if (!RecordsCountResponse.TryParse(recordsResult.Value, out var corruptedCount, out var _))
                         {
                             break;
                         }
 
-                        Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.TransmissionCorruptedDataCount, curr));
+                        Messenger.Instance.Send(new TransmissionEventArgs(TransmissionState.TransmissionCorruptedDataCount, corruptedCount));
                         recordsResult = await AdvancedReadInternal(getRecordsCommand.Value, new[] {getRecordsCommand.Value.ExpectedResponseId, AdvancedCommand.ResponseId.RecordsCount}, cancellationToken).ConfigureAwait(false);
                     }
 
@@ -1389,8 +1388,7 @@ namespace UI.Core.Communication.ConnectionManagers
                     return result;
                 }
 
-                var parser = new StartAccResponseParser(result.Value);
-                return parser.GetValue();
+                return new StartAccResponseParser(result.Value).GetValue();
             }
             finally
             {
@@ -1613,21 +1611,20 @@ namespace UI.Core.Communication.ConnectionManagers
                     return Result.Fail("File uploading was cancelled");
                 }
 
-                var ipPacketNumber = System.Net.IPAddress.HostToNetworkOrder(packetNumber);
-                var eventMessenger = Messenger.Instance;
-                eventMessenger.Send(new CertificateUploadingChunkEventArgs(packetNumber, (int) uploadInfo.ExpectedDataPackets));
+                var networkOrderPacketNumber = System.Net.IPAddress.HostToNetworkOrder(packetNumber);
+                Messenger.Instance.Send(new CertificateUploadingChunkEventArgs(packetNumber, (int) uploadInfo.ExpectedDataPackets));
 
                 if (packetNumber != uploadInfo.ExpectedDataPackets && packetNumber != packetsBeforeAck)
                 {
                     var count = DetermineBytesToTake(fileBytes.Length, offset, uploadInfo.PayloadChunkSize);
                     var toSend = fileBytes.Skip(offset).Take(count).ToArray();
-                    var sendResult = await SendPacketToDevice(ipPacketNumber, toSend, cancellationToken).ConfigureAwait(false);
+                    var sendResult = await SendPacketToDevice(networkOrderPacketNumber, toSend, cancellationToken).ConfigureAwait(false);
                     if (sendResult.IsFailure)
                         return sendResult;
                 }
                 else
                 {
-                    var ackResult = await HandleUploadingAck(fileBytes, uploadInfo, ipPacketNumber, offset, cancellationToken).ConfigureAwait(false);
+                    var ackResult = await HandleUploadingAck(fileBytes, uploadInfo, networkOrderPacketNumber, offset, cancellationToken).ConfigureAwait(false);
                     if (ackResult.IsFailure)
                     {
                         return ackResult;
@@ -1689,10 +1686,10 @@ namespace UI.Core.Communication.ConnectionManagers
 
         private async Task<Result<FileDataAckNackInfo>> SendPacketToDevice(int currentPacket, byte[] data, CancellationToken cancellationToken, bool expectingAck = false)
         {
-            var packet = BitConverter.GetBytes(currentPacket);
-            var toSend = new byte[packet.Length + data.Length];
-            Buffer.BlockCopy(packet, 0, toSend, 0, packet.Length);
-            Buffer.BlockCopy(data, 0, toSend, packet.Length, data.Length);
+            var packetNumberBytes = BitConverter.GetBytes(currentPacket);
+            var toSend = new byte[packetNumberBytes.Length + data.Length];
+            Buffer.BlockCopy(packetNumberBytes, 0, toSend, 0, packetNumberBytes.Length);
+            Buffer.BlockCopy(data, 0, toSend, packetNumberBytes.Length, data.Length);
 
             if (expectingAck)
             {
@@ -1744,8 +1741,7 @@ namespace UI.Core.Communication.ConnectionManagers
                         return Result.Fail<DownloadItem>("Capture dump canceled");
                     }
                     
-                    var eventMessenger = Messenger.Instance;
-                    eventMessenger.Send(new CaptureChunkEventArgs(i + 1, (int) downloadItem.ExpectedChunkCount));
+                    Messenger.Instance.Send(new CaptureChunkEventArgs(i + 1, (int) downloadItem.ExpectedChunkCount));
                     
                     Log.DebugFormat($"Reading chunk: {i}");
                     var chunkResult = await AdvancedReadInternal(downloadCommand, AdvancedCommand.ResponseId.FileDownloadChunk, cancellationToken)
@@ -1789,11 +1785,9 @@ namespace UI.Core.Communication.ConnectionManagers
             await _semaphore.WaitAsync().ConfigureAwait(false);
             try
             {
-                var result = await _commandFactory.CreateCommand(AdvancedCommand.CommandId.FileDownloadCompleted, new[] { isSuccess ? (byte)0x00 : (byte)0x03 }, 0)
+                return await _commandFactory.CreateCommand(AdvancedCommand.CommandId.FileDownloadCompleted, new[] { isSuccess ? (byte)0x00 : (byte)0x03 }, 0)
                     .ToTaskResult("Invalid command")
                     .OnSuccess(command => Link.WriteAsync(command, cancellationToken)).ConfigureAwait(false);
-
-                return result;
                 
             }
             finally
@@ -1827,7 +1821,7 @@ namespace UI.Core.Communication.ConnectionManagers
             }
         }
         
-        public async Task<Result<DownloadChunk>> CaptureDump(int missingChunk, CancellationToken cancellationToken)
+        public async Task<Result<DownloadChunk>> RequestMissingChunk(int missingChunk, CancellationToken cancellationToken)
         {
             await _semaphore.WaitAsync().ConfigureAwait(false);
             try
@@ -1913,15 +1907,12 @@ namespace UI.Core.Communication.ConnectionManagers
                 return Result.Fail<ICollection<ulong>>("Error creating RequestLoginListIds command.");
             }
 
-            var response = result.Value;
-
-            return LogInListResponseHandler.HandleResponse(response);
+            return LogInListResponseHandler.HandleResponse(result.Value);
         }
         
         internal static Result<List<ResponseValue>> ParseDiscoverBleResponse(AdvancedResponse response)
         {
-            var values = BleDiscoverResponse.GetValues(response);
-            return Result.Ok(values);
+            return Result.Ok(BleDiscoverResponse.GetValues(response));
         }
         
         internal static Maybe<DeviceInfo> GetInfoValues(Response response)

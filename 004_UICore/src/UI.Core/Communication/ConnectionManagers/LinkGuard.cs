@@ -1,22 +1,22 @@
 using System;
 using System.Threading;
 using UI.Core.Helpers;
-using Link = SerialPortWrapper.ILink;
+using SerialPortWrapper;
 
 namespace UI.Core.Communication.ConnectionManagers
 {
 	public sealed class LinkGuard : IDisposable
 	{
 		private AsyncSemaphore _semaphore;
-		private Link _link;
+		private ILink _link;
 
-		public LinkGuard(AsyncSemaphore semaphore, Link link)
+		public LinkGuard(AsyncSemaphore semaphore, ILink link)
 		{
 			_semaphore = semaphore;
 			_link = link;
 		}
 
-		public Link Link
+		public ILink Link
 		{
 			get
 			{

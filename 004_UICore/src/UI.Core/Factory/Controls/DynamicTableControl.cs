@@ -47,13 +47,13 @@ namespace UI.Core.Factory.Controls
                 return new DataTable("EMPTY");
             }
 
-            var colCount = table.Columns[0].UiControls.Count;
+            var rowCount = table.Columns[0].UiControls.Count;
             var indexedTableControlColumns = new ControlBase[table.Columns.Count][];
 
             for (var i = 0; i < table.Columns.Count; i++)
             {
-                indexedTableControlColumns[i] = new ControlBase[colCount];
-                for (var j = 0; j < colCount; j++)
+                indexedTableControlColumns[i] = new ControlBase[rowCount];
+                for (var j = 0; j < rowCount; j++)
                 {
                     indexedTableControlColumns[i][j] = Generators.GenerateControl(table.Columns[i].UiControls[j], true);
                 }

@@ -6,8 +6,8 @@ namespace UI.Core.Factory.DynamicProperties
             : base(value, increament, minValue, maxValue, fontSize) { }
 
         public ByteDynamicProperty(byte value, byte increament = 1,
-            byte minValue = 0,
-            byte maxValue = 255, string fontSize = "12")
+            byte minValue = byte.MinValue,
+            byte maxValue = byte.MaxValue, string fontSize = "12")
             : base(value, increament, minValue, maxValue, fontSize) { }
     }
 }

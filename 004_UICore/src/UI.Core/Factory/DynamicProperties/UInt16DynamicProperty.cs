@@ -6,8 +6,8 @@ namespace UI.Core.Factory.DynamicProperties
             : base(value, increament, minValue, maxValue, fontSize) { }
 
         public UInt16DynamicProperty(ushort value, ushort increament = 1,
-            ushort minValue = 0,
-            ushort maxValue = 65535, string fontSize = "12")
+            ushort minValue = ushort.MinValue,
+            ushort maxValue = ushort.MaxValue, string fontSize = "12")
             : base(value, increament, minValue, maxValue, fontSize) { }
     }
 }

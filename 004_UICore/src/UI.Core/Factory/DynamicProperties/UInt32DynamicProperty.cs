@@ -7,8 +7,8 @@ namespace UI.Core.Factory.DynamicProperties
 
         public UInt32DynamicProperty(uint value,
             uint increament = 1, 
-            uint minValue = 0,
-            uint maxValue = 4294967295, string fontSize = "12")
+            uint minValue = uint.MinValue,
+            uint maxValue = uint.MaxValue, string fontSize = "12")
             : base(value, increament, minValue, maxValue, fontSize) { }
     }
 }

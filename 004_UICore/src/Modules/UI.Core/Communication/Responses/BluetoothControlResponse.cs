@@ -25,41 +25,41 @@ namespace UI.Core.Communication.Responses
 				return null;
 			}
 
-			if (!int.TryParse(valueList[0], out var firstValue))
+			if (!int.TryParse(valueList[0], out var command))
 			{
 				return null;
 			}
 
-			if (!int.TryParse(valueList[1], out var secondValue))
+			if (!int.TryParse(valueList[1], out var resultType))
 			{
 				return null;
 			}
 
 			//SCAN resp
-			if (firstValue == (int)BTCmd.SCAN && secondValue == (int)BTCmdResType.RES)
+			if (command == (int)BTCmd.SCAN && resultType == (int)BTCmdResType.RES)
 			{
-				return new BluetoothControlInfoScanState(firstValue, secondValue, (string.Equals(valueList[2], "1", StringComparison.Ordinal)));
+				return new BluetoothControlInfoScanState(command, resultType, (string.Equals(valueList[2], "1", StringComparison.Ordinal)));
 			}
 
 			//PIN resp
-			if (firstValue == (int)BTCmd.PIN && secondValue == (int)BTCmdResType.RESPAIR)
+			if (command == (int)BTCmd.PIN && resultType == (int)BTCmdResType.RESPAIR)
 			{
 				if (!int.TryParse(valueList[2], out var passCode))
 				{
 					return null;
 				}
 
-				return new BluetoothControlInfoPairingState(firstValue, secondValue, passCode);
+				return new BluetoothControlInfoPairingState(command, resultType, passCode);
 			}
 
 			//LIST resp
-			if (firstValue == (int)BTCmd.LIST)
+			if (command == (int)BTCmd.LIST)
 			{
-				if (secondValue == (int)BTCmdResType.NO_SEC4 || secondValue == (int)BTCmdResType.YES_SEC4)
+				if (resultType == (int)BTCmdResType.NO_SEC4 || resultType == (int)BTCmdResType.YES_SEC4)
 				{
 					if (valueList.Length > 3)
 					{
-						var deviceList = new BluetoothControlInfoDevList(firstValue, secondValue);
+						var deviceList = new BluetoothControlInfoDevList(command, resultType);
 						for (var i = 2; i < 12 && i * 2 < valueList.Length; i++)
 						{
 							var address = valueList[(i * 2) - 1];
@@ -80,7 +80,7 @@ namespace UI.Core.Communication.Responses
 				}
 			}
 
-			return new BluetoothControlInfoDefault(firstValue, secondValue, (string.Equals(valueList[2], "1", StringComparison.Ordinal)));
+			return new BluetoothControlInfoDefault(command, resultType, (string.Equals(valueList[2], "1", StringComparison.Ordinal)));
 		}
 	}
 }

@@ -12,15 +12,15 @@ namespace UI.Core.Communication.Responses
         private const string RowStart = "cfg_info:";
         public static Maybe<DeviceInfo> GetResponseValues(Response responseBase)
         {
-            var Lines = responseBase.Text.Split(new[] { "\r" }, StringSplitOptions.RemoveEmptyEntries);
-            if (Lines.Length < 2)
+            var lines = responseBase.Text.Split(new[] { "\r" }, StringSplitOptions.RemoveEmptyEntries);
+            if (lines.Length < 2)
             {
                 return null;
             }
 
             var infoValues = new List<ResponseValue>();
 
-            foreach (var line in Lines)
+            foreach (var line in lines)
             {
                 if (!line.StartsWith(RowStart, StringComparison.Ordinal))
                 {
@@ -28,15 +28,15 @@ namespace UI.Core.Communication.Responses
                 }
 
                 var rest = line.Substring(RowStart.Length);
-                var positiion = rest.IndexOf(":", 0);
+                var position = rest.IndexOf(":", 0);
 
-                if (positiion < 1)
+                if (position < 1)
                 {
                     continue;
                 }
 
-                var mark = rest.Substring(0, positiion);
-                var value = rest.Substring(positiion + 1);
+                var mark = rest.Substring(0, position);
+                var value = rest.Substring(position + 1);
 
                 if (!string.IsNullOrEmpty(mark))
                 {

@@ -23,14 +23,14 @@ namespace UI.Core.Communication.Responses
 				return null;
 			}
 
-			var separatorindex = responseBase.Text.LastIndexOf(':');
-			if (separatorindex < 0)
+			var separatorIndex = responseBase.Text.LastIndexOf(':');
+			if (separatorIndex < 0)
 			{
 				return null;
 			}
 
-			var endOfLine = responseBase.Text.IndexOf('\r', separatorindex);
-			if (endOfLine <= separatorindex)
+			var endOfLine = responseBase.Text.IndexOf('\r', separatorIndex);
+			if (endOfLine <= separatorIndex)
 			{
 				return null;
 			}
@@ -40,7 +40,7 @@ namespace UI.Core.Communication.Responses
 				return null;
 			}
 
-			if (!int.TryParse(responseBase.Text.Substring(separatorindex + 1, endOfLine - separatorindex - 1), out var count))
+			if (!int.TryParse(responseBase.Text.Substring(separatorIndex + 1, endOfLine - separatorIndex - 1), out var count))
 			{
 				return null;
 			}
@@ -51,14 +51,14 @@ namespace UI.Core.Communication.Responses
 
 			foreach (var line in lines)
 			{
-				var postiion = line.IndexOf(':', 0);
-				if (postiion < 1)
+				var position = line.IndexOf(':', 0);
+				if (position < 1)
 				{
 					continue;
 				}
 
-				var ident = line.Substring(0, postiion);
-				var value = line.Substring(postiion + 1);
+				var ident = line.Substring(0, position);
+				var value = line.Substring(position + 1);
 
 				returnList.Add(new ResponseValue(ident, value));
 			}

@@ -10,12 +10,12 @@ namespace UI.Core.Communication.Responses
 
         public static Maybe<SimOperationInfo> GetResponseValues(Response responseBase)
         {
-            var Lines = responseBase.Text.Split(new[] { "\r" }, StringSplitOptions.RemoveEmptyEntries);
-            if (Lines.Length < 1)
+            var lines = responseBase.Text.Split(new[] { "\r" }, StringSplitOptions.RemoveEmptyEntries);
+            if (lines.Length < 1)
             {
                 return null;
             }
-            var columns = Lines[0].Split(new[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
+            var columns = lines[0].Split(new[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
             if (columns.Length != 2)
             {
                 return null;

@@ -63,7 +63,7 @@ namespace UI.Core
             return CancellationTokenSource.CreateLinkedTokenSource(_cancellationTokenSource.Token, cancellationToken);
         }
 
-        private Result<IConnectionManager> ConnectionManager(bool initialized, ConnectionType? connectionType = null)
+        private Result<IConnectionManager> ConnectionManager(bool requireInitialized, ConnectionType? connectionType = null)
         {
             ConnectionType Type(ConnectionType? type)
             {
@@ -87,7 +87,7 @@ namespace UI.Core
 
             var type = Type(connectionType);
 
-            if (initialized)
+            if (requireInitialized)
             {
                 if (!_currentDevice.Initialized) return Result.Fail<IConnectionManager>("Device not connected");
                 if (_currentDevice.ConnectionType != type) return Result.Fail<IConnectionManager>("Invalid connection");

@@ -42,14 +42,14 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
         {
             if (payloadBytes.Length > 0xFFFF)
             {
-                return (AdvancedCommand) null;
+                return null;
             }
 
             var responseId = ProtocolCommands.Response(commandId, _protocolVersion, _statusProtocolFeatures);
 
             if (!responseId.HasValue)
             {
-                return (AdvancedCommand) null;
+                return null;
             }
 
             _requestId++;
@@ -60,9 +60,9 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
 
             var commandIdBytes = commandId.Value();
 
-            var payloadLenghtBytes = EndianBitConverter.GetBytes((ushort) payloadBytes.Length);
+            var payloadLengthBytes = EndianBitConverter.GetBytes((ushort) payloadBytes.Length);
 
-            var packet = new byte[requestIdBytes.Length + commandIdBytes.Length + payloadLenghtBytes.Length + payloadBytes.Length];
+            var packet = new byte[requestIdBytes.Length + commandIdBytes.Length + payloadLengthBytes.Length + payloadBytes.Length];
 
             var offset = 0;
 
@@ -74,9 +74,9 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
 
             offset += commandIdBytes.Length;
 
-            Array.Copy(payloadLenghtBytes, 0, packet, offset, payloadLenghtBytes.Length);
+            Array.Copy(payloadLengthBytes, 0, packet, offset, payloadLengthBytes.Length);
 
-            offset += payloadLenghtBytes.Length;
+            offset += payloadLengthBytes.Length;
 
             Array.Copy(payloadBytes, 0, packet, offset, payloadBytes.Length);
 
@@ -86,7 +86,7 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
                 protocolIdBytes, 
                 requestIdBytes, 
                 commandIdBytes, 
-                payloadLenghtBytes, 
+                payloadLengthBytes, 
                 payloadBytes, 
                 crcBytes, 
                 expectedResponseId: responseId.GetValueOrDefault(), 

@@ -57,10 +57,10 @@ namespace UI.Core.Communication.Responses.AdvancedResponses
         /// <returns>Number of additional responses to receive.</returns>
         public static Result<int> ToAdditionalResponsesCount(this AdvancedResponse advancedResponse, AdvancedCommand.ResponseId expectedResponseId)
         {
-            Result<int> adgressNotValid = Result.Fail<int>("Invalid response");
+            Result<int> invalidResponse = Result.Fail<int>("Invalid response");
             if (advancedResponse == null || advancedResponse.ResponseId != expectedResponseId)
             {
-                return adgressNotValid;
+                return invalidResponse;
             }
 
             int result = 0;

@@ -27,9 +27,9 @@ namespace UI.Core.Factory.DynamicProperties
                         break;
                     }
                 }
-                foreach (var _ in Dependencies)
+                foreach (var dependency in Dependencies)
                 {
-                    _(value);
+                    dependency(value);
                 }
 
                 SetProperty(ref _value, value);
@@ -72,9 +72,9 @@ namespace UI.Core.Factory.DynamicProperties
                     }
                 }
 
-                foreach (var _ in Dependencies)
+                foreach (var dependency in Dependencies)
                 {
-                    _(value);
+                    dependency(value);
                 }
                 SetProperty(ref _oldValue, value);
             }

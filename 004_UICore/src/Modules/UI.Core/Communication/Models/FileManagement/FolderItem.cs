@@ -257,14 +257,12 @@ namespace UI.Core.Communication.Models.FileManagement
 			var converter = new ValueToBytesDataConverter<T>();
 			var parameterBytes = converter.CanConvert ? converter.Convert(value) : new byte[0];
 
-			var parameterValue = new FileManagementParameterValue<T>
+			return new FileManagementParameterValue<T>
 			{
 				ParameterBytes = parameterBytes,
 				ParameterType = parameterType.Byte,
 				ParameterValue = value
 			};
-
-			return parameterValue;
 		}
 	}
 

@@ -11,7 +11,7 @@ namespace UI.Core.Communication.Responses.AdvancedResponses
 		/// <param name="response"><see cref="AdvancedResponse"/></param>
 		public static bool TryParse(AdvancedResponse response, out int responseCount)
 		{
-			if((ResponseId)response.ResponseId != ResponseId.Ack)
+			if(response.ResponseId != ResponseId.Ack)
 			{
 				responseCount = 0;
 				return false;

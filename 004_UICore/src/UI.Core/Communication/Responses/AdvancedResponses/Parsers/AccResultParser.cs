@@ -24,16 +24,16 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 
 			List<AccResult> result = new List<AccResult>();
 
-			DateTime start = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+			DateTime start = DateTime.UnixEpoch;
 
 			foreach (AdvancedResponse response in _responses)
 			{
 				AccResult accResult = new AccResult();
 
-				byte[] timstampBytes = new byte[4];
-				Buffer.BlockCopy(response.Payload, 0, timstampBytes, 0, 4);
-				uint timstamp = EndianBitConverter.ToUInt32(timstampBytes, 0);
-				accResult.DateTime = start.AddSeconds(timstamp);
+				byte[] timestampBytes = new byte[4];
+				Buffer.BlockCopy(response.Payload, 0, timestampBytes, 0, 4);
+				uint timestamp = EndianBitConverter.ToUInt32(timestampBytes, 0);
+				accResult.DateTime = start.AddSeconds(timestamp);
 
 				int count = (response.PayloadLength - 4) / 6;
 

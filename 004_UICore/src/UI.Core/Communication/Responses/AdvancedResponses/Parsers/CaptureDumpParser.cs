@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Jalterex.Functional;
 using UI.Core.Communication.Models.FileManagement;
+using UI.Core.Helpers.Enums.FileManagement;
 
 namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 {
@@ -35,23 +36,23 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
             int parameterPointer = 0;
             byte[] bytes = new byte[2];
             Buffer.BlockCopy(advancedResponse.Payload, 0, bytes, 0, 2);
-            short paramterId = (short)converter16.Convert(bytes);
-            if (paramterId != 1)
+            short answerTypeParameterId = (short)converter16.Convert(bytes);
+            if (answerTypeParameterId != 1)
             {
                 return Result.Fail<FileDumpStructure>("Invalid response");
             }
 
             byte answerType = advancedResponse.Payload[3];
-            if (answerType != 2)
+            if (answerType != (byte)FileManagementCommand.DownloadFile)
             {
                 return Result.Fail<FileDumpStructure>("Invalid response");
             }
             parameterPointer += 4;
 
-            byte[] bytes2 = new byte[2];
-            Buffer.BlockCopy(advancedResponse.Payload, 4, bytes2, 0, 2);
-            short paramterId2 = (short)converter16.Convert(bytes2);
-            if (paramterId2 != 2)
+            byte[] returnCodeIdBytes = new byte[2];
+            Buffer.BlockCopy(advancedResponse.Payload, 4, returnCodeIdBytes, 0, 2);
+            short returnCodeParameterId = (short)converter16.Convert(returnCodeIdBytes);
+            if (returnCodeParameterId != 2)
             {
                 return Result.Fail<FileDumpStructure>("Invalid response");
             }
@@ -63,41 +64,41 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
             }
             parameterPointer += 4;
 
-            byte[] bytes3 = new byte[2];
-            Buffer.BlockCopy(advancedResponse.Payload, 8, bytes3, 0, 2);
-            short paramterId3 = (short)converter16.Convert(bytes3);
-            if (paramterId3 != 11)
+            byte[] rootDirectoryIdBytes = new byte[2];
+            Buffer.BlockCopy(advancedResponse.Payload, 8, rootDirectoryIdBytes, 0, 2);
+            short rootDirectoryParameterId = (short)converter16.Convert(rootDirectoryIdBytes);
+            if (rootDirectoryParameterId != 11)
             {
                 return Result.Fail<FileDumpStructure>("Invalid response");
             }
             parameterPointer += 2;
 
-            byte id = advancedResponse.Payload[11];
+            byte rootDirectoryLength = advancedResponse.Payload[11];
             parameterPointer += 2;
 
-            if (advancedResponse.Payload.Length < parameterPointer + id + 5)
+            if (advancedResponse.Payload.Length < parameterPointer + rootDirectoryLength + 5)
             {
                 return Result.Fail<FileDumpStructure>("Invalid response");
             }
 
-            byte[] byteIDString = new byte[id];
-            Buffer.BlockCopy(advancedResponse.Payload, 12, byteIDString, 0, id);
-            string idString = (string)converterString.Convert(byteIDString);
-            FileDumpStructure fileDumpStructure = new FileDumpStructure(idString);
-            parameterPointer += id;
+            byte[] rootDirectoryBytes = new byte[rootDirectoryLength];
+            Buffer.BlockCopy(advancedResponse.Payload, 12, rootDirectoryBytes, 0, rootDirectoryLength);
+            string rootDirectory = (string)converterString.Convert(rootDirectoryBytes);
+            FileDumpStructure fileDumpStructure = new FileDumpStructure(rootDirectory);
+            parameterPointer += rootDirectoryLength;
 
-            byte[] bytes4 = new byte[2];
-            Buffer.BlockCopy(advancedResponse.Payload, parameterPointer, bytes4, 0, 2);
-            short paramterId4 = (short)converter16.Convert(bytes4);
-            if (paramterId4 != 8)
+            byte[] fileCountIdBytes = new byte[2];
+            Buffer.BlockCopy(advancedResponse.Payload, parameterPointer, fileCountIdBytes, 0, 2);
+            short fileCountParameterId = (short)converter16.Convert(fileCountIdBytes);
+            if (fileCountParameterId != 8)
             {
                 return Result.Fail<FileDumpStructure>("Invalid response");
             }
             parameterPointer += 3;
             
-            byte[] bytes5 = new byte[2];
-            Buffer.BlockCopy(advancedResponse.Payload, parameterPointer, bytes5, 0, 2);
-            short noOfFiles = (short)converter16.Convert(bytes5);
+            byte[] fileCountBytes = new byte[2];
+            Buffer.BlockCopy(advancedResponse.Payload, parameterPointer, fileCountBytes, 0, 2);
+            short noOfFiles = (short)converter16.Convert(fileCountBytes);
             parameterPointer += 2;
 
             while (parameterPointer < advancedResponse.PayloadLength)
@@ -107,28 +108,28 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
                     return Result.Fail<FileDumpStructure>("Invalid response");
                 }
 
-                byte[] bytes6 = new byte[2];
-                Buffer.BlockCopy(advancedResponse.Payload, parameterPointer, bytes6, 0, 2);
-                short paramterId6 = (short)converter16.Convert(bytes6);
-                if (paramterId6 != 9)
+                byte[] fileNameIdBytes = new byte[2];
+                Buffer.BlockCopy(advancedResponse.Payload, parameterPointer, fileNameIdBytes, 0, 2);
+                short fileNameParameterId = (short)converter16.Convert(fileNameIdBytes);
+                if (fileNameParameterId != 9)
                 {
                     return Result.Fail<FileDumpStructure>("Invalid response");
                 }
                 parameterPointer += 2;
                 
                 byte fileInfoType = advancedResponse.Payload[parameterPointer];
-                byte stringLenght = advancedResponse.Payload[parameterPointer + 1];
-                if (advancedResponse.Payload.Length < parameterPointer + 2 + stringLenght)
+                byte fileNameLength = advancedResponse.Payload[parameterPointer + 1];
+                if (advancedResponse.Payload.Length < parameterPointer + 2 + fileNameLength)
                 {
                     return Result.Fail<FileDumpStructure>("Invalid response");
                 }
                 
-                byte[] stringBytes = new byte[stringLenght];
-                Buffer.BlockCopy(advancedResponse.Payload, parameterPointer + 2, stringBytes, 0, stringLenght);
+                byte[] stringBytes = new byte[fileNameLength];
+                Buffer.BlockCopy(advancedResponse.Payload, parameterPointer + 2, stringBytes, 0, fileNameLength);
                 string fileName = (string)converterString.Convert(stringBytes);
                 
                 fileDumpStructure.FileNames.Add(fileName);
-                parameterPointer += stringLenght;
+                parameterPointer += fileNameLength;
                 parameterPointer += 2;
             }
 

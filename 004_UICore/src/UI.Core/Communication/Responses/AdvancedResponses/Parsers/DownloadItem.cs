@@ -117,10 +117,10 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
         {
             get
             {
-                List<int> missingChunkIndixes = new List<int>();
+                List<int> missingChunkIds = new List<int>();
                 if (HaveAllChunks)
                 {
-                    return missingChunkIndixes;
+                    return missingChunkIds;
                 }
 
                 for (int i = 1; i < (ExpectedChunkCount + 1); i++)
@@ -128,11 +128,11 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
                     bool isMissing = Chunks.FirstOrDefault(x => x.Id == i) == null;
                     if (isMissing)
                     {
-                        missingChunkIndixes.Add(i);
+                        missingChunkIds.Add(i);
                     }
                 }
 
-                return missingChunkIndixes;
+                return missingChunkIds;
             }
         }
 

@@ -34,16 +34,16 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 			int offset = 0;
 			ByteToValueConverterFactory.Converter converter = ByteToValueConverterFactory.Default.Get<int>();
 
-			var ack = _advancedResponse.Payload[offset];
+			var returnCode = _advancedResponse.Payload[offset];
 			offset += 1;
 
-			byte[] id = new byte[4];
-			Buffer.BlockCopy(_advancedResponse.Payload, offset, id, 0, 4);
+			byte[] packetNumberBytes = new byte[4];
+			Buffer.BlockCopy(_advancedResponse.Payload, offset, packetNumberBytes, 0, 4);
 
-			int intId = (int) converter.Convert(id);
+			int packetNumberToResend = (int) converter.Convert(packetNumberBytes);
 
 			return Result.Ok<FileDataAckNackInfo>(
-				new FileDataAckNackInfo(ack, intId));
+				new FileDataAckNackInfo(returnCode, packetNumberToResend));
 		}
 	}
 }

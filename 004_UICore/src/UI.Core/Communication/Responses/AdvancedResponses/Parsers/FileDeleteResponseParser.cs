@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using Jalterex.Functional;
+using UI.Core.Helpers.Enums.FileManagement;
 
 namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 {
@@ -39,30 +40,30 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 
             ByteToValueConverterFactory.Converter converter = ByteToValueConverterFactory.Default.Get<short>();
             int i = 0;
-            byte[] bytes = new byte[2];
-            Buffer.BlockCopy(_advancedResponse.Payload, i, bytes, 0, 2);
-            short parameterId = (short)converter.Convert(bytes);
+            byte[] answerTypeIdBytes = new byte[2];
+            Buffer.BlockCopy(_advancedResponse.Payload, i, answerTypeIdBytes, 0, 2);
+            short answerTypeParameterId = (short)converter.Convert(answerTypeIdBytes);
 
-            if (parameterId != 1)
+            if (answerTypeParameterId != 1)
             {
-                return Result.Fail(GetErrorMessage($"Incorrect parameter received. Expected 'answer type', received (Id): {parameterId}"));
+                return Result.Fail(GetErrorMessage($"Incorrect parameter received. Expected 'answer type', received (Id): {answerTypeParameterId}"));
             }
 
             i += 3;
             byte answerType = _advancedResponse.Payload[i];
-            if (answerType != 0)
+            if (answerType != (byte)FileManagementCommand.RemoveFile)
             {
                 return Result.Fail(GetErrorMessage($"Incorrect answer type value. Expected: 0, received: {answerType}"));
             }
 
             i += 1;
-            byte[] bytes1 = new byte[2];
-            Buffer.BlockCopy(_advancedResponse.Payload, i, bytes1, 0, 2);
-            short parameterId1 = (short)converter.Convert(bytes1);
+            byte[] returnCodeIdBytes = new byte[2];
+            Buffer.BlockCopy(_advancedResponse.Payload, i, returnCodeIdBytes, 0, 2);
+            short returnCodeParameterId = (short)converter.Convert(returnCodeIdBytes);
 
-            if (parameterId1 != 2)
+            if (returnCodeParameterId != 2)
             {
-                return Result.Fail(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {parameterId1}"));
+                return Result.Fail(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {returnCodeParameterId}"));
             }
 
             i += 3;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using SerialPortWrapper;
 using Jalterex.Functional;
+using UI.Core.Helpers.Enums.FileManagement;
 
 namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 {
@@ -46,18 +47,18 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 
             i += 3;
             byte answerType = _response.Payload[i];
-            if (answerType != 4)
+            if (answerType != (byte)FileManagementCommand.FileInfo)
             {
                 return Result.Fail<DeviceFileInfo>(GetErrorMessage($"Incorrect answer type value. Expected: 4, received: {answerType}"));
             }
 
             i += 1;
-            byte[] bytes1 = new byte[2];
-            Buffer.BlockCopy(_response.Payload, i, bytes1, 0, 2);
-            short parameterId1 = (short)converter16.Convert(bytes1);
-            if (parameterId1 != 2)
+            byte[] returnCodeIdBytes = new byte[2];
+            Buffer.BlockCopy(_response.Payload, i, returnCodeIdBytes, 0, 2);
+            short returnCodeParameterId = (short)converter16.Convert(returnCodeIdBytes);
+            if (returnCodeParameterId != 2)
             {
-                return Result.Fail<DeviceFileInfo>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {parameterId1}"));
+                return Result.Fail<DeviceFileInfo>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {returnCodeParameterId}"));
             }
 
             i += 3;
@@ -73,26 +74,26 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
             }
 
             i += 1;
-            byte[] fileStateBytes = new byte[2];
-            Buffer.BlockCopy(_response.Payload, i, fileStateBytes, 0, 2);
-            short fileStateId = (short)converter16.Convert(fileStateBytes);
-            if (fileStateId != 7)
+            byte[] timeStampIdBytes = new byte[2];
+            Buffer.BlockCopy(_response.Payload, i, timeStampIdBytes, 0, 2);
+            short timeStampParameterId = (short)converter16.Convert(timeStampIdBytes);
+            if (timeStampParameterId != 7)
             {
-                return Result.Fail<DeviceFileInfo>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {fileStateId}"));
+                return Result.Fail<DeviceFileInfo>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {timeStampParameterId}"));
             }
 
             i += 3;
-            byte[] fileStateValueBytes = new byte[4];
-            Buffer.BlockCopy(_response.Payload, i, fileStateValueBytes, 0, 4);
-            int fileState = (int)converter32.Convert(fileStateValueBytes);
+            byte[] timeStampBytes = new byte[4];
+            Buffer.BlockCopy(_response.Payload, i, timeStampBytes, 0, 4);
+            int timeStamp = (int)converter32.Convert(timeStampBytes);
             i += 4;
 
-            byte[] fileSizeBytes = new byte[2];
-            Buffer.BlockCopy(_response.Payload, i, fileSizeBytes, 0, 2);
-            short parameterId2 = (short)converter16.Convert(fileSizeBytes);
-            if (parameterId2 != 12)
+            byte[] fileSizeIdBytes = new byte[2];
+            Buffer.BlockCopy(_response.Payload, i, fileSizeIdBytes, 0, 2);
+            short fileSizeParameterId = (short)converter16.Convert(fileSizeIdBytes);
+            if (fileSizeParameterId != 12)
             {
-                return Result.Fail<DeviceFileInfo>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {parameterId2}"));
+                return Result.Fail<DeviceFileInfo>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {fileSizeParameterId}"));
             }
 
             i += 3;
@@ -100,7 +101,7 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
             Buffer.BlockCopy(_response.Payload, i, fileSizeValueBytes, 0, 4);
             int fileSize = (int)converter32.Convert(fileSizeValueBytes);
 
-            return Result.Ok(new DeviceFileInfo(fileSize, fileState));
+            return Result.Ok(new DeviceFileInfo(fileSize, timeStamp));
         }
 
         private string GetReturnCodeValueIfError(short returnCode)

@@ -1,6 +1,7 @@
 using System;
 using SerialPortWrapper;
 using Jalterex.Functional;
+using UI.Core.Helpers.Enums.FileManagement;
 
 namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 {
@@ -43,15 +44,15 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
             }
 
             byte answerType = _response.Payload[3];
-            if (answerType != 2)
+            if (answerType != (byte)FileManagementCommand.DownloadFile)
             {
                 return Result.Fail<DownloadItem>("Invalid response");
             }
 
-            byte[] bytes1 = new byte[2];
-            Buffer.BlockCopy(_response.Payload, 4, bytes1, 0, 2);
-            short parameterId1 = (short)converter16.Convert(bytes1);
-            if (parameterId1 != 2)
+            byte[] returnCodeIdBytes = new byte[2];
+            Buffer.BlockCopy(_response.Payload, 4, returnCodeIdBytes, 0, 2);
+            short returnCodeParameterId = (short)converter16.Convert(returnCodeIdBytes);
+            if (returnCodeParameterId != 2)
             {
                 return Result.Fail<DownloadItem>("Invalid response");
             }
@@ -82,22 +83,22 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
                 return Result.Fail<DownloadItem>("Invalid response");
             }
 
-            byte[] bytes3 = new byte[2];
-            Buffer.BlockCopy(_response.Payload, 8, bytes3, 0, 2);
-            short parameterId3 = (short)converter16.Convert(bytes3);
-            if (parameterId3 != 4)
+            byte[] packetCountIdBytes = new byte[2];
+            Buffer.BlockCopy(_response.Payload, 8, packetCountIdBytes, 0, 2);
+            short packetCountParameterId = (short)converter16.Convert(packetCountIdBytes);
+            if (packetCountParameterId != 4)
             {
                 return Result.Fail<DownloadItem>("Invalid response");
             }
 
-            byte[] bytes4 = new byte[4];
-            Buffer.BlockCopy(_response.Payload, 11, bytes4, 0, 4);
-            uint expectedPackagesCount = (uint)converter32.Convert(bytes4);
+            byte[] packetCountBytes = new byte[4];
+            Buffer.BlockCopy(_response.Payload, 11, packetCountBytes, 0, 4);
+            uint expectedPackagesCount = (uint)converter32.Convert(packetCountBytes);
 
-            byte[] bytes5 = new byte[2];
-            Buffer.BlockCopy(_response.Payload, 15, bytes5, 0, 2);
-            short parameterId5 = (short)converter16.Convert(bytes5);
-            if (parameterId5 != 5)
+            byte[] chunkSizeIdBytes = new byte[2];
+            Buffer.BlockCopy(_response.Payload, 15, chunkSizeIdBytes, 0, 2);
+            short chunkSizeParameterId = (short)converter16.Convert(chunkSizeIdBytes);
+            if (chunkSizeParameterId != 5)
             {
                 return Result.Fail<DownloadItem>("Invalid response");
             }
@@ -106,10 +107,10 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
             Buffer.BlockCopy(_response.Payload, 18, chunkSizeBytes, 0, 2);
             ushort chunkSize = (ushort)converter16u.Convert(chunkSizeBytes);
 
-            byte[] bytes6 = new byte[2];
-            Buffer.BlockCopy(_response.Payload, 20, bytes6, 0, 2);
-            short parameterId6 = (short)converter16.Convert(bytes6);
-            if (parameterId6 != 6)
+            byte[] crcIdBytes = new byte[2];
+            Buffer.BlockCopy(_response.Payload, 20, crcIdBytes, 0, 2);
+            short crcParameterId = (short)converter16.Convert(crcIdBytes);
+            if (crcParameterId != 6)
             {
                 return Result.Fail<DownloadItem>("Invalid response");
             }
@@ -117,10 +118,10 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
             byte[] crcBytes = new byte[2];
             Buffer.BlockCopy(_response.Payload, 23, crcBytes, 0, 2);
 
-            byte[] bytes8 = new byte[2];
-            Buffer.BlockCopy(_response.Payload, 25, bytes8, 0, 2);
-            short parameterId8 = (short)converter16.Convert(bytes8);
-            if (parameterId8 != 7)
+            byte[] fileSizeIdBytes = new byte[2];
+            Buffer.BlockCopy(_response.Payload, 25, fileSizeIdBytes, 0, 2);
+            short fileSizeParameterId = (short)converter16.Convert(fileSizeIdBytes);
+            if (fileSizeParameterId != 7)
             {
                 return Result.Fail<DownloadItem>("Invalid response");
             }

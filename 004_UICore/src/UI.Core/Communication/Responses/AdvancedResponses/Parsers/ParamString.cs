@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using Jalterex.Functional;
+using UI.Core.Helpers.Enums.FileManagement;
 
 namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 {
@@ -40,19 +41,19 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 
             i += 3;
             byte answerType = _advancedResponse.Payload[i];
-            if (answerType != 2)
+            if (answerType != (byte)FileManagementCommand.DownloadFile)
             {
                 return Result.Fail<string>(GetErrorMessage($"Incorrect answer type value. Expected: 2, received: {answerType}"));
             }
 
             i += 1;
-            byte[] bytes1 = new byte[2];
-            Buffer.BlockCopy(_advancedResponse.Payload, i, bytes1, 0, 2);
-            short parameterId1 = (short)converter16.Convert(bytes1);
+            byte[] returnCodeIdBytes = new byte[2];
+            Buffer.BlockCopy(_advancedResponse.Payload, i, returnCodeIdBytes, 0, 2);
+            short returnCodeParameterId = (short)converter16.Convert(returnCodeIdBytes);
 
-            if (parameterId1 != 2)
+            if (returnCodeParameterId != 2)
             {
-                return Result.Fail<string>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (parameter Id): {parameterId1}"));
+                return Result.Fail<string>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (parameter Id): {returnCodeParameterId}"));
             }
 
             i += 3;
@@ -74,13 +75,13 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
             }
 
             i += 1;
-            byte[] bytes2 = new byte[2];
-            Buffer.BlockCopy(_advancedResponse.Payload, i, bytes2, 0, 2);
-            short parameterId2 = (short)converter16.Convert(bytes2);
+            byte[] itemNameIdBytes = new byte[2];
+            Buffer.BlockCopy(_advancedResponse.Payload, i, itemNameIdBytes, 0, 2);
+            short itemNameParameterId = (short)converter16.Convert(itemNameIdBytes);
 
-            if (parameterId2 != 9)
+            if (itemNameParameterId != 9)
             {
-                return Result.Fail<string>(GetErrorMessage($"Incorrect parameter received. Expected 'item name', received (parameter Id): {parameterId2}"));
+                return Result.Fail<string>(GetErrorMessage($"Incorrect parameter received. Expected 'item name', received (parameter Id): {itemNameParameterId}"));
             }
 
             i += 3;
@@ -90,9 +91,9 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
             {
                 return Result.Fail<string>(GetErrorMessage("Response payload is too short"));
             }
-            byte[] bytes3 = new byte[stringLength];
-            Buffer.BlockCopy(_advancedResponse.Payload, i, bytes3, 0, stringLength);
-            return Result.Ok((string)converterString.Convert(bytes3));
+            byte[] itemNameBytes = new byte[stringLength];
+            Buffer.BlockCopy(_advancedResponse.Payload, i, itemNameBytes, 0, stringLength);
+            return Result.Ok((string)converterString.Convert(itemNameBytes));
         }
 
         private static string GetErrorMessage(string error)

@@ -1,5 +1,6 @@
 using System;
 using Jalterex.Functional;
+using UI.Core.Helpers.Enums.FileManagement;
 using Result = Jalterex.Functional.Result;
 
 namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
@@ -27,32 +28,32 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 
 			ByteToValueConverterFactory.Converter converter = ByteToValueConverterFactory.Default.Get<short>();
 			int offset = 0;
-			byte[] bytes = new byte[2];
+			byte[] answerTypeIdBytes = new byte[2];
 
-			Buffer.BlockCopy(_advancedResponse.Payload, 0, bytes, 0, 2);
-			short response = (short) converter.Convert(bytes);
+			Buffer.BlockCopy(_advancedResponse.Payload, 0, answerTypeIdBytes, 0, 2);
+			short answerTypeParameterId = (short) converter.Convert(answerTypeIdBytes);
 
-			if (response != 1)
+			if (answerTypeParameterId != 1)
 			{
-				return Result.Fail<byte>(GetErrorMessage($"Incorrect parameter received. Expected 'answer type', received (Id): {response}"));
+				return Result.Fail<byte>(GetErrorMessage($"Incorrect parameter received. Expected 'answer type', received (Id): {answerTypeParameterId}"));
 			}
 
 			offset += 3;
 			byte answerType = _advancedResponse.Payload[offset];
 
-			if (answerType != 1)
+			if (answerType != (byte)FileManagementCommand.UploadFile)
 			{
 				return Result.Fail<byte>(GetErrorMessage($"Incorrect answer type value. Expected: 1, received: {answerType}"));
 			}
 
 			offset += 1;
-			byte[] bytes1 = new byte[2];
-			Buffer.BlockCopy(_advancedResponse.Payload, offset, bytes1, 0, 2);
-			short returnCode = (short) converter.Convert(bytes1);
+			byte[] returnCodeIdBytes = new byte[2];
+			Buffer.BlockCopy(_advancedResponse.Payload, offset, returnCodeIdBytes, 0, 2);
+			short returnCodeParameterId = (short) converter.Convert(returnCodeIdBytes);
 			
-			if (returnCode != 2)
+			if (returnCodeParameterId != 2)
 			{
-				return Result.Fail<byte>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {returnCode}"));
+				return Result.Fail<byte>(GetErrorMessage($"Incorrect parameter received. Expected 'return code', received (Id): {returnCodeParameterId}"));
 			}
 
 			offset += 3;
@@ -64,12 +65,12 @@ namespace UI.Core.Communication.Responses.AdvancedResponses.Parsers
 			}
 
 			offset += 1;
-			byte[] bytes2 = new byte[2];
-			Buffer.BlockCopy(_advancedResponse.Payload, offset, bytes2, 0, 2);
-			short framesNumber = (short) converter.Convert(bytes2);
-			if (framesNumber != 3)
+			byte[] framesBeforeAckIdBytes = new byte[2];
+			Buffer.BlockCopy(_advancedResponse.Payload, offset, framesBeforeAckIdBytes, 0, 2);
+			short framesBeforeAckParameterId = (short) converter.Convert(framesBeforeAckIdBytes);
+			if (framesBeforeAckParameterId != 3)
 			{
-				return Result.Fail<byte>($"Incorrect parameter received. Expected 'number of frames before ACK', received (Id): {framesNumber}");
+				return Result.Fail<byte>($"Incorrect parameter received. Expected 'number of frames before ACK', received (Id): {framesBeforeAckParameterId}");
 			}
 
 			offset += 3;
